@@ -1,0 +1,9 @@
+using UnityEngine;
+using TMPro;
+
+public class ShowOnlyAttribute : PropertyAttribute
+{
+    public ShowOnlyAttribute()
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+using UnityEngine.UI;
+
+using TMPro;
+
+
+
+public class TG_ChatLogUI : MonoBehaviour
+
+{
+
+    public GameObject chatLogContent;
+
+    public Button backChatLogButton;
+
+    public GameObject chatLogUIPanel;
+
+    public Scrollbar chatLogScroolBar;
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TG_BigPictureGallery : MonoBehaviour
+{
+    public Image bigPicture;
+}

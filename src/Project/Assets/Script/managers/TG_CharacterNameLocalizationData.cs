@@ -1,0 +1,4 @@
+public class TG_CharacterNameLocalizationData {
+    public string characterName;
+    public string unknownName;
+}

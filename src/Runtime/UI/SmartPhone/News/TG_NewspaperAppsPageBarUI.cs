@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TG_NewspaperAppsPageBarUI : TG_Button
+{
+    public TG_ScriptableDailyData scriptableDailyData;
+
+    public void SetImageColor(Color color)
+    {
+        button.image.color = color;
+    }
+}

@@ -1,0 +1,40 @@
+using jalrora.platform;
+using UnityEngine;
+
+public class TG_PlatformManager : TG_GenericSingelton<TG_PlatformManager>
+{
+    [Header("Platform Manager Prefab")]
+    [SerializeField]
+    private TG_PlatformBaseManager _steamManagerPrefab;
+    [SerializeField]
+    private TG_PlatformBaseManager _gogManagerPrefab;
+    public PCPlatform pcPlatform;
+    public static TG_PlatformBaseManager currentManager;
+
+    public override void Awake()
+    {
+        base.Awake();
+        InitPLatform();
+
+        var platform = TG_Static.currentPlatform;
+        TG_Static.drmFreeLoad = false;
+        currentManager = null;
+
+        switch (platform)
+        {
+            case TG_Static.Platform.STEAM:
+            {
+                pcPlatform = PCPlatform.Steam;
+                currentManager = _steamManagerPrefab;
+                currentManager?.Init(this.transform, out currentManager);
+            }
+            break;
+        }
+    }
+
+    public void InitPLatform()
+    {
+        TG_Static.currentPlatform = TG_Static.Platform.DEKSTOP;       
+    }
+
+}

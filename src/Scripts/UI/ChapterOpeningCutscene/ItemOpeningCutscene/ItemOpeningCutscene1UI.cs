@@ -1,0 +1,5 @@
+public class ItemOpeningCutscene1UI : ItemOpeningCutsceneUI {
+	public override void DoAnimationCutScene()
+	{
+	}
+}

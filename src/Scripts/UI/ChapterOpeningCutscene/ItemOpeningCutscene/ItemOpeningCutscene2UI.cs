@@ -1,0 +1,5 @@
+public class ItemOpeningCutscene2UI : ItemOpeningCutsceneUI {
+	public override void DoAnimationCutScene()
+	{
+	}
+}

@@ -1,0 +1,5 @@
+public class ItemOpeningCutscene4UI : ItemOpeningCutsceneUI {
+	public override void DoAnimationCutScene()
+	{
+	}
+}
