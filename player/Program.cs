@@ -1,0 +1,36 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>Starts the game from its first scene, then runs frames as the input lines say.</summary>
+public static class Program
+{
+    public static int Main()
+    {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        SceneTable.Register();
+        Engine.Start(SceneTable.FirstScene);
+        string line;
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+            Run(line.Trim());
+        if (!Engine.QuitRequested) Engine.Run(1f);
+        return 0;
+    }
+
+    /// <summary>One input line: wait S, quit.</summary>
+    public static void Run(string line)
+    {
+        if (line.Length == 0 || line.StartsWith("#")) return;
+        var space = line.IndexOf(' ');
+        var command = space < 0 ? line : line.Substring(0, space);
+        var argument = space < 0 ? "" : line.Substring(space + 1).Trim();
+        Console.WriteLine("> " + line);
+        switch (command)
+        {
+            case "wait": Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture)); break;
+            case "quit": Application.Quit(); break;
+            default: Console.WriteLine($"unknown line: {line}"); break;
+        }
+    }
+}
