@@ -89,11 +89,6 @@ namespace DG.Tweening
         }
 
         // Other components
-        public static Tween DOFade(this CanvasGroup target, float endValue, float duration)
-        {
-            return To(target, () => target.alpha, a => target.alpha = a, endValue, duration, Lerp);
-        }
-
         public static Tween DOFade(this AudioSource target, float endValue, float duration)
         {
             return To(target, () => target.volume, v => target.volume = v, endValue, duration, Lerp);

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's UI module (DG.Tweening.DOTweenModuleUI): shortcut tweens of UI graphics, texts and scroll views.
+// Stand-in for DOTween's UI module (DG.Tweening.DOTweenModuleUI): shortcut tweens of canvas groups, UI graphics, texts and scroll views.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -6,6 +6,11 @@ namespace DG.Tweening
 {
     public static class DOTweenModuleUI
     {
+        public static Tween DOFade(this CanvasGroup target, float endValue, float duration)
+        {
+            return ShortcutExtensions.To(target, () => target.alpha, a => target.alpha = a, endValue, duration, ShortcutExtensions.Lerp);
+        }
+
         /// <summary>Fades the alpha of any graphic: Image, Text, TextMeshPro text.</summary>
         public static Tween DOFade(this Graphic target, float endValue, float duration)
         {

@@ -78,6 +78,7 @@ namespace UnityEngine
         public void SetFloat(string n, float f) => values[n] = f;
         public void SetFloat(int id, float f) => values[id.ToString()] = f;
         public float GetFloat(string n) => Get<float>(n);
+        public float GetFloat(int id) => Get<float>(id.ToString());
         public void SetTexture(string n, Texture t) => values[n] = t;
         public void SetTexture(int id, Texture t) => values[id.ToString()] = t;
         public Texture GetTexture(string n) => Get<Texture>(n);
