@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class TG_SaveLoadManager {
 	public const string KEY = "<SAVE_ENCRYPTION_KEY>";
-	private const string initVector = "<SAVE_INIT_VECTOR>";
+	private const string initVector = "CoffeeShopSaveIV";
 	private const int keysize = 256;
 	public const string STATE_DATA_FILENAME = "GameSaveData";
 	public const string SETTING_DATA_FILENAME = "SettingsData";
