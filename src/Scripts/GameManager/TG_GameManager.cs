@@ -697,7 +697,7 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
         // ExpoBuild logic handler first
         if (TG_ExpoBuildManager.Instance)
         {
-            if(TG_Static.currentPlatform == TG_Static.Platforms.DEKSTOP)
+            if(TG_Static.currentPlatform == TG_Static.Platform.DEKSTOP)
             {
                 SetQRCodeImage();
                 dekstopThanksPanel.SetActive(true);
@@ -739,16 +739,16 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
     string GetURLStorePage()
     {
         string destinationURL = "";
-        if (TG_Static.currentPlatform == TG_Static.Platforms.DEKSTOP)
+        if (TG_Static.currentPlatform == TG_Static.Platform.DEKSTOP)
         {
             switch (TG_PlatformManager.Instance.pcPlatform)
             {
-                case PCPlatform.STEAM:
+                case TG_Static.PCPlatform.STEAM:
                     {
                         destinationURL = URL_STEAM_COFFEE_TALK;
                         break;
                     }
-                case PCPlatform.GOG:
+                case TG_Static.PCPlatform.GOG:
                     {
                         destinationURL = URL_GOG_COFFEE_TALK;
                         break;
@@ -765,16 +765,16 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
     {
         if (qrCodeImage)
         {
-            if (TG_Static.currentPlatform == TG_Static.Platforms.DEKSTOP)
+            if (TG_Static.currentPlatform == TG_Static.Platform.DEKSTOP)
             {
                 switch (TG_PlatformManager.Instance.pcPlatform)
                 {
-                    case PCPlatform.STEAM:
+                    case TG_Static.PCPlatform.STEAM:
                         {
                             qrCodeImage.sprite = STEAM_QRCodeSprite;
                             break;
                         }
-                    case PCPlatform.GOG:
+                    case TG_Static.PCPlatform.GOG:
                         {
                             qrCodeImage.sprite = GOG_QRCodeSprite;
                             break;

@@ -26,14 +26,14 @@ public static class TG_SaveLoadManager {
 
 	public static string FOLDER_SAVEDATA_PATH {
 		get {
-			if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_PlatformManager.PCPlatform.STEAM) {
+			if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_Static.PCPlatform.STEAM) {
 				if (SteamManager.Initialized) {
 					return FOLDER_PATH + "Steam/" + Steamworks.SteamUser.GetSteamID().ToString() + "/";
 				} else {
 					return FOLDER_PATH + "Steam/";
 				}
 				
-			} else if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_PlatformManager.PCPlatform.EPIC) {
+			} else if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_Static.PCPlatform.EPIC) {
 				return FOLDER_PATH;
 			} else {
 				return FOLDER_PATH;
@@ -43,13 +43,13 @@ public static class TG_SaveLoadManager {
 
 	public static string PLAYERID {
 		get {
-			if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_PlatformManager.PCPlatform.STEAM) {
+			if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_Static.PCPlatform.STEAM) {
 				if (SteamManager.Initialized) {
 					return (Steamworks.SteamUser.GetSteamID().ToString() ?? "");
 				} else {
 					return "";
 				}
-			} else if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_PlatformManager.PCPlatform.EPIC) {
+			} else if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_Static.PCPlatform.EPIC) {
 				return "";
 			} else {
 				return "";

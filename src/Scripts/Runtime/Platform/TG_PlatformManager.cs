@@ -8,7 +8,7 @@ public class TG_PlatformManager : TG_GenericSingelton<TG_PlatformManager>
     private TG_PlatformBaseManager _steamManagerPrefab;
     [SerializeField]
     private TG_PlatformBaseManager _gogManagerPrefab;
-    public PCPlatform pcPlatform;
+    public TG_Static.PCPlatform pcPlatform;
     public static TG_PlatformBaseManager currentManager;
 
     public override void Awake()
@@ -24,7 +24,7 @@ public class TG_PlatformManager : TG_GenericSingelton<TG_PlatformManager>
         {
             case TG_Static.Platform.STEAM:
             {
-                pcPlatform = PCPlatform.Steam;
+                pcPlatform = TG_Static.PCPlatform.STEAM;
                 currentManager = _steamManagerPrefab;
                 currentManager?.Init(this.transform, out currentManager);
             }

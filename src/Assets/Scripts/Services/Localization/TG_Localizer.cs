@@ -576,7 +576,7 @@ public class TG_Localizer
     {
         var tempPlatform = TG_Static.currentPlatform;
         var tempResult = "";
-        if (tempPlatform == TG_Static.Platform.WINDOWS)
+        if (tempPlatform == TG_Static.Platform.DEKSTOP)
         {
             if (TG_ControllerInputManager.Instance.CurrentTypeControllerState ==
                 TG_ControllerInputManager.ControllerType.JOYSTICK)
@@ -604,7 +604,7 @@ public class TG_Localizer
     {
         var term_result = "";
         var active_platform = TG_Static.currentPlatform;
-        if (active_platform == TG_Static.Platform.WINDOWS)
+        if (active_platform == TG_Static.Platform.DEKSTOP)
         {
             if (TG_ControllerInputManager.Instance.CurrentTypeControllerState ==
                 TG_ControllerInputManager.ControllerType.JOYSTICK)

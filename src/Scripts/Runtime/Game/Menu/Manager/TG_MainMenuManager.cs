@@ -171,7 +171,7 @@ public class TG_MainMenuManager : TG_GenericSingelton<TG_MainMenuManager>
 
 		TG_PlatformManager platformManager = TG_PlatformManager.Instance;
 
-		if (TG_Static.currentPlatform == TG_Static.Platform.PC)
+		if (TG_Static.currentPlatform == TG_Static.Platform.DEKSTOP)
 		{
 			buildVersion += "\n" + platformManager.pcPlatform.ToString() + " Build";
 		}
@@ -501,7 +501,7 @@ public class TG_MainMenuManager : TG_GenericSingelton<TG_MainMenuManager>
 
 	private void ShowCloseGameButton()
 	{
-		if (TG_Static.currentPlatform == TG_Static.Platform.PC)
+		if (TG_Static.currentPlatform == TG_Static.Platform.DEKSTOP)
 		{
 			closeGameButton.gameObject.SetActive(true);
 		}
@@ -545,7 +545,7 @@ public class TG_MainMenuManager : TG_GenericSingelton<TG_MainMenuManager>
 			ContinueGame();
 		}));
 		
-		if (TG_Static.currentPlatform != TG_Static.Platform.PC)
+		if (TG_Static.currentPlatform != TG_Static.Platform.DEKSTOP)
 		{
 			HideCloseGameButton();
 		}
@@ -640,7 +640,7 @@ public class TG_MainMenuManager : TG_GenericSingelton<TG_MainMenuManager>
 
 	private void InitMainMenuOptions()
 	{
-		if (TG_Static.currentPlatform != TG_Static.Platform.PC)
+		if (TG_Static.currentPlatform != TG_Static.Platform.DEKSTOP)
 		{
 			DeleteOptionsMenuButton(optionButtonPanel, 3, 4);
 		}

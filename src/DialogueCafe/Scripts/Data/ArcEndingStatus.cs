@@ -1,0 +1,9 @@
+/// <summary>
+/// The ending a story arc reached.
+/// </summary>
+public enum ArcEndingStatus
+{
+    BAD,
+    NORMAL,
+    GOOD
+}
