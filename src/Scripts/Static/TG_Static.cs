@@ -600,7 +600,7 @@ public static class TG_Static
     }
 
     // Affection is kept per character, per in-game day, per source id (a brew id, a story key, a command id), in
-    // the order the points were earned, on top of the character's own Affection value.
+    // the order the points were earned.
     private static TG_Dictionary_string_TG_AffectionData GetAffectionList(string characterKey, int ingameDayKey)
     {
         int idx = CheckContainsUnlockedCharacterDataAndUnlock(characterKey, true);
@@ -634,7 +634,7 @@ public static class TG_Static
             data = new TG_AffectionData();
             affectionList.Add(id, data);
         }
-        data.Value = value;
+        data.value = value;
     }
 
     public static void AddCharacterAffection(int ingameDayKey, string id, string characterKey, int value, bool save)
@@ -650,7 +650,7 @@ public static class TG_Static
             data = new TG_AffectionData();
             affectionList.Add(id, data);
         }
-        data.Value += value;
+        data.value += value;
         if (save)
         {
             TG_SaveLoadManager.SaveProfileData();
@@ -672,8 +672,8 @@ public static class TG_Static
     }
 
     /// <summary>
-    /// The affection of a character on a day: its own value, every point of the days before, and the points of
-    /// that day earned up to the bound (the last source that is the bound key or starts with it and "_").
+    /// The affection of a character on a day: every point of the days before, and the points of that day earned
+    /// up to the bound (the last source that is the bound key or starts with it and "_").
     /// </summary>
     public static int GetCharacterAffection(int ingameDayKey, string characterKey, string boundKey)
     {
@@ -682,15 +682,14 @@ public static class TG_Static
         {
             return AFFECTION_NOT_FOUND;
         }
-        TG_CharacterUnlockedData character = profileData.UnlockedCharacterDataList[idx];
-        int result = character.Affection;
-        foreach (KeyValuePair<int, TG_AffectionDayData> day in character.AffectionDayList.AsDictionary)
+        int result = 0;
+        foreach (KeyValuePair<int, TG_AffectionDayData> day in profileData.UnlockedCharacterDataList[idx].AffectionDayList.AsDictionary)
         {
             List<KeyValuePair<string, TG_AffectionData>> points = new List<KeyValuePair<string, TG_AffectionData>>(day.Value.AffectionList.AsDictionary);
             int count = day.Key < ingameDayKey ? points.Count : day.Key == ingameDayKey ? GetAffectionBoundCount(points, boundKey) : 0;
             for (int i = 0; i < count; i++)
             {
-                result += points[i].Value.Value;
+                result += points[i].Value.value;
             }
         }
         return result;
