@@ -553,7 +553,11 @@ public static class TG_Static
         }
 
         TG_CharacterUnlockedData data = profileData.UnlockedCharacterDataList[idx];
-        data.IntroducedSelf |= introducedSelf;
+        if (introducedSelf && !data.IntroducedSelf)
+        {
+            data.IntroducedSelf = true;
+            data.Notification = true;
+        }
         foreach (int descriptionIdx in unlockedDescriptionIndex)
         {
             if (!data.UnlockedDescriptionIndex.Contains(descriptionIdx))
