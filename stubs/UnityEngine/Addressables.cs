@@ -50,6 +50,12 @@ namespace UnityEngine.AddressableAssets
         public string AssetGUID => m_AssetGUID;
     }
 
+    [Serializable]
+    public class AssetLabelReference
+    {
+        public string labelString;
+    }
+
     public static class Addressables
     {
         public static AsyncOperationHandle<object> InitializeAsync() => new AsyncOperationHandle<object>(() => true, () => null);

@@ -96,6 +96,7 @@ namespace UnityEngine
         public string text { get; }
     }
     public class RuntimeAnimatorController : Object { }
+    public class AnimatorOverrideController : RuntimeAnimatorController { }
 
     public class Renderer : Component
     {
@@ -132,6 +133,8 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 p) { var v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
         public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(p), Vector3.forward);
     }
+
+    public struct RaycastHit { }
 
     public struct Ray
     {
@@ -223,4 +226,14 @@ namespace UnityEngine
             return true;
         }
     }
+}
+
+namespace UnityEngine.U2D
+{
+    public class SpriteAtlas : Object { }
+}
+
+namespace UnityEngine.PlayerLoop
+{
+    public struct Update { }
 }
