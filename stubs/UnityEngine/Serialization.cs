@@ -20,7 +20,7 @@ namespace UnityEngine
         {
             if (cache.TryGetValue(type, out var fields)) return fields;
             var list = new List<FieldInfo>();
-            for (var t = type; t != null && t.Assembly != typeof(Object).Assembly && t != typeof(object); t = t.BaseType)
+            for (var t = type; t != null && !(t.Namespace == "UnityEngine" && typeof(Object).IsAssignableFrom(t)) && t != typeof(object); t = t.BaseType)
                 list.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(f => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || f.IsDefined(typeof(SerializeReference))) && IsSerializable(f.FieldType)));
             return cache[type] = list.ToArray();
