@@ -55,7 +55,7 @@ namespace UnityEngine.EventSystems
             return field != null && field.Type(text);
         }
 
-        /// <summary>The active UI: one line per shown object with a text, a button, a toggle or an input field, indented under the shown objects above it.</summary>
+        /// <summary>The active UI: one line per shown object with a text, a button, a toggle, another click handler or an input field, indented under the shown objects above it.</summary>
         public static List<string> Show()
         {
             var lines = new List<string>();
@@ -80,6 +80,7 @@ namespace UnityEngine.EventSystems
             if (button != null && button.enabled) parts.Add(button.IsInteractable() ? "[button]" : "[button, not interactable]");
             var toggle = go.GetComponent<Toggle>();
             if (toggle != null && toggle.enabled) parts.Add(toggle.isOn ? "[toggle on]" : "[toggle off]");
+            if (parts.Count == 0 && go.GetComponents<IPointerClickHandler>().Any(h => !(h is Behaviour b) || b.enabled)) parts.Add("[clickable]");
             var field = go.GetComponent<InputField>();
             if (field != null && field.enabled) parts.Add($"[input] \"{field.text}\"");
             var text = go.GetComponents<Graphic>().Where(g => g.enabled).Select(g => g is Text x ? x.text : g is TMP_Text y ? y.text : null).FirstOrDefault(s => !string.IsNullOrEmpty(s));
