@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 /// <summary>Starts the game from its first scene, then runs frames as the input lines say.</summary>
 public static class Program
@@ -18,7 +19,7 @@ public static class Program
         return 0;
     }
 
-    /// <summary>One input line: wait S, quit.</summary>
+    /// <summary>One input line: wait S, click NAME, key KEY, type TEXT, show, quit.</summary>
     public static void Run(string line)
     {
         if (line.Length == 0 || line.StartsWith("#")) return;
@@ -29,6 +30,13 @@ public static class Program
         switch (command)
         {
             case "wait": Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture)); break;
+            case "click": if (!PlayerInput.Click(argument)) Console.WriteLine($"nothing to click named {argument}"); break;
+            case "key":
+                if (Enum.TryParse(argument, true, out KeyCode key)) Input.Press(key);
+                else Console.WriteLine($"unknown key: {argument}");
+                break;
+            case "type": if (!PlayerInput.Type(argument)) Console.WriteLine("no input field is selected"); break;
+            case "show": foreach (var shown in PlayerInput.Show()) Console.WriteLine(shown); break;
             case "quit": Application.Quit(); break;
             default: Console.WriteLine($"unknown line: {line}"); break;
         }

@@ -260,6 +260,7 @@ namespace UnityEngine
                 copy.name = so.name + "(Clone)";
                 return copy;
             }
+            if (original is Material m) return new Material(m) { name = m.name + "(Clone)" };
             if (!(original is GameObject) && !(original is Component)) return original;
             var source = original is Component oc ? oc.gameObject : (GameObject)original;
             var map = new Dictionary<object, object>();
