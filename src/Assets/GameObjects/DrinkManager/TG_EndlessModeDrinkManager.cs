@@ -462,7 +462,7 @@ public class TG_EndlessModeDrinkManager : TG_DrinkManager
         SetChatBallonDialogue(dialogue);
         yield return new WaitForSeconds(requestDrinkManager.ChangeAnimationCharacterNGetTimeLength(animationType));
         SetChatBallonDialogue(requestDrinkDialogue);
-        requestDrinkManager.ChangeAnimationCharacter("idle");
+        requestDrinkManager.ChangeAnimationCharacter("idle", "front");
     }
 
     private string CheckSpecialResponses()
@@ -586,7 +586,7 @@ public class TG_EndlessModeDrinkManager : TG_DrinkManager
         {
             for (int i = 0; i < statsRequestDrink.Count; i++)
             {
-                TG_DrinkManager.DrinkStatRules req = statsRequestDrink[i];
+                DrinkStatRules req = statsRequestDrink[i];
                 switch (req.statsType)
                 {
                     case DrinkStatRules.StatsType.Sweet:

@@ -5,6 +5,6 @@ using UnityEngine;
 public class TG_FreeBrewSpecialResponseSO  : ScriptableObject
 {
     public List<string> responseKeys;
-    public List<TG_SpecificDrinkRule> rules = new List<TG_SpecificDrinkRule>();
+    public List<TG_SpecificBranchingRule> rules = new List<TG_SpecificBranchingRule>();
 
 }
