@@ -78,7 +78,7 @@ namespace Fungus
         /// <summary>Sets the command's fields: plain values as Unity's serializer reads them, objects by name; object fields before block fields.</summary>
         static void SetFields(Command command, JObject fields, Flowchart flowchart)
         {
-            var serialized = Fields(command.GetType()).ToList();
+            var serialized = UnitySerializer.SerializedFields(command.GetType());
             foreach (var field in serialized.Where(f => fields[f.Name] != null).OrderBy(f => ElementType(f.FieldType) == typeof(Block)))
             {
                 var element = ElementType(field.FieldType);
@@ -103,21 +103,6 @@ namespace Fungus
                 else
                 {
                     field.SetValue(command, Resolve(element, (string)token, target));
-                }
-            }
-        }
-
-        /// <summary>The fields Unity would serialize, up to Command's own: public or [SerializeField], not readonly or [NonSerialized].</summary>
-        static IEnumerable<FieldInfo> Fields(Type type)
-        {
-            for (var t = type; t != typeof(MonoBehaviour); t = t.BaseType)
-            {
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
-                    {
-                        yield return f;
-                    }
                 }
             }
         }
