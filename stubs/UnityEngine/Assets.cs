@@ -65,23 +65,14 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        readonly Dictionary<int, object> values = new Dictionary<int, object>();
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; values = new Dictionary<string, object>(source.values); }
+        public Material(Material source) { shader = source.shader; values = new Dictionary<int, object>(source.values); }
         public Shader shader { get; set; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        T Get<T>(string n) => values.TryGetValue(n, out var v) ? (T)v : default;
-        public void SetColor(string n, Color c) => values[n] = c;
-        public void SetColor(int id, Color c) => values[id.ToString()] = c;
-        public Color GetColor(string n) => Get<Color>(n);
-        public void SetFloat(string n, float f) => values[n] = f;
-        public void SetFloat(int id, float f) => values[id.ToString()] = f;
-        public float GetFloat(string n) => Get<float>(n);
-        public float GetFloat(int id) => Get<float>(id.ToString());
-        public void SetTexture(string n, Texture t) => values[n] = t;
-        public void SetTexture(int id, Texture t) => values[id.ToString()] = t;
-        public Texture GetTexture(string n) => Get<Texture>(n);
+        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
+        public void SetFloat(int id, float value) => values[id] = value;
+        public float GetFloat(int id) => values.TryGetValue(id, out var v) ? (float)v : 0f;
+        public Texture GetTexture(string name) => values.TryGetValue(Shader.PropertyToID(name), out var v) ? (Texture)v : null;
     }
 
     public class AudioClip : Object

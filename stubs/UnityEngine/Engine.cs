@@ -34,6 +34,7 @@ namespace UnityEngine
         /// <summary>Drops every object and scene: a fresh start for the next run.</summary>
         public static void Reset()
         {
+            foreach (var go in gameObjects.Concat(assets)) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             gameObjects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); pendingLoads.Clear(); assets.Clear();
             building = buildingAssets = 0; QuitRequested = false;
             SceneManager.Reset(); Time.Reset(); Input.Reset(); DataAssets.Clear();
