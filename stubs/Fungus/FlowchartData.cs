@@ -79,6 +79,11 @@ namespace Fungus
         static void SetFields(Command command, JObject fields, Flowchart flowchart)
         {
             var serialized = UnitySerializer.SerializedFields(command.GetType());
+            foreach (var unknown in fields.Properties().Where(p => p.Name != "type" && serialized.All(f => f.Name != p.Name)))
+            {
+                Debug.LogWarning($"Flowchart {flowchart.GetName()}: {command.GetType().Name} has no field {unknown.Name}");
+            }
+
             foreach (var field in serialized.Where(f => fields[f.Name] != null).OrderBy(f => ElementType(f.FieldType) == typeof(Block)))
             {
                 var element = ElementType(field.FieldType);
