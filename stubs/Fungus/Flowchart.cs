@@ -19,7 +19,26 @@ namespace Fungus
         protected readonly Dictionary<string, object> variables = new Dictionary<string, object>();
         bool loaded;
 
-        public virtual string LocalizationId => localizationId;
+        /// <summary>A scene's flowcharts, inactive ones too, have their blocks once the scene is built, as its scene file holds them.</summary>
+        static Flowchart()
+        {
+            Engine.SceneBuilt += _ =>
+            {
+                foreach (Flowchart flowchart in Engine.FindObjects(typeof(Flowchart), true).ToList())
+                {
+                    flowchart.Load();
+                }
+            };
+        }
+
+        public virtual string LocalizationId
+        {
+            get
+            {
+                Load();
+                return localizationId;
+            }
+        }
 
         protected virtual void Awake()
         {

@@ -48,7 +48,7 @@ namespace Fungus
         {
             if (localizeableObjects.Count == 0)
             {
-                foreach (Flowchart flowchart in Engine.FindObjects(typeof(Flowchart), true))
+                foreach (Flowchart flowchart in Engine.FindObjects(typeof(Flowchart), true).ToList())
                 {
                     flowchart.Load();
                 }
