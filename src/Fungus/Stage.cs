@@ -15,7 +15,15 @@ namespace Fungus
         protected List<CharacterSpine> charactersSpineOnStage = new List<CharacterSpine>();
         protected static List<Stage> activeStages = new List<Stage>();
 
-        public static List<Stage> ActiveStages => activeStages;
+        public static List<Stage> ActiveStages
+        {
+            get
+            {
+                activeStages.RemoveAll(stage => stage == null);
+                return activeStages;
+            }
+        }
+
         public virtual List<RectTransform> Positions => positions;
         public virtual List<Character> CharactersOnStage => charactersOnStage;
         public virtual List<CharacterSpine> CharactersSpineOnStage => charactersSpineOnStage;
@@ -35,7 +43,7 @@ namespace Fungus
 
         public static Stage GetActiveStage()
         {
-            return activeStages.Count > 0 ? activeStages[0] : null;
+            return ActiveStages.Count > 0 ? activeStages[0] : null;
         }
 
         public RectTransform GetPosition(string positionString)
