@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static class TG_SaveLoadManager {
 	public const string KEY = "<SAVE_ENCRYPTION_KEY>";
-	private const string initVector = "<SAVE_INIT_VECTOR>";
+	private const string initVector = "CoffeeShopSaveIV";
 	private const int keysize = 256;
 	public const string STATE_DATA_FILENAME = "GameSaveData";
 	public const string SETTING_DATA_FILENAME = "SettingsData";
@@ -26,14 +26,14 @@ public static class TG_SaveLoadManager {
 
 	public static string FOLDER_SAVEDATA_PATH {
 		get {
-			if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_PlatformManager.PCPlatform.STEAM) {
+			if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_Static.PCPlatform.STEAM) {
 				if (SteamManager.Initialized) {
 					return FOLDER_PATH + "Steam/" + Steamworks.SteamUser.GetSteamID().ToString() + "/";
 				} else {
 					return FOLDER_PATH + "Steam/";
 				}
 				
-			} else if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_PlatformManager.PCPlatform.EPIC) {
+			} else if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_Static.PCPlatform.EPIC) {
 				return FOLDER_PATH;
 			} else {
 				return FOLDER_PATH;
@@ -43,13 +43,13 @@ public static class TG_SaveLoadManager {
 
 	public static string PLAYERID {
 		get {
-			if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_PlatformManager.PCPlatform.STEAM) {
+			if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_Static.PCPlatform.STEAM) {
 				if (SteamManager.Initialized) {
 					return (Steamworks.SteamUser.GetSteamID().ToString() ?? "");
 				} else {
 					return "";
 				}
-			} else if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_PlatformManager.PCPlatform.EPIC) {
+			} else if (TG_GenericSingelton<TG_PlatformManager>.Instance.pcPlatform == TG_Static.PCPlatform.EPIC) {
 				return "";
 			} else {
 				return "";
