@@ -12,8 +12,9 @@ public class FluidSimScript : MonoBehaviour
     // The simulation draws into a render texture on the target material: here a blank one.
     private void Awake()
     {
-        if (materialTarget)
-            materialTarget.SetTexture(materialTextureSlot, new RenderTexture(256, 256, 0));
+        if (!materialTarget)
+            materialTarget = new Material((Shader)null);
+        materialTarget.SetTexture(materialTextureSlot, new RenderTexture(256, 256, 0));
     }
 }
 

@@ -131,7 +131,7 @@ namespace Spine
             if (!File.Exists(path))
             {
                 if (!quiet)
-                    Debug.LogError("Spine skeleton data not found: " + path);
+                    Debug.LogWarning("Spine skeleton data not found: " + path);
                 return data;
             }
             JObject json = JObject.Parse(File.ReadAllText(path));

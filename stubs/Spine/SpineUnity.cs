@@ -11,7 +11,7 @@ namespace Spine.Unity
 
     public delegate void UpdateBonesDelegate(ISkeletonAnimation animated);
 
-    // The skeleton data is the file Data/Spine/<asset name>.json in Application.dataPath.
+    // The skeleton data is the asset's own data file, Data/SkeletonDataAsset/<asset name>.json in Application.dataPath.
     public class SkeletonDataAsset : ScriptableObject
     {
         [NonSerialized]
@@ -19,10 +19,11 @@ namespace Spine.Unity
 
         public SkeletonData GetSkeletonData(bool quiet)
         {
-            return skeletonData ??= SkeletonData.Load(Path.Combine(Application.dataPath, "Data", "Spine", name + ".json"), quiet);
+            return skeletonData ??= SkeletonData.Load(Path.Combine(Application.dataPath, "Data", nameof(SkeletonDataAsset), name + ".json"), quiet);
         }
     }
 
+    [RequireComponent(typeof(MeshRenderer))]
     public class SkeletonAnimation : MonoBehaviour, ISkeletonAnimation
     {
         public SkeletonDataAsset skeletonDataAsset;
@@ -54,6 +55,8 @@ namespace Spine.Unity
 
         public virtual void Awake()
         {
+            if (!GetComponent<MeshRenderer>())
+                gameObject.AddComponent<MeshRenderer>();
             Initialize(false);
         }
 
