@@ -72,6 +72,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public void SetFloat(int id, float value) => values[id] = value;
         public float GetFloat(int id) => values.TryGetValue(id, out var v) ? (float)v : 0f;
+        public void SetTexture(string name, Texture value) => values[Shader.PropertyToID(name)] = value;
         public Texture GetTexture(string name) => values.TryGetValue(Shader.PropertyToID(name), out var v) ? (Texture)v : null;
     }
 
@@ -113,6 +114,8 @@ namespace UnityEngine
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5.4f;
         public float fieldOfView { get; set; } = 60f;
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
         public Color backgroundColor { get; set; }
         public int cullingMask { get; set; } = -1;
         public float depth { get; set; }
