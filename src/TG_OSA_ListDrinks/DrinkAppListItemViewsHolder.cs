@@ -85,7 +85,7 @@ namespace _TorroVia.CoffeeTalk2.Smartphone.DrinkApp
             });
            
             if (model.IsLocked)
-                drinkRecipeCupUI.SetLocked(model.DrinkSprite);
+                drinkRecipeCupUI.SetLocked(model.DrinkSprite, tempModel.Drink.enable_hot);
             else
                 drinkRecipeCupUI.SetUnlocked(model.DrinkSprite,tempModel.Drink.enable_hot);
 

@@ -131,8 +131,8 @@ public class TG_SocialMediaStoriesDetailUI : MonoBehaviour
             }
         }
 
-        storiesDataSo?.ExecuteStoryArcCommand(reply: false);
-        storiesDataSo?.ExecuteStoryArcCommand(reply: true);
+        storiesDataSo?.ExecuteStoryArcCommand(isPushLike: false);
+        storiesDataSo?.ReplySO?.ForEach(reply => reply?.ExecuteStoryArcCommand(isPushLike: false));
         
         if (storiesDataSo?.Post_IngameDayKey == TG_Static.CurrentDay.ingameDayKey)
         {
@@ -181,7 +181,7 @@ public class TG_SocialMediaStoriesDetailUI : MonoBehaviour
         if (staus)
         {
             OnLikeStausTrue();
-            storiesDataSo?.ExecuteStoryArcCommand(reply: true);
+            storiesDataSo?.ExecuteStoryArcCommand(isPushLike: true);
         }
         else
         {

@@ -339,7 +339,7 @@ public class TG_SocialMediaStoriesHashtagsUI : TG_SocialMediaTabUI
         }
         
         var storiesUI = CreatStoriesUI(insertStart);
-        storiesUI.InitStoriesListUI(model);
+        storiesUI.InitStoriesListUI(model, () => action(hashtag));
         SetNavigation();
     }
     

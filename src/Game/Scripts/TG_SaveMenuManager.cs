@@ -114,14 +114,14 @@ public class TG_SaveMenuManager : MonoBehaviour
                     {
                         TG_GenericSingelton<TG_GameStateManager>.Instance.currentState = TG_GameStateManager.State.CONFIRMATION_LOAD_GAME;
                         TG_GenericSingelton<TG_PopUpManager>.Instance.SetPopUpLoad(
-                            confirm: () => {
+                            () => {
                                 TG_GenericSingelton<TG_GameManager>.Instance?.saveLoadInGameManager.StopAllRunningBlocks();
                                 TG_GenericSingelton<TG_GameManager>.Instance?.saveLoadInGameManager.StopEndDayFlowchart();
                                 SaveLoadData(data.ingameDayKey); },
-                            cancel: () => { calendarUIManager.NoButtonEvent(); },
-                            sprite: calendarUIManager.GetSelectedDataPictures(data.ingameDayKey).ToArray(),
-                            description: TG_Static.localizer.DirectLocalization("popUpUI/loadGameMainMenuPopUp"),
-                            additionalTitle: calendarUIManager.selectedDataUI.dayNumberText.text + "\n" + calendarUIManager.selectedDataUI.dayNameText.text + "\n" + calendarUIManager.selectedDataUI.dateText.text
+                            () => { calendarUIManager.NoButtonEvent(); },
+                            calendarUIManager.GetSelectedDataPictures(data.ingameDayKey).ToArray(),
+                            TG_Static.localizer.DirectLocalization("popUpUI/loadGameMainMenuPopUp"),
+                            calendarUIManager.selectedDataUI.dayNumberText.text + "\n" + calendarUIManager.selectedDataUI.dayNameText.text + "\n" + calendarUIManager.selectedDataUI.dateText.text
                         );
                     });
 

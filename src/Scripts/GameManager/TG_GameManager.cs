@@ -701,7 +701,7 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
             {
                 SetQRCodeImage();
                 dekstopThanksPanel.SetActive(true);
-                if (TG_ExpoBuildManager.Instance.BuildModeType == BuildModeType.FULL)
+                if (TG_ExpoBuildManager.Instance.BuildModeType != TG_ExpoBuildManager.BuildMode.Expo)
                 {
                     wishListUsButton.onClick.AddListener(OpenSteamPage);
                     wishListUsButton.interactable = true;

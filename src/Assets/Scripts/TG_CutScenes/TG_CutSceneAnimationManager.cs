@@ -174,15 +174,15 @@ public class TG_CutSceneAnimationManager : MonoBehaviour
                 if (TG_GenericSingelton<TG_ExpoBuildManager>.Instance)
                 {
                     pressAnyText.StopFadeText();
-                    TG_GenericSingelton<TG_ChangeScreen>.Instance.ChangeScreenAsync("InGameDemoScene", forceAsk: false,fade : true,isBarhandlerPouringMinigameLoad :false,
-                        isCoffeeSelectionMinigameLoad: false,0.6f,0.3f, 0);
+                    TG_GenericSingelton<TG_ChangeScreen>.Instance.ChangeScreenAsync("InGameDemoScene", false,true,false,
+                        false,0.6f,0.3f, 0);
                 }
                 else
                 {
                     pressAnyText.StopFadeText();
                     TG_GenericSingelton<TG_ChangeScreen>.Instance.ChangeScreenAsync
-                        (TG_Static.SCENE_INGAME, forceAsk: false,fade : true,isBarhandlerPouringMinigameLoad :false,
-                            isCoffeeSelectionMinigameLoad: false,0.6f,0.3f, 0);
+                        (TG_Static.SCENE_INGAME, false,true,false,
+                            false,0.6f,0.3f, 0);
                 }
                 
             }

@@ -185,7 +185,7 @@ public class TG_CutsceneManager : TG_BaseUpdateManager<TG_CutsceneManager>
         }
         else
         {
-            TG_GenericSingelton<TG_ChangeScreen>.Instance.ChangeScreen(TG_Static.SCENE_DAILYCUTSCENE_SCENE, forceAsk: false,fade : false, isBarhandlerPouringMinigameLoad : false, isCoffeeSelectionMinigameLoad : false, 0.6f, 0.3f, 0.5f);
+            TG_GenericSingelton<TG_ChangeScreen>.Instance.ChangeScreen(TG_Static.SCENE_DAILYCUTSCENE_SCENE, false,false, false, false, 0.6f, 0.3f, 0.5f);
         }
     }
 

@@ -264,7 +264,7 @@ public class TG_SmartPhoneManager : MonoBehaviour
     {
         if (TG_EndlessModeManager.Instance)
         {
-            if (value && TG_EndlessModeManager.Instance.gameMode == TG_EndlessModeManager.EndlessMode.FACILITY)
+            if (value && TG_EndlessModeManager.Instance.gameMode == TG_EndlessModeManager.GameMode.FREEBREW)
                 TG_EndlessModeManager.Instance.characterSelectManager.ToggleCharacterSelectButton(true);
             else
                 TG_EndlessModeManager.Instance.characterSelectManager.ToggleCharacterSelectButton(false);
