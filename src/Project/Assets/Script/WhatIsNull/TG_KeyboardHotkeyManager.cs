@@ -44,29 +44,29 @@ public class TG_KeyboardHotkeyManager : MonoBehaviour {
         if (gameStateManager.currentState == TG_GameStateManager.State.IN_DIALOGUE) {
             if (TG_Static.currentScene == TG_Static.SCENE_INGAME || TG_Static.currentScene == "InGameDemoScene") {
                 if (!TG_ComicPanelManager.Instance || !TG_ComicPanelManager.Instance.comicPanelActive) {
-                    TG_GameManager.Instance.optionsUIManager.PauseGame(false);
+                    TG_GameManager.Instance.optionsUIManager.PauseGame();
                 }
             }
         } else if (gameStateManager.currentState == TG_GameStateManager.State.BREWING) {
             if (TG_Static.currentScene == TG_Static.SCENE_INGAME || TG_Static.currentScene == "InGameDemoScene") {
-                TG_GameManager.Instance.optionsUIManager.PauseGame(false);
+                TG_GameManager.Instance.optionsUIManager.PauseGame();
             } else if (TG_Static.currentScene == "EndlessModeScene") {
-                TG_EndlessModeManager.Instance.optionsUIManager.PauseGame(false);
+                TG_EndlessModeManager.Instance.optionsUIManager.PauseGame();
             }
         } else if (gameStateManager.currentState == TG_GameStateManager.State.MENU_IN_GAME) {
             if (TG_Static.currentScene == TG_Static.SCENE_INGAME || TG_Static.currentScene == "InGameDemoScene") {
-                TG_GameManager.Instance.optionsUIManager.PauseGame(false);
+                TG_GameManager.Instance.optionsUIManager.PauseGame();
             } else if (TG_Static.currentScene == "EndlessModeScene") {
-                TG_EndlessModeManager.Instance.optionsUIManager.PauseGame(false);
+                TG_EndlessModeManager.Instance.optionsUIManager.PauseGame();
             }
         } else if (gameStateManager.currentState == TG_GameStateManager.State.PHONE_DRINK || gameStateManager.currentState == TG_GameStateManager.State.PHONE_HOME
             || gameStateManager.currentState == TG_GameStateManager.State.PHONE_MUSIC || gameStateManager.currentState == TG_GameStateManager.State.PHONE_NEWSPAPER
             || gameStateManager.currentState == TG_GameStateManager.State.PHONE_SOCMED || gameStateManager.currentState == TG_GameStateManager.State.PHONE_SOCMED_ACCOUNT
             || gameStateManager.currentState == TG_GameStateManager.State.PHONE_MUSIC_NOW_PLAYING || gameStateManager.currentState == TG_GameStateManager.State.PHONE_NEWSPAPER_DETAIL) {
             if (TG_Static.currentScene == TG_Static.SCENE_INGAME || TG_Static.currentScene == "InGameDemoScene") {
-                TG_GameManager.Instance.optionsUIManager.PauseGame(false);
+                TG_GameManager.Instance.optionsUIManager.PauseGame();
             } else if (TG_Static.currentScene == "EndlessModeScene") {
-                TG_EndlessModeManager.Instance.optionsUIManager.PauseGame(false);
+                TG_EndlessModeManager.Instance.optionsUIManager.PauseGame();
             }
         } else if (gameStateManager.currentState == TG_GameStateManager.State.OPTION_MAIN_MENU) {
             TG_MainMenuManager.Instance.CloseMenu();
