@@ -1,0 +1,7 @@
+public static partial class SceneTable
+{
+    static void EndingScene()
+    {
+        SceneBasics();
+    }
+}
