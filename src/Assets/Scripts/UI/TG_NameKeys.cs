@@ -121,7 +121,7 @@ public class TG_NameKeys : TG_GenericSingelton<TG_NameKeys> {
             SaveName(idx);
         }, () => {
             NoButton();
-        });
+        }, "", false);
     }
 
     public void BackToMainMenu() {

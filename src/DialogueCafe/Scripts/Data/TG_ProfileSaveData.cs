@@ -29,6 +29,11 @@ public class TG_SpecificChapterProfileData
         inventoryItemSaveDatas = new List<TG_InventorySaveData>(inventorySaveDatas ?? new List<TG_InventorySaveData>());
     }
 
+    public TG_StoriesSaveData FindStoriesSaveData(string storiesKey)
+    {
+        return QuickSaveData?.FindStoriesSaveData(storiesKey);
+    }
+
     public void SetValue(TG_SpecificChapterProfileData data)
     {
         gameContentKey = data.gameContentKey;
