@@ -309,7 +309,8 @@ public class TG_DrinkManager : MonoBehaviour
 
     /// <summary>
     /// The predefined drink's name when the ingredients make one at this temperature, else a name made from the
-    /// ingredients' names by the localized formula: milk among the mix-ins makes a latte, two equal mix-ins a double.
+    /// ingredients' names by the localized formula: mix-ins like the base add nothing, milk among them makes a
+    /// latte, two equal ones a double.
     /// </summary>
     public static string GenerateDrinkName(List<TG_ScriptableIngredient> ingredients, bool isHot)
     {
@@ -324,10 +325,10 @@ public class TG_DrinkManager : MonoBehaviour
             return "";
         }
 
-        List<TG_ScriptableIngredient> mixIns = list.GetRange(1, list.Count - 1);
+        List<TG_ScriptableIngredient> mixIns = list.FindAll(ingredient => ingredient != list[0]);
         string formulaTerm = TG_Localizer.GENERAL_DRINKNAMEFORMULA;
         string formula = GENERAL_NAME_FORMULA;
-        if (list[0].ingredientType != TG_Static.Ingredients.milk && mixIns.RemoveAll(ingredient => ingredient.ingredientType == TG_Static.Ingredients.milk) > 0)
+        if (mixIns.RemoveAll(ingredient => ingredient.ingredientType == TG_Static.Ingredients.milk) > 0)
         {
             formulaTerm = TG_Localizer.LATTE_DRINKNAMEFORMULA;
             formula = LATTE_NAME_FORMULA;
