@@ -1901,5 +1901,7 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
     {
         KEYBOARD = 0,
         JOYSTICK = 1,
+        MOUSE = KEYBOARD,
+        KEYMOUSE = KEYBOARD,
     }
 } 

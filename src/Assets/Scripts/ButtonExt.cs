@@ -1,0 +1,13 @@
+using UnityEngine.UI;
+
+public static class ButtonExt
+{
+    // Clicks the button from code, as a press on it would: only when it is active, enabled and interactable.
+    public static void InvokeButton(this Button button)
+    {
+        if (button.isActiveAndEnabled && button.interactable)
+        {
+            button.onClick.Invoke();
+        }
+    }
+}
