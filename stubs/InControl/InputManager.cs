@@ -63,7 +63,7 @@ namespace InControl
     public static class InputManager
     {
         static readonly InputDevice keyboard = new InputDevice("Keyboard/Mouse", InputDeviceClass.Keyboard, InputDeviceStyle.Unknown);
-        static readonly InputDevice gamepad = new InputDevice(GamepadProfile.Name, InputDeviceClass.Controller, GamepadProfile.DeviceStyle);
+        static InputDevice gamepad = new InputDevice(GamepadProfile.Name, InputDeviceClass.Controller, GamepadProfile.DeviceStyle);
         static readonly HashSet<InputControlType> gamepadPresses = new HashSet<InputControlType>();
         static readonly List<PlayerActionSet> playerActionSets = new List<PlayerActionSet>();
         static bool gamepadAttached;
@@ -90,6 +90,18 @@ namespace InControl
         }
 
         internal static void Detach(PlayerActionSet playerActionSet) => playerActionSets.Remove(playerActionSet);
+
+        // With the engine's reset: no device attached, no action set, no listener, as at a fresh start.
+        internal static void Reset()
+        {
+            gamepad = new InputDevice(GamepadProfile.Name, InputDeviceClass.Controller, GamepadProfile.DeviceStyle);
+            gamepadPresses.Clear();
+            playerActionSets.Clear();
+            gamepadAttached = false;
+            manager = null;
+            ActiveDevice = keyboard;
+            OnDeviceAttached = OnDeviceDetached = OnActiveDeviceChanged = null;
+        }
 
         static void EnsureManager()
         {

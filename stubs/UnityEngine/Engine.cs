@@ -36,7 +36,7 @@ namespace UnityEngine
         {
             gameObjects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); pendingLoads.Clear(); assets.Clear();
             building = buildingAssets = 0; QuitRequested = false;
-            SceneManager.Reset(); Time.Reset(); Input.Reset(); DataAssets.Clear();
+            SceneManager.Reset(); Time.Reset(); Input.Reset(); InControl.InputManager.Reset(); DataAssets.Clear();
         }
 
         /// <summary>Starts the game as Unity's player does: a fresh engine, then the first scene.</summary>

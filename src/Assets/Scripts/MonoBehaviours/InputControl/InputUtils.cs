@@ -59,6 +59,7 @@ namespace InControl
             return InputManager.ActiveDevice.DeviceClass == InputDeviceClass.Controller && InputManager.ActiveDevice.AnyButtonWasPressed;
         }
 
+        // Wakes touch input; the stand-in engine has no touch screen (Input.touchCount stays 0), so there is none to wake.
         public static void AwalkTouch()
         {
         }
