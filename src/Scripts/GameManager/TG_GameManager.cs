@@ -653,7 +653,7 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
         ResetFadingCamera();
         TG_Static.showEnding = 1;
         ChangeGameState(GameState.QUITGAME);
-        TG_ChangeScreen.Instance.ChangeScreen(TG_Static.SCENE_ENDING_SCENE, transitionIn: true, transitionOut: true, changeMusic: false);
+        TG_ChangeScreen.Instance.ChangeScreen(TG_Static.SCENE_ENDING_SCENE);
     }
 
     public void ShownewGamePlusNotifAndBackToMainMenu()
@@ -675,7 +675,7 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
         {
             ResetFadingCamera();
             TG_Static.fromSplashScreen = false;
-            TG_ChangeScreen.Instance.ChangeScreen(TG_Static.SCENE_MAIN_MENU, transitionIn: false, transitionOut: false, changeMusic: false);
+            TG_ChangeScreen.Instance.ChangeScreen(TG_Static.SCENE_MAIN_MENU, fadeInTime: 0, fadeOutTime: 0);
         }
     }
 
@@ -697,11 +697,11 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
         // ExpoBuild logic handler first
         if (TG_ExpoBuildManager.Instance)
         {
-            if(TG_Static.currentPlatform == TG_Static.Platforms.DEKSTOP)
+            if(TG_Static.currentPlatform == TG_Static.Platform.DEKSTOP)
             {
                 SetQRCodeImage();
                 dekstopThanksPanel.SetActive(true);
-                if (TG_ExpoBuildManager.Instance.BuildModeType == BuildModeType.FULL)
+                if (TG_ExpoBuildManager.Instance.BuildModeType != TG_ExpoBuildManager.BuildMode.Expo)
                 {
                     wishListUsButton.onClick.AddListener(OpenSteamPage);
                     wishListUsButton.interactable = true;
@@ -739,16 +739,16 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
     string GetURLStorePage()
     {
         string destinationURL = "";
-        if (TG_Static.currentPlatform == TG_Static.Platforms.DEKSTOP)
+        if (TG_Static.currentPlatform == TG_Static.Platform.DEKSTOP)
         {
             switch (TG_PlatformManager.Instance.pcPlatform)
             {
-                case PCPlatform.STEAM:
+                case TG_Static.PCPlatform.STEAM:
                     {
                         destinationURL = URL_STEAM_COFFEE_TALK;
                         break;
                     }
-                case PCPlatform.GOG:
+                case TG_Static.PCPlatform.GOG:
                     {
                         destinationURL = URL_GOG_COFFEE_TALK;
                         break;
@@ -765,16 +765,16 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
     {
         if (qrCodeImage)
         {
-            if (TG_Static.currentPlatform == TG_Static.Platforms.DEKSTOP)
+            if (TG_Static.currentPlatform == TG_Static.Platform.DEKSTOP)
             {
                 switch (TG_PlatformManager.Instance.pcPlatform)
                 {
-                    case PCPlatform.STEAM:
+                    case TG_Static.PCPlatform.STEAM:
                         {
                             qrCodeImage.sprite = STEAM_QRCodeSprite;
                             break;
                         }
-                    case PCPlatform.GOG:
+                    case TG_Static.PCPlatform.GOG:
                         {
                             qrCodeImage.sprite = GOG_QRCodeSprite;
                             break;
