@@ -19,7 +19,7 @@ public static class Program
         return 0;
     }
 
-    /// <summary>One input line: wait S, click NAME, key KEY, type TEXT, show, quit.</summary>
+    /// <summary>One input line: wait S, click NAME, key KEY, pad CONTROL, type TEXT, show, quit.</summary>
     public static void Run(string line)
     {
         if (line.Length == 0 || line.StartsWith("#")) return;
@@ -34,6 +34,10 @@ public static class Program
             case "key":
                 if (Enum.TryParse(argument, true, out KeyCode key)) Input.Press(key);
                 else Console.WriteLine($"unknown key: {argument}");
+                break;
+            case "pad":
+                if (Enum.TryParse(argument, true, out InControl.InputControlType control)) InControl.InputManager.PressGamepadControl(control);
+                else Console.WriteLine($"unknown control: {argument}");
                 break;
             case "type": if (!PlayerInput.Type(argument)) Console.WriteLine("no input field is selected"); break;
             case "show": foreach (var shown in PlayerInput.Show()) Console.WriteLine(shown); break;
