@@ -83,6 +83,12 @@ namespace UnityEngine
         public int frequency { get; set; } = 44100;
     }
     public class Font : Object { }
+    public class AssetBundle : Object
+    {
+        /// <summary>No bundles ship with the stand-in: the request ends at once with none.</summary>
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var request = new AssetBundleCreateRequest(); request.Finish(); return request; }
+    }
+    public class AssetBundleCreateRequest : AsyncOperation { }
     public class TextAsset : Object
     {
         public TextAsset(string text) { this.text = text; }
@@ -156,6 +162,7 @@ namespace UnityEngine
         public void Pause() => paused = true;
         public void UnPause() => paused = false;
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+        public int timeSamples => clip != null && clip.length > 0 ? (int)(time / clip.length * clip.samples) : 0;
     }
     public sealed class AudioListener : Behaviour
     {
@@ -190,13 +197,35 @@ namespace UnityEngine
 
     public sealed class ParticleSystem : Component
     {
-        bool playing;
-        public bool isPlaying => playing;
-        public void Play() => playing = true;
-        public void Play(bool withChildren) => playing = true;
-        public void Stop() => playing = false;
-        public void Stop(bool withChildren) => playing = false;
-        public void Clear() { }
+        int maxParticles = 1000;
+        bool emissionEnabled = true;
+        float rateOverTime = 10;
+        public void Play() { }
+        public MainModule main => new MainModule(this);
+        public EmissionModule emission => new EmissionModule(this);
+
+        /// <summary>Like Unity's modules: a view whose setters write through to the system.</summary>
+        public struct MainModule
+        {
+            readonly ParticleSystem system;
+            internal MainModule(ParticleSystem system) { this.system = system; }
+            public int maxParticles { get => system.maxParticles; set => system.maxParticles = value; }
+        }
+
+        public struct EmissionModule
+        {
+            readonly ParticleSystem system;
+            internal EmissionModule(ParticleSystem system) { this.system = system; }
+            public bool enabled { get => system.emissionEnabled; set => system.emissionEnabled = value; }
+            public MinMaxCurve rateOverTime { get => system.rateOverTime; set => system.rateOverTime = value.constant; }
+        }
+
+        public struct MinMaxCurve
+        {
+            public float constant;
+            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve { constant = constant };
+            public static implicit operator float(MinMaxCurve curve) => curve.constant;
+        }
     }
 
     public sealed class Light : Behaviour
