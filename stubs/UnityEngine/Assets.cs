@@ -193,6 +193,8 @@ namespace UnityEngine
         public string currentState { get; private set; }
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) => currentState = stateName;
         public void Play(int stateHash, int layer = -1, float normalizedTime = 0) => currentState = stateHash.ToString();
+        public void Rebind() { parameters.Clear(); currentState = null; }
+        public void StopPlayback() { }
     }
 
     public sealed class ParticleSystem : Component
