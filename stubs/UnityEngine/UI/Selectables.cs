@@ -201,6 +201,14 @@ namespace UnityEngine.UI
             base.OnDeselect(eventData);
         }
 
+        /// <summary>Backspace in the field being edited deletes its selected text, else the character before the caret.</summary>
+        void Update()
+        {
+            if (!focused || !Input.GetKeyDown(KeyCode.Backspace)) return;
+            text = replaceOnType || m_Text.Length == 0 ? "" : m_Text.Substring(0, m_Text.Length - 1);
+            replaceOnType = false;
+        }
+
         /// <summary>Types the characters one by one into the field being edited.</summary>
         internal bool Type(string characters)
         {
