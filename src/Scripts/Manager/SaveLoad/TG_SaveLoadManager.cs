@@ -319,7 +319,7 @@ public static class TG_SaveLoadManager {
             MemoryStream stream = new MemoryStream(cipherTextBytes);
             CryptoStream cryptoStream = new CryptoStream(stream, transform, CryptoStreamMode.Read);
             byte[] plainTextBytes = new byte[cipherTextBytes.Length];
-            int decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+            int decryptedByteCount = 0, read; while ((read = cryptoStream.Read(plainTextBytes, decryptedByteCount, plainTextBytes.Length - decryptedByteCount)) > 0) decryptedByteCount += read;
             stream.Close();
             cryptoStream.Close();
             result = Encoding.UTF8.GetString(plainTextBytes, 0, decryptedByteCount);
