@@ -202,7 +202,10 @@ namespace UnityEngine
         int maxParticles = 1000;
         bool emissionEnabled = true;
         float rateOverTime = 10;
-        public void Play() { }
+        bool playing;
+        public bool isPlaying => playing;
+        public void Play() => playing = true;
+        public void Play(bool withChildren) => playing = true;
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
 
