@@ -104,10 +104,10 @@ namespace I2.Loc
             return Sources.SelectMany(source => source.terms).Distinct().ToList();
         }
 
-        // The asset of that name (I2 looks it up among its sources' assets, then in Resources).
+        // The asset of that name (I2 looks it up among its sources' assets, then in Resources; here the engine's named assets).
         public static T GetTranslatedObject<T>(string AssetName) where T : Object
         {
-            return string.IsNullOrEmpty(AssetName) ? null : Resources.Load<T>(AssetName);
+            return string.IsNullOrEmpty(AssetName) ? null : DataAssets.Load<T>(AssetName);
         }
 
         public static void LocalizeAll(bool Force = false)
