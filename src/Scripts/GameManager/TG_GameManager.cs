@@ -653,7 +653,7 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
         ResetFadingCamera();
         TG_Static.showEnding = 1;
         ChangeGameState(GameState.QUITGAME);
-        TG_ChangeScreen.Instance.ChangeScreen(TG_Static.SCENE_ENDING_SCENE, transitionIn: true, transitionOut: true, changeMusic: false);
+        TG_ChangeScreen.Instance.ChangeScreen(TG_Static.SCENE_ENDING_SCENE);
     }
 
     public void ShownewGamePlusNotifAndBackToMainMenu()
@@ -675,7 +675,7 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
         {
             ResetFadingCamera();
             TG_Static.fromSplashScreen = false;
-            TG_ChangeScreen.Instance.ChangeScreen(TG_Static.SCENE_MAIN_MENU, transitionIn: false, transitionOut: false, changeMusic: false);
+            TG_ChangeScreen.Instance.ChangeScreen(TG_Static.SCENE_MAIN_MENU, fadeInTime: 0, fadeOutTime: 0);
         }
     }
 
@@ -701,7 +701,7 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
             {
                 SetQRCodeImage();
                 dekstopThanksPanel.SetActive(true);
-                if (TG_ExpoBuildManager.Instance.BuildModeType == BuildModeType.FULL)
+                if (TG_ExpoBuildManager.Instance.BuildModeType != TG_ExpoBuildManager.BuildMode.Expo)
                 {
                     wishListUsButton.onClick.AddListener(OpenSteamPage);
                     wishListUsButton.interactable = true;
