@@ -69,14 +69,15 @@ namespace I2.Loc
 
         private static string currentLanguage;
 
-        // Before any language is set it is the first one the sources hold; a language they don't hold is refused once
-        // some are loaded, and kept for later while none are.
+        // The language set, or the first one the sources hold while that one is not among them; a language they don't
+        // hold is refused once some are loaded, and kept for later while none are.
         public static string CurrentLanguage
         {
             get
             {
-                if (!string.IsNullOrEmpty(currentLanguage)) return currentLanguage;
-                return Sources.SelectMany(source => source.languages).FirstOrDefault() ?? string.Empty;
+                var languages = Sources.SelectMany(source => source.languages).ToList();
+                if (!string.IsNullOrEmpty(currentLanguage) && (languages.Count == 0 || languages.Contains(currentLanguage))) return currentLanguage;
+                return languages.FirstOrDefault() ?? string.Empty;
             }
             set
             {
