@@ -197,6 +197,34 @@ namespace UnityEngine
         public void Stop() => playing = false;
         public void Stop(bool withChildren) => playing = false;
         public void Clear() { }
+        public MainModule main => new MainModule(this);
+        public EmissionModule emission => new EmissionModule(this);
+        int maxParticles = 1000;
+        bool emissionEnabled = true;
+        MinMaxCurve rateOverTime = 10f;
+
+        /// <summary>Like Unity's modules: a view whose setters write through to its particle system.</summary>
+        public struct MainModule
+        {
+            readonly ParticleSystem system;
+            internal MainModule(ParticleSystem system) => this.system = system;
+            public int maxParticles { get => system.maxParticles; set => system.maxParticles = value; }
+        }
+
+        public struct EmissionModule
+        {
+            readonly ParticleSystem system;
+            internal EmissionModule(ParticleSystem system) => this.system = system;
+            public bool enabled { get => system.emissionEnabled; set => system.emissionEnabled = value; }
+            public MinMaxCurve rateOverTime { get => system.rateOverTime; set => system.rateOverTime = value; }
+        }
+
+        public struct MinMaxCurve
+        {
+            public float constant;
+            public MinMaxCurve(float constant) => this.constant = constant;
+            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
+        }
     }
 
     public sealed class Light : Behaviour
