@@ -147,6 +147,7 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool playOnAwake { get; set; }
         public float time { get; set; }
+        public int timeSamples { get => clip == null ? 0 : (int)(time * clip.frequency); set => time = clip == null ? 0 : (float)value / clip.frequency; }
         bool playing, paused;
         public bool isPlaying => playing && !paused;
         public void Play() { playing = clip != null; paused = false; time = 0; }
@@ -186,6 +187,8 @@ namespace UnityEngine
         public string currentState { get; private set; }
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) => currentState = stateName;
         public void Play(int stateHash, int layer = -1, float normalizedTime = 0) => currentState = stateHash.ToString();
+        public void Rebind() { parameters.Clear(); currentState = null; }
+        public void StopPlayback() { }
     }
 
     public sealed class ParticleSystem : Component
