@@ -202,7 +202,13 @@ namespace UnityEngine
         int maxParticles = 1000;
         bool emissionEnabled = true;
         float rateOverTime = 10;
-        public void Play() { }
+        bool playing;
+        public bool isPlaying => playing;
+        public void Play() => playing = true;
+        public void Play(bool withChildren) => playing = true;
+        public void Stop() => playing = false;
+        public void Stop(bool withChildren) => playing = false;
+        public void Clear() { }
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
 
