@@ -206,6 +206,9 @@ namespace UnityEngine
         public bool isPlaying => playing;
         public void Play() => playing = true;
         public void Play(bool withChildren) => playing = true;
+        public void Stop() => playing = false;
+        public void Stop(bool withChildren) => playing = false;
+        public void Clear() { }
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
 
