@@ -1,7 +1,188 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
 public static partial class SceneTable
 {
+    /// <summary>The main menu: press any key, the profile select, the name entry, the menu's buttons, options and extras.</summary>
     static void MainMenuScene()
     {
         SceneBasics();
+        var canvas = new GameObject("MainMenuCanvas", typeof(Canvas)).transform;
+        var menu = Ui("MainMenuManager", canvas, typeof(TG_MainMenuManager)).GetComponent<TG_MainMenuManager>();
+        Set(menu, "buildVersionText", Label(canvas, "BuildVersion", ""));
+        menu.mainMenuGamePanel = MenuPanel(canvas, "MainMenuButtons",
+            ("PlayButton", "generalUI/playGame"), ("EndlessModeButton", "generalUI/endlessMode"), ("ExtrasButton", "generalUI/extras"),
+            ("OptionsButton", "generalUI/options"), ("PrologueButton", "generalUI/prologue"), ("ContinueButton", "generalUI/continue"));
+        menu.mainMenuGamePanelDemo = MenuPanel(canvas, "DemoMenuButtons", ("DemoPlayButton", "generalUI/playGame"), ("DemoOptionsButton", "generalUI/options"));
+        menu.mainMenuGamePanelExpo = MenuPanel(canvas, "ExpoMenuButtons");
+        menu.closeGameButton = Button(canvas, "QuitButton", "", "generalUI/quit");
+        menu.openModMenuButton = GameButton<TG_Button>(canvas, "ModsButton", "generalUI/mods");
+        menu.modMenuPanel = Panel<TG_ModManagerUI>(canvas, "ModsPanel", "canvas");
+        menu.switchEpisodeUI = Panel<TG_SwitchEpisodeUI>(canvas, "SwitchEpisodePanel", "switchEpisodeCanvasPanel");
+        menu.switchEpisodeButton = GameButton<TG_ChangeEpisodeButton>(canvas, "SwitchEpisodeButton", null);
+        menu.switchEpisodeButton.gameObject.SetActive(false);
+
+        var press = Ui("PressAnyKey", canvas, typeof(TG_BlinkingText)).GetComponent<TG_BlinkingText>();
+        press.blinkTextArea = Label(press.transform, "Text", "", "generalUI/pressAnyButtonPC");
+        press.blinkDuration = 0.6f;
+        menu.pressAnyKeyPanel = press.gameObject;
+
+        Options(menu, canvas);
+        Extras(menu, canvas);
+        var save = Ui("LoadGame", canvas, typeof(TG_SaveMenuManager)).GetComponent<TG_SaveMenuManager>();
+        save.calendarUIManager = Ui("Calendar", save.transform, typeof(TG_CalendarUIManager)).GetComponent<TG_CalendarUIManager>();
+        save.calendarUIManager.saveMenuManager = save;
+        save.calendarCanvasPanel = save.calendarUIManager.gameObject;
+        save.calendarCanvasPanel.SetActive(false);
+        menu.saveMenuManager = save;
+
+        ProfileSelect(canvas);
+        NameEntry(menu, canvas);
+    }
+
+    static void Options(TG_MainMenuManager menu, Transform canvas)
+    {
+        var manager = Ui("Options", canvas, typeof(TG_OptionMainMenuManager)).GetComponent<TG_OptionMainMenuManager>();
+        menu.optionMainMenuManager = manager;
+        menu.optionCanvasPanel = Ui("OptionsPanel", manager.transform);
+        var panel = menu.optionCanvasPanel.AddComponent<TG_OptionsButtonPanel>();
+        menu.optionButtonPanel = panel;
+        TG_OptionButtonContent Row(string name, string term, bool value = true, bool slider = false)
+        {
+            var button = Button(panel.transform, name, "", term);
+            var row = button.gameObject.AddComponent<TG_OptionButtonContent>();
+            row.buttonComponent = button;
+            row.minusButton = Button(row.transform, name + "Minus", "<");
+            if (slider) row.sliderValue = Ui(name + "Slider", row.transform, typeof(Slider)).GetComponent<Slider>();
+            else if (value) row.textValue = Label(row.transform, name + "Value", "", "");
+            row.plusButton = Button(row.transform, name + "Plus", ">");
+            row.minusButton.gameObject.SetActive(value);
+            row.plusButton.gameObject.SetActive(value);
+            panel.buttonList.Add(row);
+            return row;
+        }
+        panel.buttonList = new List<TG_OptionButtonContent>();
+        manager.languageContent = Row("Language", "generalUI/language");
+        manager.flagImage = Ui("Flag", manager.languageContent.transform, typeof(Image)).GetComponent<Image>();
+        manager.bgmContent = Row("Music", "generalUI/musicVolume", slider: true);
+        manager.sfxContent = Row("Sound", "generalUI/soundVolume", slider: true);
+        manager.fullScreenContent = Row("FullScreen", "generalUI/fullScreen");
+        manager.resolutionContent = Row("Resolution", "generalUI/resolution");
+        manager.ambienceContent = Row("Ambience", "generalUI/ambienceVolume", slider: true);
+        manager.textSpeedContent = Row("TextSpeed", "generalUI/textSpeed");
+        manager.autoDialogueContent = Row("AutoDialogue", "generalUI/autoDialogue");
+        manager.skipTextDialogueContent = Row("SkipText", "generalUI/skipText");
+        manager.dialogueSpeedList = new List<DialogueSpeed> { DialogueSpeed.SLOW, DialogueSpeed.DEFAULT, DialogueSpeed.FAST };
+        menu.closeOptionButton = Row("OptionsBack", "generalUI/back", false);
+        menu.optionCanvasPanel.SetActive(false);
+    }
+
+    static void Extras(TG_MainMenuManager menu, Transform canvas)
+    {
+        var extras = Ui("Extras", canvas, typeof(TG_ExtrasMenuPanelUI)).GetComponent<TG_ExtrasMenuPanelUI>();
+        extras.extrasPanelRect = Ui("ExtrasPanel", extras.transform).GetComponent<RectTransform>();
+        extras.extrasButton = new[]
+        {
+            MenuButton(extras.extrasPanelRect, "GalleryButton", "generalUI/gallery"), MenuButton(extras.extrasPanelRect, "AchievementsButton", "generalUI/achievements"),
+            MenuButton(extras.extrasPanelRect, "ExtrasBackButton", "generalUI/back"), MenuButton(extras.extrasPanelRect, "GalleryDLCButton", "generalUI/gallery")
+        };
+        extras.extrasPanelRect.gameObject.SetActive(false);
+        extras.galleryManager = Panel<TG_GalleryManager>(extras.transform, "GalleryPanel", "galleryCanvasPanel");
+        extras.comicMenuManager = Panel<TG_ComicMenuManager>(extras.transform, "ComicPanel", "comicCanvasPanel");
+        var achievements = Ui("Achievements", extras.transform, typeof(TG_AchievementMenuManager)).GetComponent<TG_AchievementMenuManager>();
+        Set(achievements, "achievementText", Label(achievements.transform, "Title", "", "generalUI/achievements"));
+        Set(achievements, "achievementProgressText", Label(achievements.transform, "Progress", "", "generalUI/achievementProgress"));
+        achievements.gameObject.SetActive(false);
+        extras.achievementMenuManager = achievements;
+        menu.extrasMenuPanel = extras;
+    }
+
+    static void ProfileSelect(Transform canvas)
+    {
+        var profiles = Ui("ProfileSelect", canvas, typeof(TG_ProfileUIManager)).GetComponent<TG_ProfileUIManager>();
+        profiles.changeProfilePanel = Ui("ChangeProfile", canvas);
+        var change = GameButton<TG_ChangeProfileButton>(profiles.changeProfilePanel.transform, "ChangeProfileButton", null);
+        profiles.welcomeProfileText = Label(change.transform, "Welcome", "");
+        Set(change, "welcomeText", profiles.welcomeProfileText);
+        Set(change, "notYouText", Label(change.transform, "NotYou", "", "generalUI/notYou"));
+        Set(profiles, "changeProfileButton", change);
+        profiles.profileSelectCanvasPanel = Ui("ProfileSelectPanel", profiles.transform);
+        profiles.profileListContainer = Ui("Profiles", profiles.profileSelectCanvasPanel.transform).transform;
+        profiles.backButton = Button(profiles.profileSelectCanvasPanel.transform, "ProfileBackButton", "", "generalUI/back");
+        profiles.profileSelectCanvasPanel.SetActive(false);
+        profiles.profileSloatUIPrefab = Engine.Prefab(ProfileSlot);
+    }
+
+    static void NameEntry(TG_MainMenuManager menu, Transform canvas)
+    {
+        var names = Ui("NameKeys", canvas, typeof(TG_NameKeys)).GetComponent<TG_NameKeys>();
+        var panel = Ui("InputName", names.transform).transform;
+        menu.inputNameCanvasPanel = panel.gameObject;
+        Label(panel, "Title", "", "inputNameUI/enterName");
+        Set(names, "playerNameInput", Ui("NameInput", panel, typeof(TG_CustomInputField)).GetComponent<TG_CustomInputField>());
+        var warning = Ui("EmptyName", panel, typeof(Image));
+        Label(warning.transform, "Text", "", "inputNameUI/emptyName");
+        warning.SetActive(false);
+        Set(names, "noTextAimationImage", warning.GetComponent<Image>());
+        names.submitNameButton = Button(panel, "SubmitName", "", "generalUI/ok");
+        names.backMainMenuButton = Button(panel, "NameBackButton", "", "generalUI/back");
+    }
+
+    /// <summary>A screen of the menu, hidden until opened: the component's object is its canvas panel.</summary>
+    static T Panel<T>(Transform parent, string name, string panelField) where T : Component
+    {
+        var panel = Ui(name, parent, typeof(T));
+        Set(panel.GetComponent<T>(), panelField, panel);
+        panel.SetActive(false);
+        return panel.GetComponent<T>();
+    }
+
+    static TG_MainMenuButtonPanel MenuPanel(Transform parent, string name, params (string name, string term)[] buttons)
+    {
+        var panel = Ui(name, parent, typeof(TG_MainMenuButtonPanel)).GetComponent<TG_MainMenuButtonPanel>();
+        panel.buttonList = new List<TG_MainMenuButton>();
+        foreach (var (button, term) in buttons) panel.buttonList.Add(MenuButton(panel.transform, button, term));
+        return panel;
+    }
+
+    static TG_MainMenuButton MenuButton(Transform parent, string name, string term)
+    {
+        var button = Button(parent, name, null);
+        var menuButton = button.gameObject.AddComponent<TG_MainMenuButton>();
+        menuButton.button = button;
+        menuButton.textComponentToMove = Label(button.transform, "Label", "", term);
+        menuButton.arrowImage = Ui("Arrow", button.transform, typeof(Image)).GetComponent<Image>();
+        return menuButton;
+    }
+
+    /// <summary>A profile slot: its name, date and progress, or a new profile; flipped, its load and delete buttons.</summary>
+    static GameObject ProfileSlot()
+    {
+        var slot = GameButton<TG_ProfileSlotFlipUI>(null, "ProfileSlot", null);
+        var info = Ui("Info", slot.transform);
+        Set(slot, "infoContentPanel", info);
+        var profile = Ui("Profile", info.transform);
+        Set(slot, "profilePanel", profile);
+        Set(slot, "profileNameText", Label(profile.transform, "ProfileName", ""));
+        Set(slot, "informationText", Label(profile.transform, "LastSaved", ""));
+        Set(slot, "progressSlider", Ui("Progress", profile.transform, typeof(Slider)).GetComponent<Slider>());
+        Set(slot, "currentPlayingPanel", Label(profile.transform, "CurrentPlaying", "", "generalUI/currentPlaying").gameObject);
+        var create = Label(info.transform, "NewProfile", "", "generalUI/newProfile").gameObject;
+        Set(slot, "createNewProfilePanel", create);
+        var options = Ui("Options", slot.transform);
+        Set(slot, "optionsContentPanel", options);
+        slot.loadProfileButton = GameButton<TG_Button>(options.transform, "LoadProfile", "generalUI/load");
+        slot.deleteProfileButton = GameButton<TG_Button>(options.transform, "DeleteProfile", "generalUI/delete");
+        options.SetActive(false);
+        return slot.gameObject;
+    }
+
+    /// <summary>A button with the game's TG_Button on it, labelled by the term.</summary>
+    static T GameButton<T>(Transform parent, string name, string term) where T : TG_Button
+    {
+        var button = Button(parent, name, term == null ? null : "", term).gameObject.AddComponent<T>();
+        button.button = button.GetComponent<Button>();
+        return button;
     }
 }
