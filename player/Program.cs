@@ -30,7 +30,10 @@ public static class Program
         switch (command)
         {
             case "wait": Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture)); break;
-            case "click": if (!PlayerInput.Click(argument)) Console.WriteLine($"nothing to click named {argument}"); break;
+            case "click":
+                if (PlayerInput.Click(argument)) Input.Press(KeyCode.Mouse0);
+                else Console.WriteLine($"nothing to click named {argument}");
+                break;
             case "key":
                 if (Enum.TryParse(argument, true, out KeyCode key)) Input.Press(key);
                 else Console.WriteLine($"unknown key: {argument}");
