@@ -48,22 +48,24 @@ public static partial class SceneTable
         menu.optionCanvasPanel = Ui("OptionsPanel", manager.transform);
         var panel = menu.optionCanvasPanel.AddComponent<TG_OptionsButtonPanel>();
         menu.optionButtonPanel = panel;
-        TG_OptionButtonContent Row(string name, string term, bool value = true, bool slider = false)
+        // An options row: its label and, unless valueTerm is null, its value between < and >: a slider, hidden on other rows, or a text
+        TG_OptionButtonContent Row(string name, string term, string valueTerm = "", bool slider = false)
         {
             var button = Button(panel.transform, name, "", term);
             var row = button.gameObject.AddComponent<TG_OptionButtonContent>();
             row.buttonComponent = button;
             row.minusButton = Button(row.transform, name + "Minus", "<");
-            if (slider) row.sliderValue = Ui(name + "Slider", row.transform, typeof(Slider)).GetComponent<Slider>();
-            else if (value) row.textValue = Label(row.transform, name + "Value", "", "");
+            row.sliderValue = Ui(name + "Slider", row.transform, typeof(Slider)).GetComponent<Slider>();
+            row.sliderValue.gameObject.SetActive(slider);
+            if (!slider && valueTerm != null) row.textValue = Label(row.transform, name + "Value", "", valueTerm);
             row.plusButton = Button(row.transform, name + "Plus", ">");
-            row.minusButton.gameObject.SetActive(value);
-            row.plusButton.gameObject.SetActive(value);
+            row.minusButton.gameObject.SetActive(valueTerm != null);
+            row.plusButton.gameObject.SetActive(valueTerm != null);
             panel.buttonList.Add(row);
             return row;
         }
         panel.buttonList = new List<TG_OptionButtonContent>();
-        manager.languageContent = Row("Language", "generalUI/language");
+        manager.languageContent = Row("Language", "generalUI/language", "generalUI/languageName");
         manager.flagImage = Ui("Flag", manager.languageContent.transform, typeof(Image)).GetComponent<Image>();
         manager.bgmContent = Row("Music", "generalUI/musicVolume", slider: true);
         manager.sfxContent = Row("Sound", "generalUI/soundVolume", slider: true);
@@ -74,7 +76,7 @@ public static partial class SceneTable
         manager.autoDialogueContent = Row("AutoDialogue", "generalUI/autoDialogue");
         manager.skipTextDialogueContent = Row("SkipText", "generalUI/skipText");
         manager.dialogueSpeedList = new List<DialogueSpeed> { DialogueSpeed.SLOW, DialogueSpeed.DEFAULT, DialogueSpeed.FAST };
-        menu.closeOptionButton = Row("OptionsBack", "generalUI/back", false);
+        menu.closeOptionButton = Row("OptionsBack", "generalUI/back", null);
         menu.optionCanvasPanel.SetActive(false);
     }
 

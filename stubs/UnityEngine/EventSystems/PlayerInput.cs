@@ -55,7 +55,7 @@ namespace UnityEngine.EventSystems
             return field != null && field.Type(text);
         }
 
-        /// <summary>The active UI: one line per shown object with a text, a button, a toggle, another click handler or an input field, indented under the shown objects above it.</summary>
+        /// <summary>The active UI: one line per shown object with a text, a button, a toggle, a slider, another click handler or an input field, indented under the shown objects above it.</summary>
         public static List<string> Show()
         {
             var lines = new List<string>();
@@ -80,6 +80,8 @@ namespace UnityEngine.EventSystems
             if (button != null && button.enabled) parts.Add(button.IsInteractable() ? "[button]" : "[button, not interactable]");
             var toggle = go.GetComponent<Toggle>();
             if (toggle != null && toggle.enabled) parts.Add(toggle.isOn ? "[toggle on]" : "[toggle off]");
+            var slider = go.GetComponent<Slider>();
+            if (slider != null && slider.enabled) parts.Add("[slider " + slider.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "]");
             if (parts.Count == 0 && go.GetComponents<IPointerClickHandler>().Any(h => !(h is Behaviour b) || b.enabled)) parts.Add("[clickable]");
             var field = go.GetComponent<InputField>();
             if (field != null && field.enabled) parts.Add($"[input] \"{field.text}\"");

@@ -1,0 +1,54 @@
+using System.IO;
+using System.Linq;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>Options from the main menu: each change shows its value, the audio and texts follow, the settings file keeps them, the next start applies them.</summary>
+public class OptionsJobTests
+{
+    static readonly string[] NewProfile = { "wait 1", "click SelectLanguage", "wait 9", "key Space", "wait 2", "click ProfileSlot(Clone)", "wait 2",
+        "click NameInput", "type Alice", "click SubmitName", "wait 1", "click Yes", "wait 3" };
+    static readonly string[] LoadProfile = { "wait 9", "key Space", "wait 2", "click ProfileSlot(Clone)", "wait 1", "click LoadProfile", "wait 3" };
+
+    static float[] MusicVolumes => TG_AudioManager.Instance.normalBgmSources.Select(s => s.volume).ToArray();
+
+    [Fact]
+    public void OptionsChangeByClickAndKeyAndTheNextStartAppliesThem()
+    {
+        using var run = new GameRun();
+        run.Input(NewProfile);
+        run.Input("click OptionsButton", "wait 3", "click MusicPlus");
+        Assert.Contains("  MusicSlider [slider 0.9]", PlayerInput.Show());
+        run.Input("key Return", "wait 0.1", "key Return", "wait 0.1");
+        Assert.Contains("  MusicSlider [slider 1]", PlayerInput.Show());
+        Assert.All(MusicVolumes, v => Assert.Equal(1f, v));
+
+        run.Input("click LanguagePlus");
+        var shown = PlayerInput.Show();
+        Assert.Contains("  LanguageValue \"Bahasa Indonesia\"", shown);
+        Assert.Contains("  Label \"Musik\"", shown);
+        run.Input("key Return", "wait 0.1");
+        Assert.Contains("  LanguageValue \"English\"", PlayerInput.Show());
+        run.Input("click LanguageMinus", "click TextSpeedPlus");
+        Assert.Contains("  TextSpeedValue \"Cepat\"", PlayerInput.Show());
+        run.Input("key Return", "wait 0.1");
+        Assert.Contains("  TextSpeedValue \"Lambat\"", PlayerInput.Show());
+
+        run.Input("key Escape", "wait 3");
+        var saved = JsonUtility.FromJson<TG_SettingData>(File.ReadAllText(Path.Combine(run.DataDir, "SaveData", "SettingsData")));
+        Assert.Equal(("Indonesian", 1f, DialogueSpeed.SLOW), (saved.CurrentLanguage, saved.BGMVolume, saved.DialogueSpeed));
+
+        run.Restart();
+        run.Input("wait 1");
+        Assert.All(MusicVolumes, v => Assert.Equal(1f, v));
+        Assert.Equal("Indonesian", LocalizationManager.CurrentLanguage);
+        run.Input(LoadProfile);
+        run.Input("click OptionsButton", "wait 3");
+        shown = PlayerInput.Show();
+        Assert.Contains("  MusicSlider [slider 1]", shown);
+        Assert.Contains("  LanguageValue \"Bahasa Indonesia\"", shown);
+        Assert.Contains("  TextSpeedValue \"Lambat\"", shown);
+    }
+}
