@@ -193,6 +193,8 @@ namespace UnityEngine
         public string currentState { get; private set; }
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) => currentState = stateName;
         public void Play(int stateHash, int layer = -1, float normalizedTime = 0) => currentState = stateHash.ToString();
+        public void Rebind() { parameters.Clear(); currentState = null; }
+        public void StopPlayback() { }
     }
 
     public sealed class ParticleSystem : Component
@@ -200,7 +202,13 @@ namespace UnityEngine
         int maxParticles = 1000;
         bool emissionEnabled = true;
         float rateOverTime = 10;
-        public void Play() { }
+        bool playing;
+        public bool isPlaying => playing;
+        public void Play() => playing = true;
+        public void Play(bool withChildren) => playing = true;
+        public void Stop() => playing = false;
+        public void Stop(bool withChildren) => playing = false;
+        public void Clear() { }
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
 
