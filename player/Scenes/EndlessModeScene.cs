@@ -1,7 +1,299 @@
+using System;
+using System.Collections.Generic;
+using Fungus;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.UI;
+
 public static partial class SceneTable
 {
+    /// <summary>Endless mode: the mode select, the brewing with a customer's request, the status and result panels, the latte art, the phone and the pause menu.</summary>
     static void EndlessModeScene()
     {
         SceneBasics();
+        var inGame = new GameObject("InGameCanvas", typeof(Canvas)).transform;
+        var ui = new GameObject("UICanvas", typeof(Canvas)).transform;
+        var pause = new GameObject("PauseCanvas", typeof(Canvas)).transform;
+        var latteArtCanvas = new GameObject("LatteArtCanvas", typeof(Canvas)).transform;
+
+        var canvases = new GameObject("CanvasUIManager").AddComponent<TG_CanvasUIManager>();
+        canvases.singeltonDestroyOnLoad = true;
+        Set(canvases, "canvasIngame", inGame.GetComponent<Canvas>());
+        Set(canvases, "canvasUI", ui.GetComponent<Canvas>());
+        Set(canvases, "canvasUIGamePause", pause.GetComponent<Canvas>());
+        Set(canvases, "latteArtCanvas", latteArtCanvas.GetComponent<Canvas>());
+        Set(canvases, "inGameBackground", Ui("Background", inGame, typeof(Image)));
+
+        var manager = new GameObject("EndlessModeManager").AddComponent<TG_EndlessModeManager>();
+        manager.singeltonDestroyOnLoad = true;
+        manager.blackScreenImage = Ui("BlackScreen", ui, typeof(Image), typeof(CanvasGroup));
+        manager.drinkManager = EndlessBrewing(inGame, ui);
+        manager.endlessModeUIManager = EndlessUI(ui);
+        manager.endlessModeDialogManager = new GameObject("EndlessModeDialogManager").AddComponent<TG_EndlessModeDialogManager>();
+        manager.latteArtManager = LatteArt(latteArtCanvas);
+        manager.characterSelectManager = CharacterSelect(ui);
+        manager.cameraManager = new GameObject("CameraManager").AddComponent<TG_CameraManager>();
+        manager.rainParticleManager = new GameObject("RainParticleManager").AddComponent<TG_RainParticleManager>();
+        manager.backgroundAnimationManager = new GameObject("BackgroundAnimationManager").AddComponent<TG_BackgroundAnimationManager>();
+        manager.smartPhoneManager = Phone(ui);
+        manager.optionsUIManager = PauseMenu(pause, ui);
+
+        var say = Ui("SayDialog", ui, typeof(SayDialog), typeof(Writer), typeof(DialogInput));
+        Set(say.GetComponent<SayDialog>(), "nameText", Label(say.transform, "NameText", ""));
+        Set(say.GetComponent<SayDialog>(), "storyText", Label(say.transform, "StoryText", ""));
+        say.SetActive(false);
+    }
+
+    /// <summary>The pause menu of endless mode (the demo build's panel: resume, options, quit to the main menu) and its options rows.</summary>
+    static TG_OptionsUIManager PauseMenu(Transform pause, Transform ui)
+    {
+        var options = Ui("PauseMenu", pause, typeof(TG_OptionsUIManager)).GetComponent<TG_OptionsUIManager>();
+        Empty(options, "dialogueManager");
+        Empty(options, "inGamePausePanelNormal");
+        Empty(options, "inGamePausePanelExpo");
+        options.pauseGameButton = Button(ui, "PauseButton", null);
+        options.pauseOverlayPanel = Ui("PauseOverlay", options.transform, typeof(Image));
+        var panel = Ui("PausePanel", options.transform, typeof(TG_InGamePausePanel)).GetComponent<TG_InGamePausePanel>();
+        panel.gamePausedPanel = panel.gameObject;
+        panel.resumeGameButton = Button(panel.transform, "ResumeButton", null, "generalUI/resume");
+        panel.optionsMenuButton = Button(panel.transform, "OptionsButton", null, "generalUI/options");
+        panel.quitGameButton = Button(panel.transform, "QuitToMainMenuButton", null, "generalUI/mainMenu");
+        panel.gameObject.SetActive(false);
+        options.inGamePausePanelDemo = panel;
+        options.optionsCanvasPanel = Ui("OptionsPanel", options.transform);
+        options.optionButtonPanel = options.optionsCanvasPanel.AddComponent<TG_OptionsButtonPanel>();
+        options.closeOptionsMenuButton = Button(options.optionsCanvasPanel.transform, "CloseOptionsButton", null, "generalUI/back");
+        foreach (var row in new[] { "resolutionContent", "languageContent", "sfxContent", "bgmContent", "ambienceContent", "fullScreenContent", "textSpeedContent", "autoDialogueContent", "skipTextDialogueContent" })
+            Set(options, row, Ui(row, options.optionsCanvasPanel.transform, typeof(TG_OptionButtonContent)).GetComponent<TG_OptionButtonContent>());
+        options.optionsCanvasPanel.SetActive(false);
+        return options;
+    }
+
+    /// <summary>The brew canvas of endless mode: the customer's chat balloon, the ingredients, reset, hot/cold and the glass with serve, trash and latte art.</summary>
+    static TG_EndlessModeDrinkManager EndlessBrewing(Transform inGame, Transform ui)
+    {
+        var drink = Ui("BrewCanvas", ui, typeof(TG_EndlessModeDrinkManager)).GetComponent<TG_EndlessModeDrinkManager>();
+        Set(drink, "canvasBrew", drink.gameObject);
+        var brew = Ui("BrewPanel", drink.transform).transform;
+        Set(drink, "brewCanvas", brew);
+        Set(drink, "brewingPanel", brew);
+        var ingredients = Ui("Ingredients", drink.transform).transform;
+        Set(drink, "ingredientsCanvas", ingredients);
+        var balloon = Ui("ChatBalloon", drink.transform).transform;
+        Set(drink, "chatBallonCanvas", balloon);
+        Set(drink, "chatBallonBrewingText", Label(balloon, "ChatBalloonText", ""));
+        Set(drink, "backgroundBlackLayerBrewImage", Ui("BrewBlackLayer", drink.transform, typeof(Image)).GetComponent<Image>());
+        var buttons = new List<Button>();
+        var slots = new List<Image>();
+        foreach (var ingredient in new[] { TG_Static.Ingredients.coffee, TG_Static.Ingredients.milk, TG_Static.Ingredients.chocolate })
+        {
+            var button = GameButton<TG_IngredientButton>(ingredients, ingredient + "Button", null);
+            button.value = ingredient;
+            Set(button, "drinkManager", drink);
+            buttons.Add(button.button);
+            slots.Add(Ui("Slot" + (slots.Count + 1), brew, typeof(Image)).GetComponent<Image>());
+        }
+        Set(drink, "ingredientsButtons", buttons.ToArray());
+        Set(drink, "ingredientSlotImages", slots.ToArray());
+        drink.resetBrewingButton = Button(brew, "ResetBrewButton", null);
+        drink.hotcoldButton = GameButton<TG_Button>(brew, "HotColdButton", null);
+
+        var result = Ui("BrewResult", drink.transform, typeof(TG_BrewResultPanelUI)).GetComponent<TG_BrewResultPanelUI>();
+        drink.brewResultPanelUI = result;
+        result.rootPanel = (RectTransform)result.transform;
+        result.topButtonPanel = (RectTransform)Ui("TopButtons", result.transform).transform;
+        result.bottomButtonPanel = (RectTransform)Ui("BottomButtons", result.transform).transform;
+        Set(result, "normalButtonPanel", new[] { result.bottomButtonPanel.gameObject });
+        Set(result, "reverseButtonPanel", new[] { Ui("ReverseButtons", result.transform) });
+        result.currentButtonServeItButton = GlassButton<TG_Button>(result.bottomButtonPanel, "ServeButton").button;
+        result.currentButtonTrashIt = GlassButton<TG_TrashItButton>(result.bottomButtonPanel, "TrashButton");
+        Set(result, "serveItButton", new[] { result.currentButtonServeItButton });
+        Set(result, "trashItButton", new[] { result.currentButtonTrashIt });
+        result.latteArtButton = GlassButton<TG_Button>(result.topButtonPanel, "LatteArtButton").button;
+        result.giveItemButton = GlassButton<TG_Button>(result.topButtonPanel, "GiveItemButton").button;
+        var glass = Ui("Glass", result.transform, typeof(TG_DrinkImageUI)).GetComponent<TG_DrinkImageUI>();
+        Set(glass, "drinkBaseImage", Ui("Drink", glass.transform, typeof(Image)).GetComponent<Image>());
+        Set(glass, "latteArtWaterRawImage", Ui("LatteArtOnDrink", glass.transform, typeof(RawImage)).GetComponent<RawImage>());
+        Set(result, "_drinkImageUI", glass);
+        Empty(result, "CurrentSelectedInventory");
+        Set(result, "drinkNameText", Label(result.transform, "DrinkName", ""));
+
+        var request = new GameObject("RequestDrinkManager").AddComponent<TG_EndlessModeRequestDrinkManager>();
+        drink.requestDrinkManager = request;
+        Set(request, "objectCharacterSpawnCanvas", inGame.gameObject);
+        Set(request, "stageCharacterSpawn", Ui("CharacterPosition", inGame).transform);
+        var character = Engine.Prefab(() => Ui("Character", null, typeof(SkeletonAnimation), typeof(TG_CharacterSpineData)));
+        character.GetComponent<SkeletonAnimation>().skeletonDataAsset = null;
+        Set(request, "characterPrefab", character);
+        Empty(request, "characterSpawn");
+        Set(request, "freeBrewCharacterData", DataAssets.Load<TG_ScriptableCharacterData>("CharacterRen"));
+        Set(request, "baseIngredients", new List<TG_ScriptableIngredient> { DataAssets.Load<TG_ScriptableIngredient>("IngredientCoffee"), DataAssets.Load<TG_ScriptableIngredient>("IngredientChocolate") });
+        Set(request, "ingredients", new List<TG_ScriptableIngredient>(DataAssets.Load<TG_IngredientLibrarySO>("IngredientLibrary").DataList));
+        Set(request, "_predefinedDrinksLibrarySo", DataAssets.Load<TG_PredefinedDrinkLibrarySO>("PredefinedDrinkLibrary"));
+        Set(request, "characterListLibrarySo", DataAssets.Load<TG_CharacterDataLibrarySO>("EndlessCharacterPool"));
+        return drink;
+    }
+
+    /// <summary>A slot the scene file leaves empty: after the engine fills the blank slots, its blank child goes and the slot is cleared.</summary>
+    static void Empty(Component target, string field)
+    {
+        void Clear(string scene)
+        {
+            Engine.SceneBuilt -= Clear;
+            var blank = target.transform.Find(field);
+            if (blank) UnityEngine.Object.DestroyImmediate(blank.gameObject);
+            Set(target, field, null);
+        }
+        Engine.SceneBuilt += Clear;
+    }
+
+    /// <summary>The endless mode's own panels: mode select, timer and order counts, result, end run.</summary>
+    static TG_EndlessModeUIManager EndlessUI(Transform ui)
+    {
+        var endless = Ui("EndlessUI", ui, typeof(TG_EndlessModeUIManager)).GetComponent<TG_EndlessModeUIManager>();
+        endless.blackPanel = Ui("LoadingBlackPanel", endless.transform, typeof(Image));
+        var status = Ui("StatusPanel", endless.transform, typeof(TG_EndlessModeStatusPanel)).GetComponent<TG_EndlessModeStatusPanel>();
+        endless.inGameStatusPanel = status;
+        status.timerPanel = Ui("TimerPanel", status.transform);
+        status.statusOrderPanel = Ui("OrdersPanel", status.transform);
+        status.timeAddedNotificationPanel = Ui("TimeAdded", status.transform);
+        Set(endless, "timerText", Label(status.timerPanel.transform, "Timer", ""));
+        Set(endless, "timerBar", Ui("TimerBar", status.timerPanel.transform, typeof(Image)).GetComponent<Image>());
+        Set(endless, "correctOrderText", Label(status.statusOrderPanel.transform, "CorrectOrders", ""));
+        Set(endless, "wrongOrderText", Label(status.statusOrderPanel.transform, "WrongOrders", ""));
+        Set(endless, "timerAddedPanel", status.timeAddedNotificationPanel.transform);
+        Set(endless, "timerAdedText", Label(status.timeAddedNotificationPanel.transform, "TimeAddedText", ""));
+
+        endless.otptionsGameModePanel = Ui("SelectModePanel", endless.transform);
+        Set(endless, "freeBrewModeButton", ModeButton(endless.otptionsGameModePanel.transform, "FreeBrewButton"));
+        Set(endless, "challengeModeButton", ModeButton(endless.otptionsGameModePanel.transform, "ChallengeButton"));
+        Set(endless, "backToMainMenuButton", Button(endless.otptionsGameModePanel.transform, "BackToMainMenuButton", null));
+
+        endless.resultPanel = Ui("ResultPanel", endless.transform);
+        Set(endless, "correctOrderResultText", Label(endless.resultPanel.transform, "CorrectResult", ""));
+        Set(endless, "wrongOrderResultText", Label(endless.resultPanel.transform, "WrongResult", ""));
+        Set(endless, "backToSelectModeButton", Button(endless.resultPanel.transform, "BackToSelectModeButton", null));
+        Set(endless, "continueNextLevelButton", Button(endless.resultPanel.transform, "ContinueButton", null));
+        var endRun = Ui("EndRunPanel", endless.transform);
+        Set(endless, "endRunButton", Button(endRun.transform, "EndRunButton", null));
+        endRun.SetActive(false);
+        status.gameObject.SetActive(false);
+        return endless;
+    }
+
+    /// <summary>A button of the glass, with the animator its joystick and mouse looks play on.</summary>
+    static T GlassButton<T>(Transform parent, string name) where T : TG_Button
+    {
+        var button = GameButton<T>(parent, name, null);
+        button.gameObject.AddComponent<Animator>();
+        return button;
+    }
+
+    static TG_SelectModeEndlessModeButton ModeButton(Transform parent, string name)
+    {
+        var button = GameButton<TG_SelectModeEndlessModeButton>(parent, name, null);
+        button.lockPanel = Ui("Lock", button.transform);
+        return button;
+    }
+
+    /// <summary>Free brew's character select: an item prefab for each unlocked character of the pool.</summary>
+    static TG_CharacterSelectManager CharacterSelect(Transform ui)
+    {
+        var select = Ui("CharacterSelect", ui, typeof(TG_CharacterSelectManager)).GetComponent<TG_CharacterSelectManager>();
+        Set(select, "_openCharacterSelectButton", Button(select.transform, "CharacterSelectButton", null));
+        select.OpenCharacterSelectButton.gameObject.SetActive(false);
+        var panel = Ui("CharacterSelectPanel", select.transform);
+        Set(select, "_characterSelectCanvas", panel);
+        Set(select, "_closeCharacterSelectButton", Button(panel.transform, "CloseCharacterSelectButton", null));
+        Set(select, "characterItemContainer", Ui("Characters", panel.transform).transform);
+        Set(select, "_characterDataPoolLibrarySo", DataAssets.Load<TG_CharacterDataLibrarySO>("EndlessCharacterPool"));
+        Set(select, "prefabCharacterItem", Engine.Prefab(() =>
+        {
+            var item = Ui("CharacterItem", null, typeof(Image), typeof(Button), typeof(TG_CharacterSelectItemUI)).GetComponent<TG_CharacterSelectItemUI>();
+            Set(item, "characterImage", item.GetComponent<Image>());
+            Set(item, "characterButton", item.GetComponent<Button>());
+            return item;
+        }));
+        panel.SetActive(false);
+        return select;
+    }
+
+    /// <summary>The latte art: the cup's picture from the fluid simulation, the pour, etch and stencil tools, and its buttons.</summary>
+    static LatteArtManager LatteArt(Transform canvas)
+    {
+        var latteArt = new GameObject("LatteArtManager").AddComponent<LatteArtManager>();
+        var texture = new RenderTexture(256, 256, 0);
+        latteArt.latteArtCam = new GameObject("LatteArtCamera").AddComponent<Camera>();
+        latteArt.latteArtCam.targetTexture = texture;
+        latteArt.parentFluid = new GameObject("Fluid");
+        latteArt.parentInfluencers = new GameObject("Influencers");
+        Set(latteArt, "fluidSimPrefab", Engine.Prefab(() => new GameObject("FluidSim").AddComponent<FluidSimScript>()));
+        T Tool<T>(string name) where T : LatteArtTools
+        {
+            var tool = new GameObject(name, typeof(FluidSimInfluenceActor), typeof(T)).GetComponent<T>();
+            tool.actor = tool.GetComponent<FluidSimInfluenceActor>();
+            return tool;
+        }
+        var tools = new[] { Tool<PourMilkLatteArt>("PourMilk"), Tool<PourMilkLatteArt>("PourMilkFoam") };
+        var etch = Tool<EtchLatteArt>("Etch");
+        var stencil = Tool<StencilsLatteArt>("Stencil");
+        foreach (var tool in new LatteArtTools[] { tools[0], tools[1], etch, stencil }) tool.transform.SetParent(latteArt.parentInfluencers.transform, false);
+        Set(latteArt, "pourMilkLatteArt", tools);
+        Set(latteArt, "smudgeLatteArt", etch);
+        Set(latteArt, "stencilLatteArt", stencil);
+        stencil.StencilsDataList = new List<StencilsLatteArt.StencilData> { new StencilsLatteArt.StencilData { Stencil = new Sprite(), Plate = new Sprite(), Icon = new Sprite() } };
+
+        var ui = Ui("LatteArtUI", canvas, typeof(LatteArtUIManager)).GetComponent<LatteArtUIManager>();
+        latteArt.latteArtUIManager = ui;
+        ui.latteArtCanvasPanel = canvas.GetComponent<Canvas>();
+        var panel = Ui("LatteArtPanel", ui.transform);
+        Set(ui, "latteArtPanel", panel);
+        Set(stencil, "StencilPlate", Ui("StencilPlate", panel.transform, typeof(Image)).transform);
+        var cup = Ui("Cup", panel.transform, typeof(Image)).GetComponent<Image>();
+        latteArt.latteArtCupMasking = cup;
+        ui.cupMaskingImage = cup;
+        latteArt.latteArtRawImage = Ui("LatteArtPicture", cup.transform, typeof(RawImage), typeof(RawImageInteractionLatteArt)).GetComponent<RawImage>();
+        latteArt.latteArtRawImage.texture = texture;
+        Set(latteArt, "rawImageInteractionLatte", latteArt.latteArtRawImage.GetComponent<RawImageInteractionLatteArt>());
+        Button ToolButton(string name)
+        {
+            var button = Button(panel.transform, name, null);
+            button.gameObject.AddComponent<Animator>();
+            return button;
+        }
+        ui.pourMilkButton = ToolButton("PourMilkButton");
+        ui.smudgeButton = ToolButton("EtchButton");
+        ui.stencilsButton = ToolButton("StencilButton");
+        ui.resetButton = ToolButton("ResetLatteArtButton");
+        ui.invertFlowButton = ToolButton("InvertFlowButton");
+        ui.serveLatteArtButton = ToolButton("ServeLatteArtButton");
+        ui.actionText = Label(panel.transform, "ActionText", "");
+        ui.toogleLatteArtToolsManager = ui.gameObject.AddComponent<ToogleLatteArtToolsManager>();
+        Set(ui.toogleLatteArtToolsManager, "toolsButton", new[] { ui.pourMilkButton, ui.smudgeButton, ui.stencilsButton });
+        return latteArt;
+    }
+
+    // TEMP: the phone as the in-game scene builds it, until that builder is shared
+    static TG_SmartPhoneManager Phone(Transform canvas)
+    {
+        var phone = Ui("SmartPhone", canvas, typeof(TG_SmartPhoneManager)).GetComponent<TG_SmartPhoneManager>();
+        phone.socialMediaScreenPanel = Ui("SocialMediaApp", phone.transform, typeof(TG_SocialMediaNewApp)).GetComponent<TG_SocialMediaNewApp>();
+        var friends = Ui("Friends", phone.socialMediaScreenPanel.transform, typeof(TG_SocialMediaFriendsListUI)).GetComponent<TG_SocialMediaFriendsListUI>();
+        Set(friends, "friendsListPrefab", Engine.Prefab(() => new GameObject("FriendListItem", typeof(RectTransform), typeof(TG_FriendListPrefabUI))));
+        Set(phone.socialMediaScreenPanel, "socialMediaFriendsListUI", friends);
+        phone.musicScreenPanel = Ui("MusicApp", phone.transform, typeof(TG_MusicApp)).GetComponent<TG_MusicApp>();
+        Set(phone.musicScreenPanel, "scriptableMusicSongAppsLibrarySO", DataAssets.Load<TG_MusicLibrarySO>("MusicLibrary"));
+        Empty(phone.musicScreenPanel, "scriptableDlcMusicSongAppsLibrarySO");
+        phone.recipesDrinkScreenpanel = Ui("DrinkRecipesApp", phone.transform, typeof(TG_DrinkRecipesApp)).GetComponent<TG_DrinkRecipesApp>();
+        phone.newsPaperScreenPanel = Ui("NewspaperApp", phone.transform, typeof(TG_NewspaperApp)).GetComponent<TG_NewspaperApp>();
+        Empty(phone, "smartphoneDateText");
+        Set(phone, "smartPhoneBGPanel", Ui("SmartPhoneBG", phone.transform, typeof(Button)));
+        Engine.FillSlots(phone.gameObject);
+        Engine.FillSlots(phone.gameObject);
+        Set(phone.GetComponentInChildren<TG_MusicAppPlaylistUI>(true), "playlistSongPrefab",
+            Engine.Prefab(() => new GameObject("PlaylistSong", typeof(RectTransform), typeof(Button), typeof(TG_PlaylistSongUI))));
+        foreach (var button in phone.GetComponentsInChildren<Button>(true))
+            if (button.image == null) button.image = button.GetComponent<Image>() ?? button.gameObject.AddComponent<Image>();
+        return phone;
     }
 }

@@ -32,7 +32,7 @@ public class FluidSimScript : MonoBehaviour
         foreach (FluidSimInfluenceActor actor in FindObjectsOfType<FluidSimInfluenceActor>())
         {
             fluidInfluenceClass d = actor.fluidDetails;
-            if (!actor.enabled || d.colorValue.a <= 0) continue;
+            if (!actor.enabled || d.colorSize <= 0 || d.colorValue.a <= 0) continue;
             Vector3 p = transform.InverseTransformPoint(actor.transform.position);
             int cx = (int)((p.x / PlaneSize + 0.5f) * Size), cy = (int)((p.z / PlaneSize + 0.5f) * Size);
             int r = Mathf.Max(1, (int)(d.colorSize * Size));
