@@ -122,7 +122,12 @@ public static partial class SceneTable
         drink.requestDrinkManager = request;
         Set(request, "objectCharacterSpawnCanvas", inGame.gameObject);
         Set(request, "stageCharacterSpawn", Ui("CharacterPosition", inGame).transform);
-        var character = Engine.Prefab(() => Ui("Character", null, typeof(SkeletonAnimation), typeof(TG_CharacterSpineData)));
+        var character = Engine.Prefab(() =>
+        {
+            var spine = Ui("Character", null, typeof(SkeletonAnimation), typeof(TG_CharacterSpineData)).GetComponent<TG_CharacterSpineData>();
+            spine.skeletonAnimation = spine.GetComponent<SkeletonAnimation>();
+            return spine.gameObject;
+        });
         character.GetComponent<SkeletonAnimation>().skeletonDataAsset = null;
         Set(request, "characterPrefab", character);
         Empty(request, "characterSpawn");
