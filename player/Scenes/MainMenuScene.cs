@@ -18,7 +18,7 @@ public static partial class SceneTable
         menu.mainMenuGamePanelExpo = MenuPanel(canvas, "ExpoMenuButtons");
         menu.closeGameButton = Button(canvas, "QuitButton", "", "generalUI/quit");
         menu.openModMenuButton = GameButton<TG_Button>(canvas, "ModsButton", "generalUI/mods");
-        menu.modMenuPanel = Panel<TG_ModManagerUI>(canvas, "ModsPanel", "canvas");
+        menu.modMenuPanel = ModMenu(canvas);
         menu.switchEpisodeUI = Panel<TG_SwitchEpisodeUI>(canvas, "SwitchEpisodePanel", "switchEpisodeCanvasPanel");
         menu.switchEpisodeButton = GameButton<TG_ChangeEpisodeButton>(canvas, "SwitchEpisodeButton", null);
         menu.switchEpisodeButton.gameObject.SetActive(false);
@@ -96,6 +96,25 @@ public static partial class SceneTable
         achievements.gameObject.SetActive(false);
         extras.achievementMenuManager = achievements;
         menu.extrasMenuPanel = extras;
+    }
+
+    /// <summary>The mod menu: all mods and the active ones, a row per mod, and its close button.</summary>
+    static TG_ModManagerUI ModMenu(Transform canvas)
+    {
+        var mods = Panel<TG_ModManagerUI>(canvas, "ModsPanel", "canvas");
+        Set(mods, "closeButton", Button(mods.transform, "ModsCloseButton", "", "generalUI/back"));
+        Set(mods, "allModListUI", mods.lastUITabActive = ModList(mods.transform, "AllMods", false));
+        Set(mods, "currentActiveModListUI", ModList(mods.transform, "ActiveMods", true));
+        return mods;
+    }
+
+    /// <summary>A list of mods; the engine fills its content panel and a row's texts and images.</summary>
+    static TG_ModContentListPanelUI ModList(Transform parent, string name, bool reorderable)
+    {
+        var list = Ui(name, parent, typeof(TG_ModContentListPanelUI)).GetComponent<TG_ModContentListPanelUI>();
+        Set(list, "reorderable", reorderable);
+        Set(list, "modlistItemUIPrefab", Engine.Prefab(() => GameButton<TG_ModListItemUI>(null, "ModRow", null)));
+        return list;
     }
 
     static void ProfileSelect(Transform canvas)
