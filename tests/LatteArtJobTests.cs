@@ -15,7 +15,7 @@ public class LatteArtJobTests
         run.Input("click coffeeButton", "click coffeeButton", "click milkButton", "wait 2", "click LatteArtButton", "wait 2");
         Assert.Equal("ActionText \"Pour the milk\"", EndlessJobTests.Shown("ActionText"));
 
-        run.Input("click LatteArtPicture", "key Mouse0", "wait 1", "click ServeLatteArtButton", "wait 2");
+        run.Input("click LatteArtPicture", "wait 1", "click ServeLatteArtButton", "wait 2");
         var onDrink = Object.FindObjectsOfType<RawImage>().Single(image => image.name == "LatteArtOnDrink");
         var picture = (Texture2D)onDrink.texture;
         var coffee = picture.GetPixel(0, 0);

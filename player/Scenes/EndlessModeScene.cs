@@ -58,6 +58,8 @@ public static partial class SceneTable
         panel.resumeGameButton = Button(panel.transform, "ResumeButton", null, "generalUI/resume");
         panel.optionsMenuButton = Button(panel.transform, "OptionsButton", null, "generalUI/options");
         panel.quitGameButton = Button(panel.transform, "QuitToMainMenuButton", null, "generalUI/mainMenu");
+        Empty(panel, "saveGameButton");
+        Empty(panel, "loadGameButton");
         panel.gameObject.SetActive(false);
         options.inGamePausePanelDemo = panel;
         options.optionsCanvasPanel = Ui("OptionsPanel", options.transform);
@@ -170,17 +172,17 @@ public static partial class SceneTable
         Set(endless, "timerAdedText", Label(status.timeAddedNotificationPanel.transform, "TimeAddedText", ""));
 
         endless.otptionsGameModePanel = Ui("SelectModePanel", endless.transform);
-        Set(endless, "freeBrewModeButton", ModeButton(endless.otptionsGameModePanel.transform, "FreeBrewButton"));
-        Set(endless, "challengeModeButton", ModeButton(endless.otptionsGameModePanel.transform, "ChallengeButton"));
-        Set(endless, "backToMainMenuButton", Button(endless.otptionsGameModePanel.transform, "BackToMainMenuButton", null));
+        Set(endless, "freeBrewModeButton", ModeButton(endless.otptionsGameModePanel.transform, "FreeBrewButton", "endlessModeUI/freeBrew"));
+        Set(endless, "challengeModeButton", ModeButton(endless.otptionsGameModePanel.transform, "ChallengeButton", "endlessModeUI/challenge"));
+        Set(endless, "backToMainMenuButton", Button(endless.otptionsGameModePanel.transform, "BackToMainMenuButton", null, "generalUI/mainMenu"));
 
         endless.resultPanel = Ui("ResultPanel", endless.transform);
         Set(endless, "correctOrderResultText", Label(endless.resultPanel.transform, "CorrectResult", ""));
         Set(endless, "wrongOrderResultText", Label(endless.resultPanel.transform, "WrongResult", ""));
-        Set(endless, "backToSelectModeButton", Button(endless.resultPanel.transform, "BackToSelectModeButton", null));
-        Set(endless, "continueNextLevelButton", Button(endless.resultPanel.transform, "ContinueButton", null));
+        Set(endless, "backToSelectModeButton", Button(endless.resultPanel.transform, "BackToSelectModeButton", null, "generalUI/back"));
+        Set(endless, "continueNextLevelButton", Button(endless.resultPanel.transform, "ContinueButton", null, "generalUI/continue"));
         var endRun = Ui("EndRunPanel", endless.transform);
-        Set(endless, "endRunButton", Button(endRun.transform, "EndRunButton", null));
+        Set(endless, "endRunButton", Button(endRun.transform, "EndRunButton", null, "endlessModeUI/endRun"));
         endRun.SetActive(false);
         status.gameObject.SetActive(false);
         return endless;
@@ -194,9 +196,9 @@ public static partial class SceneTable
         return button;
     }
 
-    static TG_SelectModeEndlessModeButton ModeButton(Transform parent, string name)
+    static TG_SelectModeEndlessModeButton ModeButton(Transform parent, string name, string term)
     {
-        var button = GameButton<TG_SelectModeEndlessModeButton>(parent, name, null);
+        var button = GameButton<TG_SelectModeEndlessModeButton>(parent, name, term);
         button.lockPanel = Ui("Lock", button.transform);
         return button;
     }
