@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Fungus;
 using Spine.Unity;
@@ -38,10 +37,9 @@ public static partial class SceneTable
         manager.smartPhoneManager = Phone(ui);
         manager.optionsUIManager = PauseMenu(pause, ui);
 
-        var say = Ui("SayDialog", ui, typeof(SayDialog), typeof(Writer), typeof(DialogInput));
-        Set(say.GetComponent<SayDialog>(), "nameText", Label(say.transform, "NameText", ""));
-        Set(say.GetComponent<SayDialog>(), "storyText", Label(say.transform, "StoryText", ""));
-        say.SetActive(false);
+        var say = Ui("SayDialog", ui, typeof(SayDialog), typeof(Writer), typeof(DialogInput)).GetComponent<SayDialog>();
+        Set(say, "nameText", Label(say.transform, "NameText", ""));
+        Set(say, "storyText", Label(say.transform, "StoryText", ""));
     }
 
     /// <summary>The pause menu of endless mode (the demo build's panel: resume, options, quit to the main menu) and its options rows.</summary>
@@ -280,7 +278,7 @@ public static partial class SceneTable
         return latteArt;
     }
 
-    // TEMP: the phone as the in-game scene builds it, until that builder is shared
+    /// <summary>The phone with its four apps, filled deeper than the blank slots reach; the music app's songs and playlist prefab; no date, as endless mode has no day.</summary>
     static TG_SmartPhoneManager Phone(Transform canvas)
     {
         var phone = Ui("SmartPhone", canvas, typeof(TG_SmartPhoneManager)).GetComponent<TG_SmartPhoneManager>();
