@@ -294,7 +294,6 @@ public static partial class SceneTable
         Empty(phone, "smartphoneDateText");
         Set(phone, "smartPhoneBGPanel", Ui("SmartPhoneBG", phone.transform, typeof(Button)));
         Engine.FillSlots(phone.gameObject);
-        Engine.FillSlots(phone.gameObject);
         Set(phone.GetComponentInChildren<TG_MusicAppPlaylistUI>(true), "playlistSongPrefab",
             Engine.Prefab(() => new GameObject("PlaylistSong", typeof(RectTransform), typeof(Button), typeof(TG_PlaylistSongUI))));
         foreach (var button in phone.GetComponentsInChildren<Button>(true))
