@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class SceneTable
 {
@@ -7,12 +6,11 @@ public static partial class SceneTable
     static void DailyCutScene()
     {
         SceneBasics();
-        var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
-        var manager = new GameObject("TG_CutSceneAnimationManager").AddComponent<TG_CutSceneAnimationManager>();
-        Set(manager, "dialogueText", UiChild<Text>(canvas, "DayText"));
-        var pressAny = UiChild<TG_BlinkingText>(canvas, "PressAnyKey");
-        pressAny.blinkTextArea = pressAny.gameObject.AddComponent<Text>();
-        pressAny.blinkTextArea.text = "Press any key";
+        var canvas = new GameObject("Canvas", typeof(Canvas)).transform;
+        var manager = new GameObject("CutSceneAnimationManager").AddComponent<TG_CutSceneAnimationManager>();
+        Set(manager, "dialogueText", Label(canvas, "DayText", ""));
+        var pressAny = Ui("PressAnyKey", canvas, typeof(TG_BlinkingText)).GetComponent<TG_BlinkingText>();
+        pressAny.blinkTextArea = Label(pressAny.transform, "Text", "", "generalUI/pressAnyButtonPC");
         Set(manager, "pressAnyText", pressAny);
         Set(manager, "hsvMaterial", new Material((Shader)null) { name = "SkyHSV" });
         Set(manager, "moonSpriteRenderer", new GameObject("Moon").AddComponent<SpriteRenderer>());

@@ -1,16 +1,26 @@
 using System.Collections.Generic;
+using _TorroVia.CoffeeTalk2.Smartphone.DrinkApp;
 using Fungus;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static partial class SceneTable
 {
-    /// <summary>The café: the game manager with its sub-managers, the day flowcharts, the dialogue, the newspaper, the brewing and the pause menu.</summary>
+    /// <summary>The café: the game manager with its sub-managers, the day flowcharts with the characters and stage, the dialogue,
+    /// the newspaper, the brewing, the phone and the pause menu.</summary>
     static void InGameScene()
     {
         SceneBasics();
-        var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+        var inGame = new GameObject("InGameCanvas", typeof(Canvas)).transform;
+        var ui = new GameObject("UICanvas", typeof(Canvas)).transform;
+        var pause = new GameObject("PauseCanvas", typeof(Canvas)).transform;
+        var latteArtCanvas = new GameObject("LatteArtCanvas", typeof(Canvas)).transform;
+        var canvases = new GameObject("CanvasUIManager").AddComponent<TG_CanvasUIManager>();
+        canvases.singeltonDestroyOnLoad = true;
+        Set(canvases, "canvasIngame", inGame.GetComponent<Canvas>());
+        Set(canvases, "canvasUI", ui.GetComponent<Canvas>());
+        Set(canvases, "canvasUIGamePause", pause.GetComponent<Canvas>());
+        Set(canvases, "latteArtCanvas", latteArtCanvas.GetComponent<Canvas>());
 
         var flowcharts = new List<Flowchart>();
         foreach (var name in new[] { "Day1Flowchart", "Day2Flowchart", "DayAfterCreditsFlowchart", "EndDayFlowchart" })
@@ -19,95 +29,315 @@ public static partial class SceneTable
             go.SetActive(name == "EndDayFlowchart");
             flowcharts.Add(go.AddComponent<Flowchart>());
         }
+        var stage = Ui("Stage", inGame, typeof(Stage)).GetComponent<Stage>();
+        stage.Positions.Add((RectTransform)Ui("Left", stage.transform).transform);
+        stage.Positions.Add((RectTransform)Ui("Right", stage.transform).transform);
+        CharacterSpine Character(string name, string data)
+        {
+            var character = new GameObject(name).AddComponent<CharacterSpine>();
+            character.NameText = name;
+            character.dialogueNameId = name;
+            character.characterData = data == null ? null : DataAssets.Load<TG_ScriptableCharacterData>(data);
+            return character;
+        }
+        Character("Aiko", "CharacterAiko");
+        Character("Ren", "CharacterRen");
 
-        var saveLoad = new GameObject("TG_SaveLoadInGameManager").AddComponent<TG_SaveLoadInGameManager>();
+        var saveLoad = new GameObject("SaveLoadInGameManager").AddComponent<TG_SaveLoadInGameManager>();
         saveLoad.flowcharts = flowcharts;
         saveLoad.afterCreditsFlowchart = flowcharts[2];
         saveLoad.endDayFlowchart = flowcharts[3];
+        saveLoad.baristaData = Character("Barista", null);
 
-        var drink = Brewing(canvas);
-        var dialogue = new GameObject("TG_DialogueManager").AddComponent<TG_DialogueManager>();
-        dialogue.drinkManager = drink;
-
-        var game = new GameObject("TG_GameManager").AddComponent<TG_GameManager>();
+        var game = new GameObject("GameManager").AddComponent<TG_GameManager>();
         game.singeltonDestroyOnLoad = true;
         game.saveLoadInGameManager = saveLoad;
-        game.dialogueManager = dialogue;
-        game.drinkManager = drink;
-        game.blackScreenImage = UiChild<Image>(canvas, "BlackScreen").gameObject;
-        game.newspaperManager = new GameObject("TG_NewspaperManager").AddComponent<TG_NewspaperManager>();
-        game.rainParticleManager = new GameObject("TG_RainParticleManager").AddComponent<TG_RainParticleManager>();
-        game.backgroundAnimationManager = new GameObject("TG_BackgroundAnimationManager").AddComponent<TG_BackgroundAnimationManager>();
-        game.optionsUIManager = new GameObject("TG_OptionsUIManager").AddComponent<TG_OptionsUIManager>();
-        game.smartPhoneManager = SmartPhone(canvas);
-        game.chatLogManager = new GameObject("TG_ChatLogManager").AddComponent<TG_ChatLogManager>();
-        game.cameraManager = new GameObject("TG_CameraManager").AddComponent<TG_CameraManager>();
-        game.inGameLocalizationManager = new GameObject("TG_InGameLocalizationManager").AddComponent<TG_InGameLocalizationManager>();
-        game.latteArtManager = new GameObject("LatteArtManager").AddComponent<LatteArtManager>();
-        new GameObject("TG_CanvasUIManager").AddComponent<TG_CanvasUIManager>().singeltonDestroyOnLoad = true;
-        new GameObject("TG_InventoryManager").AddComponent<TG_InventoryManager>().singeltonDestroyOnLoad = true;
-        new GameObject("TG_LightManager").AddComponent<TG_LightManager>().singeltonDestroyOnLoad = true;
+        game.blackScreenImage = Ui("BlackScreen", ui, typeof(Image), typeof(CanvasGroup));
+        game.drinkManager = InGameBrewing(ui);
+        game.dialogueManager = Dialogue(ui, game.drinkManager);
+        game.newspaperManager = Newspaper(ui);
+        game.smartPhoneManager = Phone(ui);
+        game.optionsUIManager = PauseMenu(pause);
+        var save = Ui("SaveLoad", pause, typeof(TG_SaveMenuManager)).GetComponent<TG_SaveMenuManager>();
+        save.calendarUIManager = Ui("Calendar", save.transform, typeof(TG_CalendarUIManager)).GetComponent<TG_CalendarUIManager>();
+        save.calendarUIManager.saveMenuManager = save;
+        save.calendarCanvasPanel = save.calendarUIManager.gameObject;
+        save.calendarCanvasPanel.SetActive(false);
+        game.saveMenuManager = save;
+        Set(game.optionsUIManager, "dialogueManager", game.dialogueManager);
+        game.newspaperManager.newspaperApp = game.smartPhoneManager.newsPaperScreenPanel;
+        game.ToBeContinuedScreen = Ui("ToBeContinued", ui);
+        game.ToBeContinuedText = Label(game.ToBeContinuedScreen.transform, "ToBeContinuedText", "To be continued").gameObject;
+        game.ToBeContinuedButton = Button(game.ToBeContinuedScreen.transform, "ToBeContinuedButton", null);
+        game.ToBeContinuedScreen.SetActive(false);
+        game.thankYouScreen = Ui("ThankYou", ui);
+        game.thankYouButton = Button(game.thankYouScreen.transform, "ThankYouButton", null);
+        game.wishListUsButton = Button(game.thankYouScreen.transform, "WishlistButton", null);
+        game.thankYouScreen.SetActive(false);
+        game.rainParticleManager = new GameObject("RainParticleManager").AddComponent<TG_RainParticleManager>();
+        game.backgroundAnimationManager = new GameObject("BackgroundAnimationManager").AddComponent<TG_BackgroundAnimationManager>();
+        game.chatLogManager = ChatLog(ui);
+        game.cameraManager = new GameObject("CameraManager").AddComponent<TG_CameraManager>();
+        Set(game.cameraManager, "stage", stage);
+        game.inGameLocalizationManager = new GameObject("InGameLocalizationManager").AddComponent<TG_InGameLocalizationManager>();
+        game.inGameLocalizationManager.localization = game.inGameLocalizationManager.gameObject.AddComponent<Localization>();
+        Set(game.inGameLocalizationManager, "defLocalizationFileNames", new[] { "inGameLocalization.csv" });
+        game.latteArtManager = LatteArt(latteArtCanvas);
+        Inventory(ui);
+        new GameObject("LightManager").AddComponent<TG_LightManager>().singeltonDestroyOnLoad = true;
     }
 
-    /// <summary>The brew canvas: an ingredient button each, reset, hot/cold, and the result panel's serve and trash buttons.</summary>
-    static TG_DrinkManager Brewing(GameObject canvas)
+    /// <summary>The brew canvas: an ingredient button each, reset, hot/cold, and the glass with serve, trash, latte art and give item.</summary>
+    static TG_DrinkManager InGameBrewing(Transform ui)
     {
-        var drink = new GameObject("TG_DrinkManager").AddComponent<TG_DrinkManager>();
-        var brewCanvas = UiChild<RectTransform>(canvas, "BrewCanvas");
-        Set(drink, "canvasBrew", brewCanvas.gameObject);
-        Set(drink, "brewCanvas", brewCanvas);
-        var ingredients = new List<Button>();
+        var drink = Ui("BrewCanvas", ui, typeof(TG_DrinkManager)).GetComponent<TG_DrinkManager>();
+        Set(drink, "canvasBrew", drink.gameObject);
+        var brew = Ui("BrewPanel", drink.transform).transform;
+        Set(drink, "brewCanvas", brew);
+        Set(drink, "brewingPanel", brew);
+        var ingredients = Ui("Ingredients", drink.transform).transform;
+        Set(drink, "ingredientsCanvas", ingredients);
+        var buttons = new List<Button>();
+        var slots = new List<Image>();
         foreach (var ingredient in new[] { TG_Static.Ingredients.coffee, TG_Static.Ingredients.milk, TG_Static.Ingredients.chocolate })
         {
-            var button = UiButton<TG_IngredientButton>(brewCanvas.gameObject, ingredient.ToString());
+            var button = GameButton<TG_IngredientButton>(ingredients, ingredient + "Button", null);
             button.value = ingredient;
             Set(button, "drinkManager", drink);
-            ingredients.Add(button.button);
+            buttons.Add(button.button);
+            slots.Add(Ui("Slot" + (slots.Count + 1), brew, typeof(Image)).GetComponent<Image>());
         }
-        Set(drink, "ingredientsButtons", ingredients.ToArray());
-        drink.resetBrewingButton = UiButton<TG_Button>(brewCanvas.gameObject, "Reset").button;
-        drink.hotcoldButton = UiButton<TG_Button>(brewCanvas.gameObject, "HotCold");
+        Set(drink, "ingredientsButtons", buttons.ToArray());
+        Set(drink, "ingredientSlotImages", slots.ToArray());
+        drink.resetBrewingButton = Button(brew, "ResetBrewButton", null);
+        drink.hotcoldButton = GameButton<TG_Button>(brew, "HotColdButton", null);
 
-        var result = UiChild<TG_BrewResultPanelUI>(brewCanvas.gameObject, "BrewResult");
+        var result = Ui("BrewResult", drink.transform, typeof(TG_BrewResultPanelUI)).GetComponent<TG_BrewResultPanelUI>();
         drink.brewResultPanelUI = result;
-        Set(result, "normalButtonPanel", new[] { UiChild<RectTransform>(result.gameObject, "Buttons").gameObject });
-        Set(result, "reverseButtonPanel", new[] { UiChild<RectTransform>(result.gameObject, "ButtonsReversed").gameObject });
-        Set(result, "serveItButton", new[] { UiButton<TG_Button>(result.gameObject, "ServeIt").button });
-        Set(result, "trashItButton", new[] { UiButton<TG_TrashItButton>(result.gameObject, "TrashIt") });
-        result.latteArtButton = UiButton<TG_Button>(result.gameObject, "LatteArt").button;
-        result.giveItemButton = UiButton<TG_Button>(result.gameObject, "GiveItem").button;
+        result.rootPanel = (RectTransform)result.transform;
+        result.topButtonPanel = (RectTransform)Ui("TopButtons", result.transform).transform;
+        result.bottomButtonPanel = (RectTransform)Ui("BottomButtons", result.transform).transform;
+        T Glass<T>(Transform parent, string name) where T : TG_Button
+        {
+            var button = GameButton<T>(parent, name, null);
+            button.gameObject.AddComponent<Animator>();
+            return button;
+        }
+        Set(result, "normalButtonPanel", new[] { result.bottomButtonPanel.gameObject });
+        Set(result, "reverseButtonPanel", new[] { Ui("ReverseButtons", result.transform) });
+        result.currentButtonServeItButton = Glass<TG_Button>(result.bottomButtonPanel, "ServeButton").button;
+        result.currentButtonTrashIt = Glass<TG_TrashItButton>(result.bottomButtonPanel, "TrashButton");
+        Set(result, "serveItButton", new[] { result.currentButtonServeItButton });
+        Set(result, "trashItButton", new[] { result.currentButtonTrashIt });
+        Empty(result, "CurrentSelectedInventory");
+        result.latteArtButton = Glass<TG_Button>(result.topButtonPanel, "LatteArtButton").button;
+        result.giveItemButton = Glass<TG_Button>(result.topButtonPanel, "GiveItemButton").button;
+        Set(result, "drinkNameText", Label(result.transform, "DrinkName", ""));
         return drink;
     }
 
-    /// <summary>The smartphone with its four apps.</summary>
-    static TG_SmartPhoneManager SmartPhone(GameObject canvas)
+    /// <summary>The dialogue: the say dialog in its balloon, the fast-forward and auto buttons.</summary>
+    static TG_DialogueManager Dialogue(Transform ui, TG_DrinkManager drink)
     {
-        var phone = UiChild<TG_SmartPhoneManager>(canvas, "SmartPhone");
-        phone.socialMediaScreenPanel = UiChild<TG_SocialMediaNewApp>(phone.gameObject, "SocialMediaApp");
-        var friends = UiChild<TG_SocialMediaFriendsListUI>(phone.socialMediaScreenPanel.gameObject, "Friends");
-        Set(friends, "friendsListPrefab", Engine.Prefab(() => new GameObject("FriendListItem", typeof(RectTransform), typeof(TG_FriendListPrefabUI))));
-        Set(phone.socialMediaScreenPanel, "socialMediaFriendsListUI", friends);
-        phone.musicScreenPanel = UiChild<TG_MusicApp>(phone.gameObject, "MusicApp");
-        phone.recipesDrinkScreenpanel = UiChild<TG_DrinkRecipesApp>(phone.gameObject, "DrinkRecipesApp");
-        phone.newsPaperScreenPanel = UiChild<TG_NewspaperApp>(phone.gameObject, "NewspaperApp");
-        Set(phone, "smartPhoneBGPanel", UiChild<Button>(phone.gameObject, "SmartPhoneBG").gameObject);
-        // the apps' views lie deeper than the blank slots reach
+        var dialogue = new GameObject("DialogueManager").AddComponent<TG_DialogueManager>();
+        dialogue.drinkManager = drink;
+        var balloon = Ui("DialogueBalloon", ui, typeof(TG_SayDialog)).GetComponent<TG_SayDialog>();
+        var say = Ui("SayDialog", balloon.transform, typeof(SayDialog), typeof(Writer), typeof(DialogInput), typeof(Canvas)).GetComponent<SayDialog>();
+        Set(say, "nameText", Label(say.transform, "NameText", ""));
+        Set(say, "storyText", Label(say.transform, "StoryText", ""));
+        balloon.saydialog = say;
+        balloon.panelRectTranform = (RectTransform)Ui("Panel", balloon.transform, typeof(Image)).transform;
+        balloon.pointerRectTranform = (RectTransform)Ui("Pointer", balloon.transform, typeof(Image)).transform;
+        dialogue.sayDialogues = new List<SayDialog> { say };
+        dialogue.fastFowardButton = GameButton<TG_FastFowardButton>(ui, "FastForwardButton", null);
+        dialogue.autoDialogueButton = GameButton<TG_AutoDialogueButton>(ui, "AutoDialogueButton", null);
+        return dialogue;
+    }
+
+    /// <summary>The inventory: its button, and the drawer of the items given, hidden until opened.</summary>
+    static void Inventory(Transform ui)
+    {
+        var inventory = new GameObject("InventoryManager").AddComponent<TG_InventoryManager>();
+        inventory.singeltonDestroyOnLoad = true;
+        var drawer = Ui("InventoryUI", ui, typeof(TG_InventoryUIManager)).GetComponent<TG_InventoryUIManager>();
+        Set(inventory, "_inventoryUIManager", drawer);
+        Set(drawer, "_inventoryManager", inventory);
+        Set(drawer, "inventoryOpenButton", Button(ui, "InventoryButton", "Items"));
+        var panel = Ui("InventoryPanel", drawer.transform).transform;
+        Set(drawer, "panel", panel);
+        Set(drawer, "inventoryCloseButton", Button(panel, "InventoryClose", "", "generalUI/back"));
+        Set(drawer, "_inventoryDropItemUI", Ui("DropItem", panel, typeof(TG_InventoryDropItemUI)).GetComponent<TG_InventoryDropItemUI>());
+        Set(drawer, "instantiatePanel", Ui("Drawer", drawer.transform).transform);
+        Set(drawer, "inventoryItemUIPrefab", Engine.Prefab(() => Ui("InventoryItem", null, typeof(Image), typeof(TG_InventoryItemUI)).GetComponent<TG_InventoryItemUI>()));
+    }
+
+    /// <summary>The chat log: its button, and its panel with the lines said so far.</summary>
+    static TG_ChatLogManager ChatLog(Transform ui)
+    {
+        var chatLog = Ui("ChatLog", ui, typeof(TG_ChatLogManager)).GetComponent<TG_ChatLogManager>();
+        chatLog.chatLogButton = Button(ui, "ChatLogButton", "Log");
+        chatLog.chatLogUI = Ui("ChatLogUI", chatLog.transform, typeof(TG_ChatLogUI)).GetComponent<TG_ChatLogUI>();
+        chatLog.chatLogUI.chatLogUIPanel = Ui("ChatLogPanel", chatLog.chatLogUI.transform);
+        chatLog.chatLogUI.backChatLogButton = Button(chatLog.chatLogUI.chatLogUIPanel.transform, "ChatLogBack", "", "generalUI/back");
+        return chatLog;
+    }
+
+    /// <summary>The newspaper of the day: a layout the day's news is written into, with the buttons that start the day.</summary>
+    static TG_NewspaperManager Newspaper(Transform ui)
+    {
+        var newspaper = Ui("Newspaper", ui, typeof(TG_NewspaperManager)).GetComponent<TG_NewspaperManager>();
+        newspaper.activeNewspaperDisplay = true;
+        newspaper.newspaperParent = newspaper.transform;
+        var layout = Ui("NewspaperLayout", newspaper.transform, typeof(TG_NewspaperContent)).GetComponent<TG_NewspaperContent>();
+        layout.mainHeadline = Ui("Headline", layout.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>();
+        layout.newspaperButton = Button(layout.transform, "StartDayButton", "", "generalUI/startDay");
+        layout.newspaperButton2 = Button(layout.transform, "NewspaperButton", null);
+        newspaper.newspaperTemplates.Add(layout);
+        return newspaper;
+    }
+
+    /// <summary>The phone: its home screen and the social media, music, recipes and newspaper apps.</summary>
+    static TG_SmartPhoneManager Phone(Transform ui)
+    {
+        var phone = Ui("SmartPhone", ui, typeof(TG_SmartPhoneManager)).GetComponent<TG_SmartPhoneManager>();
+        var social = Ui("SocialMediaApp", phone.transform, typeof(TG_SocialMediaNewApp)).GetComponent<TG_SocialMediaNewApp>();
+        phone.socialMediaScreenPanel = social;
+        var friends = Ui("Friends", social.transform, typeof(TG_SocialMediaFriendsListUI)).GetComponent<TG_SocialMediaFriendsListUI>();
+        Set(friends, "friendsListPrefab", Engine.Prefab(() => Ui("Friend", null, typeof(Button), typeof(Image), typeof(TG_FriendListPrefabUI))));
+        Set(social, "socialMediaFriendsListUI", friends);
+        // a post's detail, shared by the lists; its reply lists open the same detail
+        var detail = Ui("PostDetail", social.transform, typeof(TG_SocialMediaStoriesDetailUI)).GetComponent<TG_SocialMediaStoriesDetailUI>();
+        TG_SocialMediaStoriesUI Stories(Transform parent, string name)
+        {
+            var stories = Ui(name, parent, typeof(TG_SocialMediaStoriesUI)).GetComponent<TG_SocialMediaStoriesUI>();
+            Set(stories, "socialMediaStoriesDetailUI", detail);
+            return stories;
+        }
+        Set(social, "socialMediaStoriesListUI", Stories(social.transform, "Stories"));
+        Set(social, "socialMediaStoriesHashtagListUI", Stories(social.transform, "HashtagStories"));
+        Set(detail, "socialMediaStoriesReplyListUI", Stories(detail.transform, "Replies"));
+        Set(detail, "socialMediaStoriesReplyListUI2", Stories(detail.transform, "Replies2"));
+        var hashtags = Ui("Hashtags", social.transform, typeof(TG_SocialMediaStoriesHashtagsUI)).GetComponent<TG_SocialMediaStoriesHashtagsUI>();
+        Set(hashtags, "socialMediaStoriesDetailUI", detail);
+        Set(social, "socialMediaStoriesHashtagsUI", hashtags);
+        var music = Ui("MusicApp", phone.transform, typeof(TG_MusicApp)).GetComponent<TG_MusicApp>();
+        phone.musicScreenPanel = music;
+        // the songs of the game and of its DLC: the same library here
+        Set(music, "scriptableMusicSongAppsLibrarySO", DataAssets.Load<TG_MusicLibrarySO>("MusicLibrary"));
+        Set(music, "scriptableDlcMusicSongAppsLibrarySO", DataAssets.Load<TG_MusicLibrarySO>("MusicLibrary"));
+        var playlist = Ui("Playlist", music.transform, typeof(TG_MusicAppPlaylistUI)).GetComponent<TG_MusicAppPlaylistUI>();
+        Set(music, "musicAppPlaylistUI", playlist);
+        Set(playlist, "playlistSongPrefab", Engine.Prefab(() => Ui("PlaylistSong", null, typeof(TG_PlaylistSongUI)).gameObject));
+        var recipes = Ui("DrinkRecipesApp", phone.transform, typeof(TG_DrinkRecipesApp)).GetComponent<TG_DrinkRecipesApp>();
+        phone.recipesDrinkScreenpanel = recipes;
+        // the recipes list of item objects, not its OSA list
+        var osaList = Ui("DrinkListOSA", recipes.transform, typeof(DrinkAppListAdapter)).GetComponent<DrinkAppListAdapter>();
+        osaList.enabled = false;
+        Set(recipes, "_drinkAppListAdapter", osaList);
+        Set(recipes, "drinkItemPrefab", Engine.Prefab(() => Ui("DrinkItem", null, typeof(TG_DrinkItemUI))));
+        phone.newsPaperScreenPanel = Ui("NewspaperApp", phone.transform, typeof(TG_NewspaperApp)).GetComponent<TG_NewspaperApp>();
+        Set(phone, "smartPhoneBGPanel", Button(phone.transform, "SmartPhoneBackground", null).gameObject);
+        // the apps' buttons show their state in their images
         Engine.FillSlots(phone.gameObject);
-        Engine.FillSlots(phone.gameObject);
-        Set(phone.GetComponentInChildren<TG_MusicAppPlaylistUI>(true), "playlistSongPrefab",
-            Engine.Prefab(() => new GameObject("PlaylistSong", typeof(RectTransform), typeof(Button), typeof(TG_PlaylistSongUI))));
         foreach (var button in phone.GetComponentsInChildren<Button>(true))
-            if (button.image == null) button.image = button.GetComponent<Image>() ?? button.gameObject.AddComponent<Image>();
+            if (button.image == null) button.image = button.gameObject.AddComponent<Image>();
         return phone;
     }
 
-    /// <summary>A UI button with the game's button component of this type on it.</summary>
-    static T UiButton<T>(GameObject parent, string name) where T : TG_Button
+    /// <summary>The pause menu: resume, save, load, options and quit; the options rows; the button that pauses.</summary>
+    static TG_OptionsUIManager PauseMenu(Transform pause)
     {
-        var button = UiChild<Button>(parent, name);
-        button.gameObject.AddComponent<Animator>();
-        var tg = button.gameObject.AddComponent<T>();
-        tg.button = button;
-        return tg;
+        var options = Ui("PauseMenu", pause, typeof(TG_OptionsUIManager)).GetComponent<TG_OptionsUIManager>();
+        options.pauseGameButton = Button(pause, "PauseButton", "||");
+        var panel = Ui("PausePanel", options.transform, typeof(TG_InGamePausePanel)).GetComponent<TG_InGamePausePanel>();
+        panel.resumeGameButton = Button(panel.transform, "ResumeButton", "", "generalUI/resume");
+        panel.saveGameButton = Button(panel.transform, "SaveButton", "", "generalUI/save");
+        panel.loadGameButton = Button(panel.transform, "LoadButton", "", "generalUI/load");
+        panel.optionsMenuButton = Button(panel.transform, "OptionsButton", "", "generalUI/options");
+        panel.quitGameButton = Button(panel.transform, "QuitButton", "", "generalUI/quit");
+        panel.gamePausedPanel = panel.gameObject;
+        panel.gameObject.SetActive(false);
+        options.inGamePausePanelNormal = options.inGamePausePanelExpo = options.inGamePausePanelDemo = panel;
+
+        var rows = Ui("OptionsPanel", options.transform);
+        options.optionsCanvasPanel = rows;
+        TG_OptionButtonContent Row(string name, string term, bool slider = false)
+        {
+            var row = Button(rows.transform, name, "", term).gameObject.AddComponent<TG_OptionButtonContent>();
+            row.buttonComponent = row.GetComponent<Button>();
+            row.minusButton = Button(row.transform, name + "Minus", "<");
+            if (slider) row.sliderValue = Ui(name + "Slider", row.transform, typeof(Slider)).GetComponent<Slider>();
+            else row.textValue = Label(row.transform, name + "Value", "", "");
+            row.plusButton = Button(row.transform, name + "Plus", ">");
+            return row;
+        }
+        options.languageContent = Row("Language", "generalUI/language");
+        options.bgmContent = Row("Music", "generalUI/musicVolume", true);
+        options.sfxContent = Row("Sound", "generalUI/soundVolume", true);
+        options.ambienceContent = Row("Ambience", "generalUI/ambienceVolume", true);
+        options.fullScreenContent = Row("FullScreen", "generalUI/fullScreen");
+        options.resolutionContent = Row("Resolution", "generalUI/resolution");
+        options.textSpeedContent = Row("TextSpeed", "generalUI/textSpeed");
+        options.autoDialogueContent = Row("AutoDialogue", "generalUI/autoDialogue");
+        options.skipTextDialogueContent = Row("SkipText", "generalUI/skipText");
+        options.dialogueSpeedList = new List<DialogueSpeed> { DialogueSpeed.SLOW, DialogueSpeed.DEFAULT, DialogueSpeed.FAST };
+        options.closeOptionsMenuButton = Button(rows.transform, "OptionsBack", "", "generalUI/back");
+        rows.SetActive(false);
+        return options;
+    }
+
+    /// <summary>The latte art: the cup's picture from the fluid simulation, the pour, etch and stencil tools, and its buttons.</summary>
+    static LatteArtManager LatteArt(Transform canvas)
+    {
+        var latteArt = new GameObject("LatteArtManager").AddComponent<LatteArtManager>();
+        var texture = new RenderTexture(256, 256, 0);
+        latteArt.latteArtCam = new GameObject("LatteArtCamera").AddComponent<Camera>();
+        latteArt.latteArtCam.targetTexture = texture;
+        latteArt.parentFluid = new GameObject("Fluid");
+        latteArt.parentInfluencers = new GameObject("Influencers");
+        Set(latteArt, "fluidSimPrefab", Engine.Prefab(() => new GameObject("FluidSim").AddComponent<FluidSimScript>()));
+        T Tool<T>(string name) where T : LatteArtTools
+        {
+            var tool = new GameObject(name, typeof(FluidSimInfluenceActor), typeof(T)).GetComponent<T>();
+            tool.actor = tool.GetComponent<FluidSimInfluenceActor>();
+            return tool;
+        }
+        var tools = new[] { Tool<PourMilkLatteArt>("PourMilk"), Tool<PourMilkLatteArt>("PourMilkFoam") };
+        var etch = Tool<EtchLatteArt>("Etch");
+        var stencil = Tool<StencilsLatteArt>("Stencil");
+        foreach (var tool in new LatteArtTools[] { tools[0], tools[1], etch, stencil }) tool.transform.SetParent(latteArt.parentInfluencers.transform, false);
+        Set(latteArt, "pourMilkLatteArt", tools);
+        Set(latteArt, "smudgeLatteArt", etch);
+        Set(latteArt, "stencilLatteArt", stencil);
+        stencil.StencilsDataList = new List<StencilsLatteArt.StencilData> { new StencilsLatteArt.StencilData { Stencil = new Sprite(), Plate = new Sprite(), Icon = new Sprite() } };
+
+        var ui = Ui("LatteArtUI", canvas, typeof(LatteArtUIManager)).GetComponent<LatteArtUIManager>();
+        latteArt.latteArtUIManager = ui;
+        ui.latteArtCanvasPanel = canvas.GetComponent<Canvas>();
+        var panel = Ui("LatteArtPanel", ui.transform);
+        Set(ui, "latteArtPanel", panel);
+        Set(stencil, "StencilPlate", Ui("StencilPlate", panel.transform, typeof(Image)).transform);
+        var cup = Ui("Cup", panel.transform, typeof(Image)).GetComponent<Image>();
+        latteArt.latteArtCupMasking = cup;
+        ui.cupMaskingImage = cup;
+        latteArt.latteArtRawImage = Ui("LatteArtPicture", cup.transform, typeof(RawImage), typeof(RawImageInteractionLatteArt)).GetComponent<RawImage>();
+        latteArt.latteArtRawImage.texture = texture;
+        Set(latteArt, "rawImageInteractionLatte", latteArt.latteArtRawImage.GetComponent<RawImageInteractionLatteArt>());
+        Button ToolButton(string name)
+        {
+            var button = Button(panel.transform, name, null);
+            button.gameObject.AddComponent<Animator>();
+            return button;
+        }
+        ui.pourMilkButton = ToolButton("PourMilkButton");
+        ui.smudgeButton = ToolButton("EtchButton");
+        ui.stencilsButton = ToolButton("StencilButton");
+        ui.resetButton = ToolButton("ResetLatteArtButton");
+        ui.invertFlowButton = ToolButton("InvertFlowButton");
+        ui.serveLatteArtButton = ToolButton("ServeLatteArtButton");
+        ui.actionText = Label(panel.transform, "ActionText", "");
+        ui.toogleLatteArtToolsManager = ui.gameObject.AddComponent<ToogleLatteArtToolsManager>();
+        Set(ui.toogleLatteArtToolsManager, "toolsButton", new[] { ui.pourMilkButton, ui.smudgeButton, ui.stencilsButton });
+        return latteArt;
     }
 }

@@ -35,6 +35,8 @@ public static partial class SceneTable
         audio.ambientBgmSources = new List<AudioSource> { audio.gameObject.AddComponent<AudioSource>() };
         audio.sfxSources = new List<AudioSource> { audio.gameObject.AddComponent<AudioSource>() };
         audio.bgmList.Add(new AudioClip { name = "MainMenuTheme" });
+        audio.openingCutsceneBgmList.Add(new AudioClip { name = "OpeningTheme" });
+        audio.dailyCutsceneBgmList.Add(new AudioClip { name = "NightfallTheme" });
 
         var changeScreen = new GameObject("ChangeScreen", typeof(TG_ChangeScreen));
         var transition = Ui("Transition", changeScreen.transform, typeof(CanvasGroup), typeof(TG_TransitionController));
@@ -49,6 +51,11 @@ public static partial class SceneTable
         blink.blinkTextArea = Label(blink.transform, "Text", "");
         blink.blinkDuration = 0.6f;
         Set(controller, "pressAnyBlinkTextUI", blink);
+        // between days the loading screen shows a drink of the game
+        var info = Ui("LoadingInfo", loading.transform, typeof(TG_LoadingInfoManager), typeof(TG_LoadingInfoUIManager)).GetComponent<TG_LoadingInfoManager>();
+        info.loadingInfoUIManager = info.GetComponent<TG_LoadingInfoUIManager>();
+        info.loadingInfoUIManager.drinkImageUI = Ui("Drink", info.transform, typeof(TG_DrinkImageUI)).GetComponent<TG_DrinkImageUI>();
+        Set(controller, "loadingInfoManager", info);
         transition.SetActive(false);
         Set(changeScreen.GetComponent<TG_ChangeScreen>(), "transitionController", controller);
 

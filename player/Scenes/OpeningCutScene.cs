@@ -8,19 +8,19 @@ public static partial class SceneTable
     static void OpeningCutScene()
     {
         SceneBasics();
-        var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas));
+        var canvas = new GameObject("Canvas", typeof(Canvas)).transform;
         var panels = new ItemOpeningCutsceneUI[4];
         for (int i = 0; i < panels.Length; i++)
         {
-            panels[i] = UiChild<ItemOpeningCutsceneUI>(canvas, "Cutscene" + (i + 1));
-            panels[i].canvasGroup = panels[i].gameObject.AddComponent<CanvasGroup>();
+            panels[i] = Ui("Cutscene" + (i + 1), canvas, typeof(ItemOpeningCutsceneUI), typeof(CanvasGroup)).GetComponent<ItemOpeningCutsceneUI>();
+            panels[i].canvasGroup = panels[i].GetComponent<CanvasGroup>();
         }
 
-        var manager = new GameObject("TG_OpeningCutSceneManager").AddComponent<TG_OpeningCutSceneManager>();
+        var manager = new GameObject("OpeningCutSceneManager").AddComponent<TG_OpeningCutSceneManager>();
         manager.singeltonDestroyOnLoad = true;
         Set(manager, "cutsceneItemUI", panels);
-        Set(manager, "dialogueText", UiChild<TextMeshProUGUI>(canvas, "DialogueText"));
-        Set(manager, "creditText", UiChild<Text>(canvas, "CreditText"));
-        Set(manager, "blackLayerImageCanvasGroup", UiChild<CanvasGroup>(canvas, "BlackLayer"));
+        Set(manager, "dialogueText", Ui("DialogueText", canvas, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+        Set(manager, "creditText", Label(canvas, "CreditText", ""));
+        Set(manager, "blackLayerImageCanvasGroup", Ui("BlackLayer", canvas, typeof(CanvasGroup)).GetComponent<CanvasGroup>());
     }
 }
