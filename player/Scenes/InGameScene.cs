@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using _TorroVia.CoffeeTalk2.Smartphone.DrinkApp;
 using Fungus;
 using UnityEngine;
 using UnityEngine.UI;
@@ -32,22 +31,21 @@ public static partial class SceneTable
         var stage = Ui("Stage", inGame, typeof(Stage)).GetComponent<Stage>();
         stage.Positions.Add((RectTransform)Ui("Left", stage.transform).transform);
         stage.Positions.Add((RectTransform)Ui("Right", stage.transform).transform);
-        CharacterSpine Character(string name, string data)
+        // the characters the day's lines name, and the barista
+        CharacterSpine Character(string name)
         {
             var character = new GameObject(name).AddComponent<CharacterSpine>();
-            character.NameText = name;
-            character.dialogueNameId = name;
-            character.characterData = data == null ? null : DataAssets.Load<TG_ScriptableCharacterData>(data);
+            character.NameText = character.dialogueNameId = name;
             return character;
         }
-        Character("Aiko", "CharacterAiko");
-        Character("Ren", "CharacterRen");
+        Character("Aiko").characterData = DataAssets.Load<TG_ScriptableCharacterData>("CharacterAiko");
+        Character("Ren").characterData = DataAssets.Load<TG_ScriptableCharacterData>("CharacterRen");
 
         var saveLoad = new GameObject("SaveLoadInGameManager").AddComponent<TG_SaveLoadInGameManager>();
         saveLoad.flowcharts = flowcharts;
         saveLoad.afterCreditsFlowchart = flowcharts[2];
         saveLoad.endDayFlowchart = flowcharts[3];
-        saveLoad.baristaData = Character("Barista", null);
+        saveLoad.baristaData = Character("Barista");
 
         var game = new GameObject("GameManager").AddComponent<TG_GameManager>();
         game.singeltonDestroyOnLoad = true;
@@ -196,54 +194,6 @@ public static partial class SceneTable
         return newspaper;
     }
 
-    /// <summary>The phone: its home screen and the social media, music, recipes and newspaper apps.</summary>
-    static TG_SmartPhoneManager Phone(Transform ui)
-    {
-        var phone = Ui("SmartPhone", ui, typeof(TG_SmartPhoneManager)).GetComponent<TG_SmartPhoneManager>();
-        var social = Ui("SocialMediaApp", phone.transform, typeof(TG_SocialMediaNewApp)).GetComponent<TG_SocialMediaNewApp>();
-        phone.socialMediaScreenPanel = social;
-        var friends = Ui("Friends", social.transform, typeof(TG_SocialMediaFriendsListUI)).GetComponent<TG_SocialMediaFriendsListUI>();
-        Set(friends, "friendsListPrefab", Engine.Prefab(() => Ui("Friend", null, typeof(Button), typeof(Image), typeof(TG_FriendListPrefabUI))));
-        Set(social, "socialMediaFriendsListUI", friends);
-        // a post's detail, shared by the lists; its reply lists open the same detail
-        var detail = Ui("PostDetail", social.transform, typeof(TG_SocialMediaStoriesDetailUI)).GetComponent<TG_SocialMediaStoriesDetailUI>();
-        TG_SocialMediaStoriesUI Stories(Transform parent, string name)
-        {
-            var stories = Ui(name, parent, typeof(TG_SocialMediaStoriesUI)).GetComponent<TG_SocialMediaStoriesUI>();
-            Set(stories, "socialMediaStoriesDetailUI", detail);
-            return stories;
-        }
-        Set(social, "socialMediaStoriesListUI", Stories(social.transform, "Stories"));
-        Set(social, "socialMediaStoriesHashtagListUI", Stories(social.transform, "HashtagStories"));
-        Set(detail, "socialMediaStoriesReplyListUI", Stories(detail.transform, "Replies"));
-        Set(detail, "socialMediaStoriesReplyListUI2", Stories(detail.transform, "Replies2"));
-        var hashtags = Ui("Hashtags", social.transform, typeof(TG_SocialMediaStoriesHashtagsUI)).GetComponent<TG_SocialMediaStoriesHashtagsUI>();
-        Set(hashtags, "socialMediaStoriesDetailUI", detail);
-        Set(social, "socialMediaStoriesHashtagsUI", hashtags);
-        var music = Ui("MusicApp", phone.transform, typeof(TG_MusicApp)).GetComponent<TG_MusicApp>();
-        phone.musicScreenPanel = music;
-        // the songs of the game and of its DLC: the same library here
-        Set(music, "scriptableMusicSongAppsLibrarySO", DataAssets.Load<TG_MusicLibrarySO>("MusicLibrary"));
-        Set(music, "scriptableDlcMusicSongAppsLibrarySO", DataAssets.Load<TG_MusicLibrarySO>("MusicLibrary"));
-        var playlist = Ui("Playlist", music.transform, typeof(TG_MusicAppPlaylistUI)).GetComponent<TG_MusicAppPlaylistUI>();
-        Set(music, "musicAppPlaylistUI", playlist);
-        Set(playlist, "playlistSongPrefab", Engine.Prefab(() => Ui("PlaylistSong", null, typeof(TG_PlaylistSongUI)).gameObject));
-        var recipes = Ui("DrinkRecipesApp", phone.transform, typeof(TG_DrinkRecipesApp)).GetComponent<TG_DrinkRecipesApp>();
-        phone.recipesDrinkScreenpanel = recipes;
-        // the recipes list of item objects, not its OSA list
-        var osaList = Ui("DrinkListOSA", recipes.transform, typeof(DrinkAppListAdapter)).GetComponent<DrinkAppListAdapter>();
-        osaList.enabled = false;
-        Set(recipes, "_drinkAppListAdapter", osaList);
-        Set(recipes, "drinkItemPrefab", Engine.Prefab(() => Ui("DrinkItem", null, typeof(TG_DrinkItemUI))));
-        phone.newsPaperScreenPanel = Ui("NewspaperApp", phone.transform, typeof(TG_NewspaperApp)).GetComponent<TG_NewspaperApp>();
-        Set(phone, "smartPhoneBGPanel", Button(phone.transform, "SmartPhoneBackground", null).gameObject);
-        // the apps' buttons show their state in their images
-        Engine.FillSlots(phone.gameObject);
-        foreach (var button in phone.GetComponentsInChildren<Button>(true))
-            if (button.image == null) button.image = button.gameObject.AddComponent<Image>();
-        return phone;
-    }
-
     /// <summary>The pause menu: resume, save, load, options and quit; the options rows; the button that pauses.</summary>
     static TG_OptionsUIManager PauseMenu(Transform pause)
     {
@@ -284,60 +234,5 @@ public static partial class SceneTable
         options.closeOptionsMenuButton = Button(rows.transform, "OptionsBack", "", "generalUI/back");
         rows.SetActive(false);
         return options;
-    }
-
-    /// <summary>The latte art: the cup's picture from the fluid simulation, the pour, etch and stencil tools, and its buttons.</summary>
-    static LatteArtManager LatteArt(Transform canvas)
-    {
-        var latteArt = new GameObject("LatteArtManager").AddComponent<LatteArtManager>();
-        var texture = new RenderTexture(256, 256, 0);
-        latteArt.latteArtCam = new GameObject("LatteArtCamera").AddComponent<Camera>();
-        latteArt.latteArtCam.targetTexture = texture;
-        latteArt.parentFluid = new GameObject("Fluid");
-        latteArt.parentInfluencers = new GameObject("Influencers");
-        Set(latteArt, "fluidSimPrefab", Engine.Prefab(() => new GameObject("FluidSim").AddComponent<FluidSimScript>()));
-        T Tool<T>(string name) where T : LatteArtTools
-        {
-            var tool = new GameObject(name, typeof(FluidSimInfluenceActor), typeof(T)).GetComponent<T>();
-            tool.actor = tool.GetComponent<FluidSimInfluenceActor>();
-            return tool;
-        }
-        var tools = new[] { Tool<PourMilkLatteArt>("PourMilk"), Tool<PourMilkLatteArt>("PourMilkFoam") };
-        var etch = Tool<EtchLatteArt>("Etch");
-        var stencil = Tool<StencilsLatteArt>("Stencil");
-        foreach (var tool in new LatteArtTools[] { tools[0], tools[1], etch, stencil }) tool.transform.SetParent(latteArt.parentInfluencers.transform, false);
-        Set(latteArt, "pourMilkLatteArt", tools);
-        Set(latteArt, "smudgeLatteArt", etch);
-        Set(latteArt, "stencilLatteArt", stencil);
-        stencil.StencilsDataList = new List<StencilsLatteArt.StencilData> { new StencilsLatteArt.StencilData { Stencil = new Sprite(), Plate = new Sprite(), Icon = new Sprite() } };
-
-        var ui = Ui("LatteArtUI", canvas, typeof(LatteArtUIManager)).GetComponent<LatteArtUIManager>();
-        latteArt.latteArtUIManager = ui;
-        ui.latteArtCanvasPanel = canvas.GetComponent<Canvas>();
-        var panel = Ui("LatteArtPanel", ui.transform);
-        Set(ui, "latteArtPanel", panel);
-        Set(stencil, "StencilPlate", Ui("StencilPlate", panel.transform, typeof(Image)).transform);
-        var cup = Ui("Cup", panel.transform, typeof(Image)).GetComponent<Image>();
-        latteArt.latteArtCupMasking = cup;
-        ui.cupMaskingImage = cup;
-        latteArt.latteArtRawImage = Ui("LatteArtPicture", cup.transform, typeof(RawImage), typeof(RawImageInteractionLatteArt)).GetComponent<RawImage>();
-        latteArt.latteArtRawImage.texture = texture;
-        Set(latteArt, "rawImageInteractionLatte", latteArt.latteArtRawImage.GetComponent<RawImageInteractionLatteArt>());
-        Button ToolButton(string name)
-        {
-            var button = Button(panel.transform, name, null);
-            button.gameObject.AddComponent<Animator>();
-            return button;
-        }
-        ui.pourMilkButton = ToolButton("PourMilkButton");
-        ui.smudgeButton = ToolButton("EtchButton");
-        ui.stencilsButton = ToolButton("StencilButton");
-        ui.resetButton = ToolButton("ResetLatteArtButton");
-        ui.invertFlowButton = ToolButton("InvertFlowButton");
-        ui.serveLatteArtButton = ToolButton("ServeLatteArtButton");
-        ui.actionText = Label(panel.transform, "ActionText", "");
-        ui.toogleLatteArtToolsManager = ui.gameObject.AddComponent<ToogleLatteArtToolsManager>();
-        Set(ui.toogleLatteArtToolsManager, "toolsButton", new[] { ui.pourMilkButton, ui.smudgeButton, ui.stencilsButton });
-        return latteArt;
     }
 }
