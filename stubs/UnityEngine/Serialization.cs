@@ -42,7 +42,10 @@ namespace UnityEngine
             {
                 if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return base.CreateContract(t);
                 if (typeof(Object).IsAssignableFrom(t)) { var c = CreateObjectContract(t); c.Converter = ObjectReference.Instance; return c; }
-                return CreateObjectContract(t);
+                var contract = CreateObjectContract(t);
+                // As Unity, a type without a parameterless constructor is made without one
+                if (contract.DefaultCreator == null && !t.IsValueType) contract.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+                return contract;
             }
             protected override List<MemberInfo> GetSerializableMembers(Type t) => SerializedFields(t).Cast<MemberInfo>().ToList();
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization ms)
