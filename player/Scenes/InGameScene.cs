@@ -82,6 +82,12 @@ public static partial class SceneTable
         Set(game.inGameLocalizationManager, "defLocalizationFileNames", new[] { "inGameLocalization.csv" });
         game.latteArtManager = LatteArt(latteArtCanvas);
         Inventory(ui);
+        var comic = new GameObject("ComicPanelManager").AddComponent<TG_ComicPanelManager>();
+        comic.singeltonDestroyOnLoad = true;
+        var comicCanvas = Ui("ComicPanelCanvas", ui);
+        Set(comic, "comicPanelCanvas", comicCanvas);
+        Set(comic, "comicLayoutParent", comicCanvas.transform);
+        comicCanvas.SetActive(false);
         new GameObject("LightManager").AddComponent<TG_LightManager>().singeltonDestroyOnLoad = true;
     }
 
@@ -199,15 +205,29 @@ public static partial class SceneTable
     {
         var options = Ui("PauseMenu", pause, typeof(TG_OptionsUIManager)).GetComponent<TG_OptionsUIManager>();
         options.pauseGameButton = Button(pause, "PauseButton", "||");
-        var panel = Ui("PausePanel", options.transform, typeof(TG_InGamePausePanel)).GetComponent<TG_InGamePausePanel>();
-        panel.resumeGameButton = Button(panel.transform, "ResumeButton", "", "generalUI/resume");
-        panel.saveGameButton = Button(panel.transform, "SaveButton", "", "generalUI/save");
-        panel.loadGameButton = Button(panel.transform, "LoadButton", "", "generalUI/load");
-        panel.optionsMenuButton = Button(panel.transform, "OptionsButton", "", "generalUI/options");
-        panel.quitGameButton = Button(panel.transform, "QuitButton", "", "generalUI/quit");
-        panel.gamePausedPanel = panel.gameObject;
-        panel.gameObject.SetActive(false);
-        options.inGamePausePanelNormal = options.inGamePausePanelExpo = options.inGamePausePanelDemo = panel;
+        // the full build's pause panel, and the demo's without save and load
+        TG_InGamePausePanel Panel(string name, bool save)
+        {
+            var panel = Ui(name, options.transform, typeof(TG_InGamePausePanel)).GetComponent<TG_InGamePausePanel>();
+            panel.resumeGameButton = Button(panel.transform, "ResumeButton", "", "generalUI/resume");
+            if (save)
+            {
+                panel.saveGameButton = Button(panel.transform, "SaveButton", "", "generalUI/save");
+                panel.loadGameButton = Button(panel.transform, "LoadButton", "", "generalUI/load");
+            }
+            else
+            {
+                Empty(panel, "saveGameButton");
+                Empty(panel, "loadGameButton");
+            }
+            panel.optionsMenuButton = Button(panel.transform, "OptionsButton", "", "generalUI/options");
+            panel.quitGameButton = Button(panel.transform, "QuitButton", "", "generalUI/quit");
+            panel.gamePausedPanel = panel.gameObject;
+            panel.gameObject.SetActive(false);
+            return panel;
+        }
+        options.inGamePausePanelNormal = Panel("PausePanel", true);
+        options.inGamePausePanelExpo = options.inGamePausePanelDemo = Panel("DemoPausePanel", false);
 
         var rows = Ui("OptionsPanel", options.transform);
         options.optionsCanvasPanel = rows;
