@@ -6,12 +6,12 @@ using Xunit;
 /// <summary>A new game and its first day: the opening, the day's cutscene, the newspaper, the dialogue, the brew request and the next day.</summary>
 public class DayJobTests
 {
-    static readonly string[] NewGame =
+    internal static readonly string[] NewGame =
     {
         "wait 1", "click SelectLanguage", "wait 9", "key Space", "wait 2", "click ProfileSlot(Clone)", "wait 2",
         "click NameInput", "type Alice", "click SubmitName", "wait 1", "click Yes", "wait 3", "click PlayButton", "wait 5"
     };
-    static readonly string[] ThroughTheOpening = Enumerable.Repeat(new[] { "key Return", "wait 7" }, 6).SelectMany(l => l).Concat(new[] { "wait 7" }).ToArray();
+    internal static readonly string[] ThroughTheOpening = Enumerable.Repeat(new[] { "key Return", "wait 7" }, 6).SelectMany(l => l).Concat(new[] { "wait 7" }).ToArray();
     static readonly string[] ToTheRequest = { "key Return", "wait 7", "click StartDayButton", "wait 1", "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 3" };
 
     static string[] Serve(params string[] ingredients) =>

@@ -73,7 +73,10 @@ public static partial class SceneTable
         game.wishListUsButton = Button(game.thankYouScreen.transform, "WishlistButton", null);
         game.thankYouScreen.SetActive(false);
         game.rainParticleManager = new GameObject("RainParticleManager").AddComponent<TG_RainParticleManager>();
+        // the street behind the café, where cars and walkers cross
         game.backgroundAnimationManager = new GameObject("BackgroundAnimationManager").AddComponent<TG_BackgroundAnimationManager>();
+        Set(game.backgroundAnimationManager, "carPrefabs", new List<GameObject> { Engine.Prefab(() => new GameObject("Car")) });
+        Set(game.backgroundAnimationManager, "walkingPrefabs", new List<GameObject> { Engine.Prefab(() => new GameObject("Walker")) });
         game.chatLogManager = ChatLog(ui);
         game.cameraManager = new GameObject("CameraManager").AddComponent<TG_CameraManager>();
         Set(game.cameraManager, "stage", stage);
