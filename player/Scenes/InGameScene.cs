@@ -108,7 +108,7 @@ public static partial class SceneTable
         var slots = new List<Image>();
         foreach (var ingredient in new[] { TG_Static.Ingredients.coffee, TG_Static.Ingredients.milk, TG_Static.Ingredients.chocolate })
         {
-            var button = GameButton<TG_IngredientButton>(ingredients, ingredient + "Button", null);
+            var button = GameButton<TG_IngredientButton>(ingredients, ingredient + "Button", $"drinkDescription/{ingredient}Name");
             button.value = ingredient;
             Set(button, "drinkManager", drink);
             buttons.Add(button.button);
