@@ -12,9 +12,9 @@ public class DayJobTests
         "click NameInput", "type Alice", "click SubmitName", "wait 1", "click Yes", "wait 3", "click PlayButton", "wait 5"
     };
     internal static readonly string[] ThroughTheOpening = Enumerable.Repeat(new[] { "key Return", "wait 7" }, 6).SelectMany(l => l).Concat(new[] { "wait 7" }).ToArray();
-    static readonly string[] ToTheRequest = { "key Return", "wait 7", "click StartDayButton", "wait 1", "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 3" };
+    internal static readonly string[] ToTheRequest = { "key Return", "wait 7", "click StartDayButton", "wait 1", "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 3" };
 
-    static string[] Serve(params string[] ingredients) =>
+    internal static string[] Serve(params string[] ingredients) =>
         ingredients.Select(i => $"click {i}Button").Concat(new[] { "wait 3", "click ServeButton", "wait 3" }).ToArray();
 
     static string Said => PlayerInput.Show().First(l => l.StartsWith("StoryText"));

@@ -56,12 +56,7 @@ public static partial class SceneTable
         game.newspaperManager = Newspaper(ui);
         game.smartPhoneManager = Phone(ui);
         game.optionsUIManager = PauseMenu(pause);
-        var save = Ui("SaveLoad", pause, typeof(TG_SaveMenuManager)).GetComponent<TG_SaveMenuManager>();
-        save.calendarUIManager = Ui("Calendar", save.transform, typeof(TG_CalendarUIManager)).GetComponent<TG_CalendarUIManager>();
-        save.calendarUIManager.saveMenuManager = save;
-        save.calendarCanvasPanel = save.calendarUIManager.gameObject;
-        save.calendarCanvasPanel.SetActive(false);
-        game.saveMenuManager = save;
+        game.saveMenuManager = SaveMenu(pause, "SaveLoad");
         Set(game.optionsUIManager, "dialogueManager", game.dialogueManager);
         game.newspaperManager.newspaperApp = game.smartPhoneManager.newsPaperScreenPanel;
         game.ToBeContinuedScreen = Ui("ToBeContinued", ui);

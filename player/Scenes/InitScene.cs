@@ -86,8 +86,17 @@ public static partial class SceneTable
     {
         var manager = new GameObject("PopUpManager", typeof(Canvas), typeof(TG_PopUpManager)).GetComponent<TG_PopUpManager>();
         Set(manager, "popUpConfirmationUI", PopUp<TG_PopUpUI>(manager.transform, "ConfirmationPopUp"));
-        Set(manager, "popUpLoadUI", PopUp<TG_PopUpLoadUI>(manager.transform, "LoadPopUp"));
+        Set(manager, "popUpLoadUI", LoadPopUp(PopUp<TG_PopUpLoadUI>(manager.transform, "LoadPopUp")));
         Set(manager, "popUpLoadLastPlayedUI", PopUp<TG_PopUpLoadLastPlayedUI>(manager.transform, "LoadLastPlayedPopUp"));
+    }
+
+    /// <summary>The load pop-up shows the day's characters: one picture, copied for each more.</summary>
+    static TG_PopUpLoadUI LoadPopUp(TG_PopUpLoadUI popUp)
+    {
+        var pictures = Ui("Characters", popUp.transform).transform;
+        Set(popUp, "characterAppearingContainer", pictures);
+        Set(popUp, "characterAppearingImage", new List<Image> { Ui("Character", pictures, typeof(Image)).GetComponent<Image>() });
+        return popUp;
     }
 
     static T PopUp<T>(Transform parent, string name) where T : TG_PopUpUI

@@ -30,12 +30,7 @@ public static partial class SceneTable
 
         Options(menu, canvas);
         Extras(menu, canvas);
-        var save = Ui("LoadGame", canvas, typeof(TG_SaveMenuManager)).GetComponent<TG_SaveMenuManager>();
-        save.calendarUIManager = Ui("Calendar", save.transform, typeof(TG_CalendarUIManager)).GetComponent<TG_CalendarUIManager>();
-        save.calendarUIManager.saveMenuManager = save;
-        save.calendarCanvasPanel = save.calendarUIManager.gameObject;
-        save.calendarCanvasPanel.SetActive(false);
-        menu.saveMenuManager = save;
+        menu.saveMenuManager = SaveMenu(canvas, "LoadGame");
 
         ProfileSelect(canvas);
         NameEntry(menu, canvas);

@@ -76,10 +76,11 @@ namespace UnityEngine
         public Texture GetTexture(string name) => values.TryGetValue(Shader.PropertyToID(name), out var v) ? (Texture)v : null;
     }
 
+    /// <summary>A placeholder sound: three minutes of silence, so what waits for a song's end waits as for a real one.</summary>
     public class AudioClip : Object
     {
-        public float length { get; set; }
-        public int samples { get; set; }
+        public float length { get; set; } = 180f;
+        public int samples { get; set; } = 180 * 44100;
         public int frequency { get; set; } = 44100;
     }
     public class Font : Object { }

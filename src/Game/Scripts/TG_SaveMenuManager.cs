@@ -130,7 +130,7 @@ public class TG_SaveMenuManager : MonoBehaviour
                     if (TG_Static.profileData != null)
                     {
                         string currentContentKey = TG_Static.currentContentData.key;
-                        if (TG_Static.profileData.GetSpecificChapterData(currentContentKey).QuickSaveData.CurrentDay == data.ingameDayKey)
+                        if (TG_Static.profileData.GetSpecificChapterData(currentContentKey).QuickSaveData?.CurrentDay == data.ingameDayKey)
                         {
                             tempContent.currentDayCursor.gameObject.SetActive(true);
                             tempContent.StartBlinkingButtons();
@@ -178,7 +178,7 @@ public class TG_SaveMenuManager : MonoBehaviour
             if (TG_Static.profileData != null && !havePlayedBefore)
             {
                 string currentContentKey = TG_Static.currentContentData.key;
-                if (TG_Static.profileData.GetSpecificChapterData(currentContentKey).QuickSaveData.CurrentDay == indexScriptableDailyData)
+                if (TG_Static.profileData.GetSpecificChapterData(currentContentKey).QuickSaveData?.CurrentDay == indexScriptableDailyData)
                 {
                     calendarSlot.currentDayCursor.gameObject.SetActive(true);
                     calendarSlot.StartBlinkingButtons();

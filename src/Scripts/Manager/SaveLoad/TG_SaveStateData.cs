@@ -181,8 +181,8 @@ public class TG_SaveStateData {
     }
 
     public TG_StoriesSaveData FindStoriesSaveData(string storiesKey) {
-        if (storiesKeyDic.ContainsKey(storiesKey)) {
-            return storiesKeyDic[storiesKey];
+        if (storiesKeyList.Exists(s => s.StoriesKey == storiesKey)) {
+            return storiesKeyList.Find(s => s.StoriesKey == storiesKey);
         }
 
         return null;

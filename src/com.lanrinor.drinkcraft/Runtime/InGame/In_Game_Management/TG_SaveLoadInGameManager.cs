@@ -459,7 +459,7 @@ public class TG_SaveLoadInGameManager : MonoBehaviour
                 
                 var gameObjectCharacter = options.characterSpine.SpineState.characterSpineGameObject;
                 
-                if (dataChar.charaName == saveStateData.CharaPhone.characterName)
+                if (dataChar.charaName == saveStateData.CharaPhone?.characterName)
                 {
                     gameObjectCharacter.lastActiveAnimation = saveStateData.CharaPhone.lastActiveAnimation;
                     gameObjectCharacter.lastActiveID = saveStateData.CharaPhone.lastActiveID;
