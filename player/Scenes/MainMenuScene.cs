@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using TMPro;
 
 public static partial class SceneTable
 {
@@ -19,9 +20,21 @@ public static partial class SceneTable
         menu.closeGameButton = Button(canvas, "QuitButton", "", "generalUI/quit");
         menu.openModMenuButton = GameButton<TG_Button>(canvas, "ModsButton", "generalUI/mods");
         menu.modMenuPanel = Panel<TG_ModManagerUI>(canvas, "ModsPanel", "canvas");
-        menu.switchEpisodeUI = Panel<TG_SwitchEpisodeUI>(canvas, "SwitchEpisodePanel", "switchEpisodeCanvasPanel");
+        var episodes = menu.switchEpisodeUI = Panel<TG_SwitchEpisodeUI>(canvas, "SwitchEpisodePanel", "switchEpisodeCanvasPanel");
+        Set(episodes, "episodeButtonParentPanel", Ui("Episodes", episodes.transform).transform);
+        Set(episodes, "episodeButtonPrefab", Engine.Prefab(() =>
+        {
+            var episode = Button(null, "Episode", null).gameObject.AddComponent<TG_EpisodeButtonUI>();
+            Set(episode, "episodeButton", episode.GetComponent<Button>());
+            Set(episode, "contentNameText", Label(episode.transform, "Name", ""));
+            return episode.gameObject;
+        }));
+        (episodes.leftButton, episodes.rightButton) = (Button(episodes.transform, "EpisodeLeft", "<"), Button(episodes.transform, "EpisodeRight", ">"));
+        Set(episodes, "backEpisodeButton", Button(episodes.transform, "EpisodeBack", "", "generalUI/back"));
         menu.switchEpisodeButton = GameButton<TG_ChangeEpisodeButton>(canvas, "SwitchEpisodeButton", null);
-        menu.switchEpisodeButton.gameObject.SetActive(false);
+        Set(menu.switchEpisodeButton, "changeEpisodeText", Label(menu.switchEpisodeButton.transform, "Label", "", "generalUI/switchEpisode"));
+        // The code calls InitSwitchEpisodeButton from nowhere: the scene makes the call, which wires the button and lists the game contents.
+        menu.InitSwitchEpisodeButton();
 
         var press = Ui("PressAnyKey", canvas, typeof(TG_BlinkingText)).GetComponent<TG_BlinkingText>();
         press.blinkTextArea = Label(press.transform, "Text", "", "generalUI/pressAnyButtonPC");
@@ -87,16 +100,96 @@ public static partial class SceneTable
             MenuButton(extras.extrasPanelRect, "GalleryButton", "generalUI/gallery"), MenuButton(extras.extrasPanelRect, "AchievementsButton", "generalUI/achievements"),
             MenuButton(extras.extrasPanelRect, "ExtrasBackButton", "generalUI/back"), MenuButton(extras.extrasPanelRect, "GalleryDLCButton", "generalUI/gallery")
         };
+        // The code opens the comics from no button of its own: the scene's comic button calls OpenComic.
+        Button(extras.extrasPanelRect, "ComicButton", "", "generalUI/comic").onClick.AddListener(menu.OpenComic);
         extras.extrasPanelRect.gameObject.SetActive(false);
-        extras.galleryManager = Panel<TG_GalleryManager>(extras.transform, "GalleryPanel", "galleryCanvasPanel");
-        extras.comicMenuManager = Panel<TG_ComicMenuManager>(extras.transform, "ComicPanel", "comicCanvasPanel");
+
+        var gallery = Panel<TG_GalleryManager>(extras.transform, "GalleryPanel", "galleryCanvasPanel");
+        Label(gallery.transform, "Title", "", "generalUI/gallery");
+        Set(gallery, "galleryContentContainer", Ui("GalleryItems", gallery.transform).transform);
+        Set(gallery, "prefabGalleryItem", Engine.Prefab(() =>
+        {
+            var item = GameButton<TG_GalleryDisplay>(null, "GalleryItem", null);
+            item.notifImage = Ui("New", item.transform, typeof(Image)).GetComponent<Image>();
+            Label(item.notifImage.transform, "Label", "", "generalUI/new");
+            item.notifImage.gameObject.SetActive(false);
+            return item.gameObject;
+        }));
+        (gallery.largeImage, gallery.largeImageButton) = LargeImage(gallery.transform, "GalleryLargeImage");
+        (gallery.pageNumberText, gallery.leftButton, gallery.rightButton, gallery.backMainMenuButton) = Pages(gallery.transform, "Gallery");
+        var big = Ui("BigPicture", gallery.transform, typeof(TG_BigPictureGallery));
+        gallery.biggestImageCanvasPanel = big;
+        gallery.biggestImage = big.GetComponent<TG_BigPictureGallery>().bigPicture = Ui("Picture", big.transform, typeof(Image)).GetComponent<Image>();
+        gallery.biggestGalleryDescriptionText = Label(big.transform, "Description", "");
+        gallery.biggestGalleryPageText = Label(big.transform, "BigPicturePage", "");
+        gallery.biggestButtonUICanvasGroup = Ui("BigPictureButtons", big.transform, typeof(CanvasGroup)).GetComponent<CanvasGroup>();
+        var bigButtons = gallery.biggestButtonUICanvasGroup.transform;
+        (gallery.biggestImageLeftButton, gallery.biggestImageRightButton) = (Button(bigButtons, "BigPictureLeft", "<"), Button(bigButtons, "BigPictureRight", ">"));
+        gallery.closeBiggestImageButton = Button(bigButtons, "BigPictureClose", "", "generalUI/back");
+        extras.galleryManager = gallery;
+
+        var comic = Panel<TG_ComicMenuManager>(extras.transform, "ComicPanel", "comicCanvasPanel");
+        Label(comic.transform, "Title", "", "generalUI/comic");
+        Set(comic, "comicDataList", new List<TG_ScriptableComicData> { DataAssets.Load<TG_ScriptableComicData>("ComicFirstCup"), DataAssets.Load<TG_ScriptableComicData>("ComicRainyNight") });
+        Set(comic, "comicContentContainer", Ui("ComicItems", comic.transform).transform);
+        Set(comic, "prefabComicItem", Engine.Prefab(() => GameButton<TG_ComicDisplayUI>(null, "ComicItem", null).gameObject));
+        (comic.largeImage, comic.largeImageButton) = LargeImage(comic.transform, "ComicLargeImage");
+        (comic.pageNumberText, comic.leftButton, comic.rightButton, comic.backMainMenuButton) = Pages(comic.transform, "Comic");
+        var reader = comic.biggestImageCanvasPanel = Ui("ComicReader", comic.transform);
+        Set(comic, "comicTileText", Label(reader.transform, "ComicTitle", ""));
+        var scroll = Ui("ComicScroll", reader.transform, typeof(ScrollRect)).GetComponent<ScrollRect>();
+        Set(comic, "comicReadScrollRect", scroll);
+        Set(comic, "comicReadContentContainer", scroll.content = Ui("ComicPages", scroll.transform).GetComponent<RectTransform>());
+        Set(comic, "comicPrefab", Engine.Prefab(() => Ui("ComicPage", null, typeof(Image)).GetComponent<Image>()));
+        var zoom = Ui("ComicZoom", reader.transform, typeof(Slider)).GetComponent<Slider>();
+        zoom.maxValue = 3;
+        Set(comic, "zoomSliders", new[] { zoom });
+        TG_Button ZoomButton(string name, string text)
+        {
+            var button = Button(reader.transform, name, text).gameObject.AddComponent<TG_Button>();
+            button.button = button.GetComponent<Button>();
+            return button;
+        }
+        Set(comic, "zoomInButton", ZoomButton("ComicZoomIn", "+"));
+        Set(comic, "zoomOutButton", ZoomButton("ComicZoomOut", "-"));
+        (comic.biggestImageLeftButton, comic.biggestImageRightButton) = (Button(reader.transform, "ComicPrevious", "<"), Button(reader.transform, "ComicNext", ">"));
+        comic.closeBiggestImageButton = Button(reader.transform, "ComicClose", "", "generalUI/back");
+        extras.comicMenuManager = comic;
+
         var achievements = Ui("Achievements", extras.transform, typeof(TG_AchievementMenuManager)).GetComponent<TG_AchievementMenuManager>();
-        Set(achievements, "achievementText", Label(achievements.transform, "Title", "", "generalUI/achievements"));
-        Set(achievements, "achievementProgressText", Label(achievements.transform, "Progress", "", "generalUI/achievementProgress"));
+        var a = achievements.transform;
+        Set(achievements, "achievementText", Label(a, "Title", "", "generalUI/achievements"));
+        Set(achievements, "achievementProgressText", Label(a, "Progress", "", "generalUI/achievementProgress"));
+        Set(achievements, "achievementProgressNumberText", Label(a, "ProgressNumber", ""));
+        var icons = Ui("AchievementIcons", a, typeof(GridLayoutGroup));
+        icons.GetComponent<GridLayoutGroup>().constraintCount = 1;
+        Set(achievements, "gridLayoutGroup", icons.GetComponent<GridLayoutGroup>());
+        Set(achievements, "achievementIconContainer", icons);
+        Set(achievements, "achievementIconPrefab", Engine.Prefab(() => GameButton<TG_AchievementIconUI>(null, "AchievementIcon", null)));
+        Set(achievements, "achievementNameText", Ui("AchievementName", a, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+        Set(achievements, "achievementDescriptionText", Ui("AchievementDescription", a, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+        Set(achievements, "achievementHowToUnlockText", Ui("AchievementHowToUnlock", a, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
+        Text page;
+        Button left, right;
+        (page, left, right, achievements.backButton) = Pages(a, "Achievements");
+        Set(achievements, "pageText", page);
+        Set(achievements, "leftButton", left);
+        Set(achievements, "rightButton", right);
         achievements.gameObject.SetActive(false);
         extras.achievementMenuManager = achievements;
         menu.extrasMenuPanel = extras;
     }
+
+    /// <summary>The large picture of a gallery screen, a button that opens the full view.</summary>
+    static (Image, Button) LargeImage(Transform parent, string name)
+    {
+        var image = Ui(name, parent, typeof(Image), typeof(Button));
+        return (image.GetComponent<Image>(), image.GetComponent<Button>());
+    }
+
+    /// <summary>A paged screen's page number, its previous and next page buttons and its back button.</summary>
+    static (Text, Button, Button, Button) Pages(Transform parent, string prefix) =>
+        (Label(parent, prefix + "Page", ""), Button(parent, prefix + "Left", "<"), Button(parent, prefix + "Right", ">"), Button(parent, prefix + "Back", "", "generalUI/back"));
 
     static void ProfileSelect(Transform canvas)
     {
