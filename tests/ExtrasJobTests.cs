@@ -59,5 +59,27 @@ public class ExtrasJobTests
         Assert.DoesNotContain(PlayerInput.Show(), l => l.StartsWith("ComicItem"));
     }
 
+    [Fact]
+    public void ServingDrinksUntilTheCountUnlocksAnAchievementKeptInTheProfile()
+    {
+        using var run = new GameRun();
+        run.Input(NewProfile);
+        // Served drinks as the dialogue manager counts them
+        var served = TG_GameStatisticData.ConvertToKey(TG_GameStatisticType.SERVE_DRINK, "CorrectOrder");
+        for (int i = 0; i < 2; i++) TG_Static.profileData.AddGameStatisticProgress(served, 1);
+        Assert.True(TG_Static.profileData.GetAchievementStatusCompleted("firstServe"));
+        Assert.False(TG_Static.profileData.GetAchievementStatusCompleted("regular"));
+        TG_Static.profileData.AddGameStatisticProgress(served, 1);
+        TG_SaveLoadManager.SaveProfileData();
+
+        run.Restart();
+        run.Input(LoadProfile);
+        run.Input("click ExtrasButton", "wait 2", "click AchievementsButton", "wait 2", "click AchievementIcon(Clone)");
+        var shown = PlayerInput.Show();
+        Assert.Contains("ProgressNumber \"2/4\"", shown);
+        Assert.Contains("AchievementName \"Regular\"", shown);
+        Assert.Contains("AchievementDescription \"Served three drinks as they were ordered.\"", shown);
+    }
+
     static string[] Pages() => GameObject.Find("ComicPages").GetComponentsInChildren<UnityEngine.UI.Image>().Select(i => i.sprite.name).ToArray();
 }
