@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -63,22 +64,23 @@ public class ExtrasJobTests
     public void ServingDrinksUntilTheCountUnlocksAnAchievementKeptInTheProfile()
     {
         using var run = new GameRun();
-        run.Input(NewProfile);
-        // Served drinks as the dialogue manager counts them
-        var served = TG_GameStatisticData.ConvertToKey(TG_GameStatisticType.SERVE_DRINK, "CorrectOrder");
-        for (int i = 0; i < 2; i++) TG_Static.profileData.AddGameStatisticProgress(served, 1);
-        Assert.True(TG_Static.profileData.GetAchievementStatusCompleted("firstServe"));
-        Assert.False(TG_Static.profileData.GetAchievementStatusCompleted("regular"));
-        TG_Static.profileData.AddGameStatisticProgress(served, 1);
-        TG_SaveLoadManager.SaveProfileData();
+        run.Input(EndlessJobTests.ToEndless);
+        run.Input("click ChallengeButton", "wait 3");
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.False(TG_Static.profileData.GetAchievementStatusCompleted("onTheClock"));
+            var asked = Regex.Match(EndlessJobTests.Shown("ChatBalloonText"), @"with (\w+), (\w+) and (\w+)\?").Groups;
+            run.Input(EndlessJobTests.Serve(4, asked[1].Value, asked[2].Value, asked[3].Value));
+        }
+        run.Input("wait 150", "key Return", "wait 1", "click BackToSelectModeButton", "wait 1", "click BackToMainMenuButton", "wait 4");
 
         run.Restart();
         run.Input(LoadProfile);
         run.Input("click ExtrasButton", "wait 2", "click AchievementsButton", "wait 2", "click AchievementIcon(Clone)");
         var shown = PlayerInput.Show();
-        Assert.Contains("ProgressNumber \"2/4\"", shown);
-        Assert.Contains("AchievementName \"Regular\"", shown);
-        Assert.Contains("AchievementDescription \"Served three drinks as they were ordered.\"", shown);
+        Assert.Contains("ProgressNumber \"1/5\"", shown);
+        Assert.Contains("AchievementName \"On the Clock\"", shown);
+        Assert.Contains("AchievementDescription \"Served two drinks as asked in one challenge run.\"", shown);
     }
 
     static string[] Pages() => GameObject.Find("ComicPages").GetComponentsInChildren<UnityEngine.UI.Image>().Select(i => i.sprite.name).ToArray();
