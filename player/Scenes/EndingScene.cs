@@ -9,6 +9,7 @@ public static partial class SceneTable
         SceneBasics();
         var canvas = new GameObject("EndingCanvas", typeof(Canvas)).transform;
         var manager = new GameObject("EndingCutSceneManager").AddComponent<TG_EndingCutSceneManager>();
+        manager.singeltonDestroyOnLoad = true;
         Set(manager, "_endingCutsceneSettings", DataAssets.Load<TG_EndingCutsceneSettingsSO>("EndingCutsceneSettings"));
 
         var item = Ui("EndingItem", canvas, typeof(CanvasGroup), typeof(TG_EndingCutsceneItem)).GetComponent<TG_EndingCutsceneItem>();

@@ -25,7 +25,8 @@ public static partial class SceneTable
         foreach (var name in new[] { "Day1Flowchart", "Day2Flowchart", "DayAfterCreditsFlowchart", "EndDayFlowchart" })
         {
             var go = new GameObject(name);
-            go.SetActive(name == "EndDayFlowchart");
+            // the flowcharts the manager holds itself, at the end of a day and after the credits, stay active
+            go.SetActive(name == "EndDayFlowchart" || name == "DayAfterCreditsFlowchart");
             flowcharts.Add(go.AddComponent<Flowchart>());
         }
         var stage = Ui("Stage", inGame, typeof(Stage)).GetComponent<Stage>();
@@ -92,6 +93,40 @@ public static partial class SceneTable
         Set(comic, "comicLayoutParent", comicCanvas.transform);
         comicCanvas.SetActive(false);
         new GameObject("LightManager").AddComponent<TG_LightManager>().singeltonDestroyOnLoad = true;
+        AfterTheEnding(game, ui);
+    }
+
+    /// <summary>After the ending: the credits over the last scene, a story arc's pictures with each, and the notice that sends the player to the main menu.</summary>
+    static void AfterTheEnding(TG_GameManager game, Transform ui)
+    {
+        var credits = Ui("CreditsEndGame", ui, typeof(TG_CreditsEndGameManager)).GetComponent<TG_CreditsEndGameManager>();
+        var text = Ui("CreditText", credits.transform, typeof(TG_EndingItem)).GetComponent<TG_EndingItem>();
+        text.creditsText = Label(text.transform, "Text", "");
+        var pictures = Ui("CreditPictures", credits.transform, typeof(TG_EndingItem)).GetComponent<TG_EndingItem>();
+        pictures.endingImages = new List<Image> { Ui("Background", pictures.transform, typeof(Image)).GetComponent<Image>(), Ui("Ending", pictures.transform, typeof(Image)).GetComponent<Image>() };
+        Set(credits, "textItem", text);
+        Set(credits, "imageItem", pictures);
+        credits.gameObject.SetActive(false);
+        game.creditsEndGameManager = credits;
+
+        var notice = Ui("EndingNotification", ui, typeof(TG_EndingNotificationManager), typeof(TG_EndingNotificationUIManager));
+        var panel = Ui("EndingNotificationPanel", notice.transform, typeof(CanvasGroup));
+        Set(notice.GetComponent<TG_EndingNotificationUIManager>(), "_endGameNotificationPanel", panel);
+        Set(notice.GetComponent<TG_EndingNotificationUIManager>(), "_canvasGroup", panel.GetComponent<CanvasGroup>());
+        Set(notice.GetComponent<TG_EndingNotificationUIManager>(), "_notificationText", Label(panel.transform, "EndingNotificationText", ""));
+        panel.SetActive(false);
+        // the first notice whose rules pass: the ending seen again, else the first time
+        EndingNotificationData Notice(string term, GameCompletedRule cleared)
+        {
+            var data = new EndingNotificationData();
+            Set(data, "_endingLocalizationKey", term);
+            Set(data, "_conditionRuleList", new List<ConditionRule> { new ConditionRule { gameCompletedRequirement = cleared } });
+            return data;
+        }
+        var manager = notice.GetComponent<TG_EndingNotificationManager>();
+        Set(manager, "_endingNotificationUIManager", notice.GetComponent<TG_EndingNotificationUIManager>());
+        Set(manager, "_endingNotificationDataList", new List<EndingNotificationData> { Notice("endingUI/endingNotificationAgain", GameCompletedRule.YES), Notice("endingUI/endingNotification", GameCompletedRule.ANY) });
+        game._notificationManager = manager;
     }
 
     /// <summary>The brew canvas: an ingredient button each, reset, hot/cold, and the glass with serve, trash, latte art and give item.</summary>
