@@ -110,6 +110,8 @@ public static partial class SceneTable
         {
             var button = GameButton<TG_IngredientButton>(ingredients, ingredient + "Button", $"drinkDescription/{ingredient}Name");
             button.value = ingredient;
+            // side by side, as the gamepad's left and right go from one to the next
+            button.transform.localPosition = new Vector3(100 * buttons.Count, 0, 0);
             Set(button, "drinkManager", drink);
             buttons.Add(button.button);
             slots.Add(Ui("Slot" + (slots.Count + 1), brew, typeof(Image)).GetComponent<Image>());

@@ -80,6 +80,8 @@ namespace InControl
         public static void PressGamepadControl(InputControlType control)
         {
             gamepadPresses.Add(control);
+            // Unity's own input sees the gamepad's A as joystick button 0
+            if (control == InputControlType.Action1) Input.Press(KeyCode.JoystickButton0);
             EnsureManager();
         }
 

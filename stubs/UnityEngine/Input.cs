@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: the keyboard and mouse, driven by the player's `key` lines.
+// Stand-in for UnityEngine.Input: the keyboard and mouse, driven by the player's `key` lines; the gamepad's joystick buttons, pressed by InControl's `pad` line.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -40,8 +40,9 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
+        // the keyboard and mouse only: the gamepad's use is InControl's to tell
+        public static bool anyKey => held.Any(k => k < KeyCode.JoystickButton0);
+        public static bool anyKeyDown => down.Any(k => k < KeyCode.JoystickButton0);
         public static string inputString => string.Concat(down.Where(k => k >= KeyCode.A && k <= KeyCode.Z).Select(k => k.ToString().ToLowerInvariant()));
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
@@ -59,7 +60,7 @@ namespace UnityEngine
                 default: return 0;
             }
         }
-        public static bool GetButtonDown(string buttonName) => buttonName == "Submit" ? GetKeyDown(KeyCode.Return) : buttonName == "Cancel" && GetKeyDown(KeyCode.Escape);
+        public static bool GetButtonDown(string buttonName) => buttonName == "Submit" ? GetKeyDown(KeyCode.Return) || GetKeyDown(KeyCode.JoystickButton0) : buttonName == "Cancel" && GetKeyDown(KeyCode.Escape);
         public static int touchCount => 0;
     }
 }

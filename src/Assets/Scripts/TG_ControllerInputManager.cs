@@ -1249,7 +1249,7 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
         {
             TG_GenericSingelton<TG_NameKeys>.Instance.InvokeOnSelectPlayerInputField();
         }
-        else if (gameStateManager.currentState == TG_GameStateManager.State.TWEENING)
+        else if (gameStateManager.currentState == TG_GameStateManager.State.MAIN_MENU)
         {
             if (TG_GenericSingelton<TG_MainMenuManager>.Instance)
             {

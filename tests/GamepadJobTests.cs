@@ -1,0 +1,33 @@
+using System.Linq;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>Playing by gamepad: a new profile, the opening, the day's cutscene and newspaper, the dialogue and a drink brewed and served, with pad lines only.</summary>
+public class GamepadJobTests
+{
+    static string Said => PlayerInput.Show().First(l => l.StartsWith("StoryText"));
+
+    [Fact]
+    public void ANewProfileServesItsFirstDrinkByGamepad()
+    {
+        using var run = new GameRun();
+        run.Input("wait 1", "pad Action1", "wait 9", "pad Action1", "wait 2", "pad Action1", "wait 3");
+        Assert.Contains("NameInput [input] \"Barista\"", PlayerInput.Show());
+        run.Input("pad Start", "wait 1", "pad Action1", "wait 3");
+        Assert.Equal("Barista", TG_Static.profileData.ProfileName);
+        run.Input("pad Action1", "wait 5");
+        Assert.Equal("OpeningCutScene", SceneManager.GetActiveScene().name);
+        run.Input(DayJobTests.ThroughTheOpening.Select(l => l.Replace("key Return", "pad Action1")).ToArray());
+        Assert.Contains("DayText \"Saturday, \\nMarch 22nd, 2025\"", PlayerInput.Show());
+        run.Input("pad Action1", "wait 7", "pad Action1", "wait 1");
+        Assert.Equal("StoryText \"Evening, Barista. It is raining again.\"", Said);
+        run.Input("pad Action1", "wait 1", "pad Action1", "wait 1", "pad Action1", "wait 3");
+        Assert.Equal("coffeeButton", EventSystem.current.currentSelectedGameObject.name);
+        run.Input("pad Action1", "wait 1", "pad DPadRight", "wait 1", "pad DPadRight", "wait 1", "pad Action1", "wait 1", "pad DPadLeft", "wait 1", "pad Action1", "wait 3");
+        Assert.Contains("DrinkName \"Mocha\"", PlayerInput.Show());
+        run.Input("pad Action1", "wait 3");
+        Assert.Equal("StoryText \"A mocha! Just what I wanted.\"", Said);
+        Assert.True(TG_Static.profileData.CheckDrinkUnlockedContain("mocha"));
+    }
+}
