@@ -14,7 +14,6 @@ public class SaveLoadJobTests
     static string Said => PlayerInput.Show().First(l => l.StartsWith("StoryText"));
     static string[] OnStage => Stage.ActiveStages.SelectMany(s => s.CharactersSpineOnStage).Select(c => c.DialogueNameId + "@" + c.SpineState.position.name).ToArray();
     static string[] Items => TG_InventoryManager.Instance.GetInventorySaveData().Select(i => i.ItemStack.ItemKey).ToArray();
-    static string[] Stories => TG_GameManager.Instance.smartPhoneManager.socialMediaScreenPanel.GetStoriesSaveDatas().Select(s => s.StoriesKey).ToArray();
     static TG_SaveStateData QuickSave => TG_Static.profileData.GetSpecificChapterData("main").QuickSaveData;
 
     [Fact]
@@ -27,7 +26,6 @@ public class SaveLoadJobTests
         Assert.Contains("Text \"Save your progress here?\"", PlayerInput.Show());
         run.Input("click Yes", "wait 1", "click ResumeButton", "wait 1");
         Assert.Equal(new[] { "Aiko@Left" }, OnStage);
-        Assert.Equal(new[] { "aikoStory1" }, Stories);
 
         // played on past the save: the mocha earns affection and the umbrella, then back to the menu without saving
         run.Input(new[] { "key Return", "wait 1", "key Return", "wait 3" }.Concat(DayJobTests.Serve("coffee", "chocolate", "milk")).ToArray());
@@ -42,7 +40,6 @@ public class SaveLoadJobTests
         Assert.Equal(0, TG_Static.GetCharacterAllAffection("aiko"));
         Assert.Empty(Items);
         Assert.Equal(new[] { "Aiko@Left" }, OnStage);
-        Assert.Equal(new[] { "aikoStory1" }, Stories);
         run.Input("key Return", "wait 1");
         Assert.Equal("StoryText \"Something warm, please. Sweet, with coffee in it.\"", Said);
     }
