@@ -69,6 +69,7 @@ public class SaveLoadJobTests
         run.Restart();
         run.Input("wait 9", "key Space", "wait 2", "click ProfileSlot(Clone)", "wait 1", "click LoadProfile", "wait 3");
         Assert.Null(QuickSave);
+        Assert.Contains("  Label \"Play\"", PlayerInput.Show());
         run.Input("click ContinueButton", "wait 5");
         Assert.Equal("OpeningCutScene", SceneManager.GetActiveScene().name);
     }
