@@ -53,7 +53,29 @@ namespace UnityEngine
                 var p = base.CreateProperty(member, ms);
                 p.Readable = p.Writable = true;
                 p.PropertyName = member.Name;
+                var t = ((FieldInfo)member).FieldType;
+                if (t.IsClass && t != typeof(string) && !t.IsArray && !typeof(Object).IsAssignableFrom(t) && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
+                    p.Converter = new DefaultInstance(t);
                 return p;
+            }
+        }
+
+        /// <summary>As Unity, a field of a serializable class is never written as null: a missing one is written with its defaults (to a depth of 7).</summary>
+        class DefaultInstance : JsonConverter
+        {
+            [ThreadStatic] static int depth;
+            readonly Type type;
+            internal DefaultInstance(Type type) { this.type = type; }
+            public override bool CanConvert(Type t) => true;
+            public override bool CanRead => false;
+            public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer) => throw new NotSupportedException();
+            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+            {
+                if (value == null && depth >= 7) { writer.WriteNull(); return; }
+                depth++;
+                try { serializer.Serialize(writer, value ?? (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type))); }
+                finally { depth--; }
             }
         }
 

@@ -20,8 +20,7 @@ public class TG_SpecificChapterProfileData
     public bool GameCleared { get => gameCleared; set => gameCleared = value; }
     public bool ShowContinue { get => showContinue; set => showContinue = value; }
     public int BaristaPoint { get => baristaPoint; set => baristaPoint = value; }
-    // JsonUtility writes a missing quick save as an empty one: no flowchart running means no quick save.
-    public TG_SaveStateData QuickSaveData { get => string.IsNullOrEmpty(quickSaveData?.RunningFlowchartLocID) ? null : quickSaveData; set => quickSaveData = value; }
+    public TG_SaveStateData QuickSaveData { get => quickSaveData; set => quickSaveData = value; }
     public List<TG_InventorySaveData> InventoryItemSaveDatas { get => inventoryItemSaveDatas; }
 
     public void SetInventoryItemStack(List<TG_InventorySaveData> inventorySaveDatas)
