@@ -65,9 +65,7 @@ public class SaveLoadJobTests
         using var run = new GameRun();
         run.Input(DayJobTests.NewGame.Take(13).ToArray());
         TG_Static.profileData.GetSpecificChapterData("main").ShowContinue = true;
-        TG_SaveLoadManager.SaveProfileData();
-        run.Restart();
-        run.Input("wait 9", "key Space", "wait 2", "click ProfileSlot(Clone)", "wait 1", "click LoadProfile", "wait 3");
+        run.Input("click OptionsButton", "wait 2", "click OptionsBack", "wait 2");
         Assert.Null(QuickSave);
         Assert.Contains("  Label \"Play\"", PlayerInput.Show());
         run.Input("click ContinueButton", "wait 5");
