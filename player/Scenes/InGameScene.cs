@@ -80,7 +80,7 @@ public static partial class SceneTable
         game.inGameLocalizationManager.localization = game.inGameLocalizationManager.gameObject.AddComponent<Localization>();
         Set(game.inGameLocalizationManager, "defLocalizationFileNames", new[] { "inGameLocalization.csv" });
         game.latteArtManager = LatteArt(latteArtCanvas);
-        Inventory(ui);
+        Inventory(ui, saveLoad);
         var comic = new GameObject("ComicPanelManager").AddComponent<TG_ComicPanelManager>();
         comic.singeltonDestroyOnLoad = true;
         var comicCanvas = Ui("ComicPanelCanvas", ui);
@@ -193,21 +193,67 @@ public static partial class SceneTable
         return dialogue;
     }
 
-    /// <summary>The inventory: its button, and the drawer of the items given, hidden until opened.</summary>
-    static void Inventory(Transform ui)
+    /// <summary>The inventory: its button; the drawer, hidden until opened, with the shelf its items lie on; the tray that rises over the
+    /// drawer's front while a drink waits, where an item is dropped to give it; the view of an item got; the days' give-item responses.</summary>
+    static void Inventory(Transform ui, TG_SaveLoadInGameManager saveLoad)
     {
         var inventory = new GameObject("InventoryManager").AddComponent<TG_InventoryManager>();
         inventory.singeltonDestroyOnLoad = true;
-        var drawer = Ui("InventoryUI", ui, typeof(TG_InventoryUIManager)).GetComponent<TG_InventoryUIManager>();
+        var drawer = Ui("InventoryUI", ui, typeof(Canvas), typeof(GraphicRaycaster), typeof(TG_InventoryUIManager)).GetComponent<TG_InventoryUIManager>();
         Set(inventory, "_inventoryUIManager", drawer);
         Set(drawer, "_inventoryManager", inventory);
         Set(drawer, "inventoryOpenButton", Button(ui, "InventoryButton", "Items"));
         var panel = Ui("InventoryPanel", drawer.transform).transform;
         Set(drawer, "panel", panel);
+        // the drawer's images lie under the tray, where a held item is let go
+        Set(drawer, "backgroundImage", Ui("Background", panel, typeof(Image)).GetComponent<Image>());
+        RectTransform Rect(string name, Transform parent, float width, float height, float y, params System.Type[] components)
+        {
+            var rect = (RectTransform)Ui(name, parent, components).transform;
+            rect.sizeDelta = new Vector2(width, height);
+            rect.anchoredPosition = new Vector2(0, y);
+            return rect;
+        }
+        var box = Rect("Drawer", panel, 800, 300, 0, typeof(Image));
+        Set(drawer, "drawerRectTransform", box);
+        var inside = Rect("InsideDrawer", box, 800, 260, 0);
+        Set(drawer, "insideDrawerRectTransform", inside);
+        Set(drawer, "instantiatePanel", inside);
+        var overlay = Ui("DrawerOverlay", box, typeof(Image));
+        overlay.SetActive(false);
+        Set(drawer, "drawerOverlayPanel", overlay.GetComponent<Image>());
+        // the tray's top edge lies just under the shelf: one step down with an item held puts it on the tray
+        var tray = Rect("Tray", Rect("TrayArea", panel, 800, 160, -85), 800, 160, 0, typeof(Image), typeof(TG_InventoryDropItemUI)).GetComponent<TG_InventoryDropItemUI>();
+        tray.gameObject.tag = TG_InventoryItemUI.DROPPABLE_INVENTORY_TAG;
+        var trayButtons = Rect("TrayButtons", tray.transform, 800, 40, -110);
+        Set(tray, "backButton", Button(trayButtons, "TrayBack", "", "generalUI/back"));
+        Set(tray, "discardButton", Button(trayButtons, "TrayDiscard", null));
+        Set(tray, "proceedButton", Button(trayButtons, "TrayProceed", null));
+        Set(drawer, "_inventoryDropItemUI", tray);
+        Empty(drawer, "_showImageUI");
         Set(drawer, "inventoryCloseButton", Button(panel, "InventoryClose", "", "generalUI/back"));
-        Set(drawer, "_inventoryDropItemUI", Ui("DropItem", panel, typeof(TG_InventoryDropItemUI)).GetComponent<TG_InventoryDropItemUI>());
-        Set(drawer, "instantiatePanel", Ui("Drawer", drawer.transform).transform);
-        Set(drawer, "inventoryItemUIPrefab", Engine.Prefab(() => Ui("InventoryItem", null, typeof(Image), typeof(TG_InventoryItemUI)).GetComponent<TG_InventoryItemUI>()));
+        var blocker = Ui("BlockDraggable", panel, typeof(Image));
+        blocker.SetActive(false);
+        Set(drawer, "blockDraggablePanel", blocker.GetComponent<Image>());
+        Set(drawer, "inventoryItemUIPrefab", Engine.Prefab(() =>
+        {
+            var item = Ui("InventoryItem", null, typeof(Image), typeof(TG_InventoryItemUI)).GetComponent<TG_InventoryItemUI>();
+            Set(item, "_rectTransform", item.transform);
+            return item;
+        }));
+
+        // under the manager, so that the manager wakes before the view asks for it
+        var getItem = Ui("GetItem", inventory.transform, typeof(TG_GetItemUIManager)).GetComponent<TG_GetItemUIManager>();
+        Set(inventory, "_getItemUIManager", getItem);
+        Set(getItem, "itemAreaRectTransform", Rect("Shelf", inside, 680, 0, 0));
+
+        // a day's responses wake with the day that needs them, the wrong-item ones are always there; the day flowcharts stay last
+        foreach (var name in new[] { "Day2FlowchartGiveItemReactions", TG_GiveItemResponseManager.GENERIC_WRONG_ITEM_FLOWCHART })
+        {
+            var responses = new GameObject(name);
+            responses.SetActive(!name.StartsWith("Day"));
+            saveLoad.flowcharts.Insert(0, responses.AddComponent<Flowchart>());
+        }
     }
 
     /// <summary>The chat log: its button, and its panel with the lines said so far.</summary>

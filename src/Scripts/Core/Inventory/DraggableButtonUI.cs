@@ -9,7 +9,8 @@ public class DraggableButtonUI : Selectable, IPointerClickHandler, ISubmitHandle
     public UnityEvent onClick = new UnityEvent();
 
     protected bool pointerDrag;
-    protected RectTransform _rectTransform;
+    // held by the prefab: an item made in the closed drawer is set up before it wakes
+    [SerializeField] protected RectTransform _rectTransform;
     protected CanvasGroup _canvasGroup;
     protected Canvas _canvas;
 
