@@ -44,7 +44,7 @@ namespace UnityEngine
                 if (typeof(Object).IsAssignableFrom(t)) { var c = CreateObjectContract(t); c.Converter = ObjectReference.Instance; return c; }
                 var contract = CreateObjectContract(t);
                 // As Unity, a type without a parameterless constructor is made without one
-                if (contract.DefaultCreator == null && !t.IsValueType) contract.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+                if (contract.DefaultCreator == null && !t.IsValueType) contract.DefaultCreator = () => New(t);
                 return contract;
             }
             protected override List<MemberInfo> GetSerializableMembers(Type t) => SerializedFields(t).Cast<MemberInfo>().ToList();
@@ -54,29 +54,27 @@ namespace UnityEngine
                 p.Readable = p.Writable = true;
                 p.PropertyName = member.Name;
                 var t = ((FieldInfo)member).FieldType;
-                if (t.IsClass && t != typeof(string) && !t.IsArray && !typeof(Object).IsAssignableFrom(t) && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
-                    p.Converter = new DefaultInstance(t);
+                if (t == typeof(string)) p.ValueProvider = new Defaulting(p.ValueProvider, () => "");
+                else if (IsPlainClass(t) && !Contains(t, t, new HashSet<Type>())) p.ValueProvider = new Defaulting(p.ValueProvider, () => New(t));
                 return p;
             }
         }
 
-        /// <summary>As Unity, a field of a serializable class is never written as null: a missing one is written with its defaults (to a depth of 7).</summary>
-        class DefaultInstance : JsonConverter
+        static bool IsPlainClass(Type t) => t.IsClass && t != typeof(string) && !t.IsArray && !typeof(Object).IsAssignableFrom(t) && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>));
+        static bool Contains(Type outer, Type inner, HashSet<Type> seen) =>
+            seen.Add(outer) && SerializedFields(outer).Select(f => f.FieldType).Where(IsPlainClass).Any(f => f == inner || Contains(f, inner, seen));
+        // As Unity, a type without a parameterless constructor is made without one
+        internal static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+            ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+
+        /// <summary>As Unity, a null string is written empty and a missing object of a serializable class with its defaults.</summary>
+        class Defaulting : IValueProvider
         {
-            [ThreadStatic] static int depth;
-            readonly Type type;
-            internal DefaultInstance(Type type) { this.type = type; }
-            public override bool CanConvert(Type t) => true;
-            public override bool CanRead => false;
-            public override object ReadJson(JsonReader reader, Type t, object existing, JsonSerializer serializer) => throw new NotSupportedException();
-            public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
-            {
-                if (value == null && depth >= 7) { writer.WriteNull(); return; }
-                depth++;
-                try { serializer.Serialize(writer, value ?? (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                    ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type))); }
-                finally { depth--; }
-            }
+            readonly IValueProvider field;
+            readonly Func<object> empty;
+            internal Defaulting(IValueProvider field, Func<object> empty) { this.field = field; this.empty = empty; }
+            public void SetValue(object target, object value) => field.SetValue(target, value);
+            public object GetValue(object target) => field.GetValue(target) ?? empty();
         }
 
         class ObjectReference : JsonConverter
@@ -132,9 +130,7 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(json)) return null;
             if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            // As Unity, a type without a parameterless constructor is made without one
-            var obj = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            var obj = UnitySerializer.New(type);
             UnitySerializer.Populate(json, obj);
             return obj;
         }
