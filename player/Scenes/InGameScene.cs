@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using _TorroVia.CoffeeTalk2.ChatLog;
+using Com.TheFallenGames.OSA.CustomParams;
 using Fungus;
 using UnityEngine;
 using UnityEngine.UI;
@@ -186,7 +188,27 @@ public static partial class SceneTable
         chatLog.chatLogUI = Ui("ChatLogUI", chatLog.transform, typeof(TG_ChatLogUI)).GetComponent<TG_ChatLogUI>();
         chatLog.chatLogUI.chatLogUIPanel = Ui("ChatLogPanel", chatLog.chatLogUI.transform);
         chatLog.chatLogUI.backChatLogButton = Button(chatLog.chatLogUI.chatLogUIPanel.transform, "ChatLogBack", "", "generalUI/back");
+        ChatLogList(chatLog);
         return chatLog;
+    }
+
+    /// <summary>The chat log's list: a line each, with the speaker's name, the text in its balloon and the speaker's icon.</summary>
+    static void ChatLogList(TG_ChatLogManager chatLog)
+    {
+        var list = Ui("ChatLogList", chatLog.chatLogUI.chatLogUIPanel.transform, typeof(ChatLogListAdapter)).GetComponent<ChatLogListAdapter>();
+        Set(chatLog, "_chatLogListAdapter", list);
+        Set(list, "_Params", new BaseParamsWithPrefab
+        {
+            Content = (RectTransform)list.transform,
+            ItemPrefab = Engine.Prefab(() =>
+            {
+                var line = Ui("ChatLogLine", null, typeof(TG_ChatLogContentBarUI)).GetComponent<TG_ChatLogContentBarUI>();
+                line.characterNameText = Label(line.transform, "CharacterName", "");
+                line.dialogueText = Ui("DialogueText", line.transform, typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>();
+                Ui("CharacterImage", line.transform, typeof(Image));
+                return (RectTransform)line.transform;
+            }),
+        });
     }
 
     /// <summary>The newspaper of the day: a layout the day's news is written into, with the buttons that start the day.</summary>

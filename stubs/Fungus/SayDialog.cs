@@ -1,4 +1,4 @@
-// Stand-in for Fungus's SayDialog and Say command: Say puts its text in the dialog's story text and completes after the next-line input, or at once when it does not wait.
+// Stand-in for Fungus's SayDialog: it puts a Say's text in its story text and completes after the next-line input, or at once when it does not wait.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -93,59 +93,6 @@ namespace Fungus
             var go = new GameObject(childName, typeof(Text));
             go.transform.SetParent(transform, false);
             return go.GetComponent<Text>();
-        }
-    }
-
-    [CommandInfo("Narrative", "Say", "Writes text in a dialog box.")]
-    public class Say : Command, ILocalizable
-    {
-        [TextArea(5, 10)] [SerializeField] protected string storyText = "";
-        [SerializeField] protected string description = "";
-        [SerializeField] protected Character character;
-        [SerializeField] protected bool extendPrevious;
-        [SerializeField] protected bool fadeWhenDone = true;
-        [SerializeField] protected bool waitForClick = true;
-        [SerializeField] protected SayDialog setSayDialog;
-
-        public string _StoryText => storyText;
-
-        public override void OnEnter()
-        {
-            if (setSayDialog != null)
-            {
-                SayDialog.ActiveSayDialog = setSayDialog;
-            }
-
-            var sayDialog = SayDialog.GetSayDialog();
-            sayDialog.SetActive(true);
-            sayDialog.SetCharacter(character);
-            sayDialog.Say(GetFlowchart().SubstituteVariables(storyText), !extendPrevious, waitForClick, fadeWhenDone, true, false, null, Continue);
-        }
-
-        public override string GetSummary()
-        {
-            return (character != null ? character.NameText + ": " : "") + "\"" + storyText + "\"";
-        }
-
-        public virtual string GetStandardText()
-        {
-            return storyText;
-        }
-
-        public virtual void SetStandardText(string standardText)
-        {
-            storyText = standardText;
-        }
-
-        public virtual string GetDescription()
-        {
-            return description;
-        }
-
-        /// <summary>SAY.&lt;flowchart localization id&gt;.&lt;command item id&gt;.&lt;character name&gt;</summary>
-        public virtual string GetStringId()
-        {
-            return "SAY." + GetFlowchartLocalizationId() + "." + itemId + "." + (character != null ? character.NameText : "");
         }
     }
 }

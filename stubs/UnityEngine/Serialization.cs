@@ -119,7 +119,7 @@ namespace UnityEngine
         public static void FromJsonOverwrite(string json, object objectToOverwrite) => UnitySerializer.Populate(json, objectToOverwrite);
     }
 
-    /// <summary>The game's data assets, read from Assets/Data/&lt;TypeName&gt;/&lt;AssetName&gt;.json; art and sound are blank named objects.</summary>
+    /// <summary>The game's data assets, read from Assets/Data/&lt;TypeName&gt;/&lt;AssetName&gt;.json; art and sound are blank named objects (a sound with the length its data file gives).</summary>
     public static class DataAssets
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
@@ -149,6 +149,9 @@ namespace UnityEngine
             {
                 var blank = (Object)Activator.CreateInstance(type, true);
                 blank.name = name;
+                // what the blank's own data file gives, as a clip's length from Assets/Data/AudioClip/<name>.json
+                var data = Path.Combine(Root, type.Name, name + ".json");
+                if (File.Exists(data)) JsonConvert.PopulateObject(File.ReadAllText(data), blank);
                 return loaded[key] = blank;
             }
             var file = Directory.Exists(Root) ? Directory.GetDirectories(Root).Select(d => Path.Combine(d, name + ".json"))
