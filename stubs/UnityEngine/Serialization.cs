@@ -44,7 +44,7 @@ namespace UnityEngine
                 if (typeof(Object).IsAssignableFrom(t)) { var c = CreateObjectContract(t); c.Converter = ObjectReference.Instance; return c; }
                 var contract = CreateObjectContract(t);
                 // As Unity, a type without a parameterless constructor is made without one
-                if (contract.DefaultCreator == null && !t.IsValueType) contract.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+                if (contract.DefaultCreator == null && !t.IsValueType) contract.DefaultCreator = () => New(t);
                 return contract;
             }
             protected override List<MemberInfo> GetSerializableMembers(Type t) => SerializedFields(t).Cast<MemberInfo>().ToList();
@@ -53,8 +53,28 @@ namespace UnityEngine
                 var p = base.CreateProperty(member, ms);
                 p.Readable = p.Writable = true;
                 p.PropertyName = member.Name;
+                var t = ((FieldInfo)member).FieldType;
+                if (t == typeof(string)) p.ValueProvider = new Defaulting(p.ValueProvider, () => "");
+                else if (IsPlainClass(t) && !Contains(t, t, new HashSet<Type>())) p.ValueProvider = new Defaulting(p.ValueProvider, () => New(t));
                 return p;
             }
+        }
+
+        static bool IsPlainClass(Type t) => t.IsClass && t != typeof(string) && !t.IsArray && !typeof(Object).IsAssignableFrom(t) && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>));
+        static bool Contains(Type outer, Type inner, HashSet<Type> seen) =>
+            seen.Add(outer) && SerializedFields(outer).Select(f => f.FieldType).Where(IsPlainClass).Any(f => f == inner || Contains(f, inner, seen));
+        // As Unity, a type without a parameterless constructor is made without one
+        internal static object New(Type t) => t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+            ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+
+        /// <summary>As Unity, a null string is written empty and a missing object of a serializable class with its defaults.</summary>
+        class Defaulting : IValueProvider
+        {
+            readonly IValueProvider field;
+            readonly Func<object> empty;
+            internal Defaulting(IValueProvider field, Func<object> empty) { this.field = field; this.empty = empty; }
+            public void SetValue(object target, object value) => field.SetValue(target, value);
+            public object GetValue(object target) => field.GetValue(target) ?? empty();
         }
 
         class ObjectReference : JsonConverter
@@ -110,16 +130,14 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(json)) return null;
             if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            // As Unity, a type without a parameterless constructor is made without one
-            var obj = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            var obj = UnitySerializer.New(type);
             UnitySerializer.Populate(json, obj);
             return obj;
         }
         public static void FromJsonOverwrite(string json, object objectToOverwrite) => UnitySerializer.Populate(json, objectToOverwrite);
     }
 
-    /// <summary>The game's data assets, read from Assets/Data/&lt;TypeName&gt;/&lt;AssetName&gt;.json; art and sound are blank named objects (a sound with the length its data file gives).</summary>
+    /// <summary>The game's data assets, read from Assets/Data/&lt;TypeName&gt;/&lt;AssetName&gt;.json; art and sound are blank named objects.</summary>
     public static class DataAssets
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
@@ -149,9 +167,6 @@ namespace UnityEngine
             {
                 var blank = (Object)Activator.CreateInstance(type, true);
                 blank.name = name;
-                // what the blank's own data file gives, as a clip's length from Assets/Data/AudioClip/<name>.json
-                var data = Path.Combine(Root, type.Name, name + ".json");
-                if (File.Exists(data)) JsonConvert.PopulateObject(File.ReadAllText(data), blank);
                 return loaded[key] = blank;
             }
             var file = Directory.Exists(Root) ? Directory.GetDirectories(Root).Select(d => Path.Combine(d, name + ".json"))
