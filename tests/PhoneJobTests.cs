@@ -116,15 +116,20 @@ public class PhoneJobTests
     }
 
     [Fact]
-    public void TheChatLogListsTheLinesSaidSoFar()
+    public void TheChatLogListsTheLinesSaidSoFarAndAgainAfterALoad()
     {
         using var run = new GameRun();
         run.Input(ToTheDay);
         run.Input("key Return", "wait 1", "click ChatLogButton", "wait 1");
-        Assert.Equal(new[] { "CharacterName \"Aiko\"", "CharacterName \"Student\"" }, Shown("CharacterName"));
-        Assert.Equal(new[] { "DialogueText \"Evening, Alice. It is raining again.\"", "DialogueText \"Room for one more?\"" }, Shown("DialogueText"));
+        var lines = new[] { "CharacterName \"Aiko\"", "DialogueText \"Evening, Alice. It is raining again.\"", "CharacterName \"Student\"", "DialogueText \"Room for one more?\"" };
+        Assert.Equal(lines, PlayerInput.Show().Select(l => l.Trim()).Where(l => l.StartsWith("CharacterName ") || l.StartsWith("DialogueText ")));
         run.Input("click ChatLogBack", "wait 1");
         Assert.Empty(Shown("DialogueText"));
+
+        // saved on the second line, continued from the menu: the line said again keeps its speaker's name
+        run.Input("click PauseButton", "wait 1", "click SaveButton", "wait 1", "click Yes", "wait 1", "click ResumeButton", "wait 1");
+        run.Input("click PauseButton", "wait 1", "click QuitButton", "wait 1", "click Yes", "wait 5", "click ContinueButton", "wait 8", "click ChatLogButton", "wait 1");
+        Assert.Equal(lines, PlayerInput.Show().Select(l => l.Trim()).Where(l => l.StartsWith("CharacterName ") || l.StartsWith("DialogueText ")));
     }
 
     [Fact]

@@ -224,7 +224,7 @@ public class TG_ChatLogManager : MonoBehaviour {
                 _chatLogListAdapter.Data.RemoveOneFromEnd(false);
 
                 this.chatLogList.Add(chatLog);
-                AddChatLogScrollViewData(chatLog, depnedingChatLog, scriptableCharacterData);
+                AddChatLogScrollViewData(chatLog, chatLogLength > 1 ? this.chatLogList[chatLogLength - 2] : null, scriptableCharacterData);
             }
         }
         else
