@@ -35,6 +35,7 @@ public static partial class SceneTable
         manager.rainParticleManager = new GameObject("RainParticleManager").AddComponent<TG_RainParticleManager>();
         manager.backgroundAnimationManager = new GameObject("BackgroundAnimationManager").AddComponent<TG_BackgroundAnimationManager>();
         manager.smartPhoneManager = Phone(ui);
+        Empty(manager.smartPhoneManager, "smartphoneDateText");
         manager.optionsUIManager = PauseMenu(pause, ui);
 
         var say = Ui("SayDialog", ui, typeof(SayDialog), typeof(Writer), typeof(DialogInput)).GetComponent<SayDialog>();
@@ -139,19 +140,6 @@ public static partial class SceneTable
         return drink;
     }
 
-    /// <summary>A slot the scene file leaves empty: after the engine fills the blank slots, its blank child goes and the slot is cleared.</summary>
-    static void Empty(Component target, string field)
-    {
-        void Clear(string scene)
-        {
-            Engine.SceneBuilt -= Clear;
-            var blank = target.transform.Find(field);
-            if (blank) UnityEngine.Object.DestroyImmediate(blank.gameObject);
-            Set(target, field, null);
-        }
-        Engine.SceneBuilt += Clear;
-    }
-
     /// <summary>The endless mode's own panels: mode select, timer and order counts, result, end run.</summary>
     static TG_EndlessModeUIManager EndlessUI(Transform ui)
     {
@@ -221,83 +209,5 @@ public static partial class SceneTable
         }));
         panel.SetActive(false);
         return select;
-    }
-
-    /// <summary>The latte art: the cup's picture from the fluid simulation, the pour, etch and stencil tools, and its buttons.</summary>
-    static LatteArtManager LatteArt(Transform canvas)
-    {
-        var latteArt = new GameObject("LatteArtManager").AddComponent<LatteArtManager>();
-        var texture = new RenderTexture(256, 256, 0);
-        latteArt.latteArtCam = new GameObject("LatteArtCamera").AddComponent<Camera>();
-        latteArt.latteArtCam.targetTexture = texture;
-        latteArt.parentFluid = new GameObject("Fluid");
-        latteArt.parentInfluencers = new GameObject("Influencers");
-        Set(latteArt, "fluidSimPrefab", Engine.Prefab(() => new GameObject("FluidSim").AddComponent<FluidSimScript>()));
-        T Tool<T>(string name) where T : LatteArtTools
-        {
-            var tool = new GameObject(name, typeof(FluidSimInfluenceActor), typeof(T)).GetComponent<T>();
-            tool.actor = tool.GetComponent<FluidSimInfluenceActor>();
-            return tool;
-        }
-        var tools = new[] { Tool<PourMilkLatteArt>("PourMilk"), Tool<PourMilkLatteArt>("PourMilkFoam") };
-        var etch = Tool<EtchLatteArt>("Etch");
-        var stencil = Tool<StencilsLatteArt>("Stencil");
-        foreach (var tool in new LatteArtTools[] { tools[0], tools[1], etch, stencil }) tool.transform.SetParent(latteArt.parentInfluencers.transform, false);
-        Set(latteArt, "pourMilkLatteArt", tools);
-        Set(latteArt, "smudgeLatteArt", etch);
-        Set(latteArt, "stencilLatteArt", stencil);
-        stencil.StencilsDataList = new List<StencilsLatteArt.StencilData> { new StencilsLatteArt.StencilData { Stencil = new Sprite(), Plate = new Sprite(), Icon = new Sprite() } };
-
-        var ui = Ui("LatteArtUI", canvas, typeof(LatteArtUIManager)).GetComponent<LatteArtUIManager>();
-        latteArt.latteArtUIManager = ui;
-        ui.latteArtCanvasPanel = canvas.GetComponent<Canvas>();
-        var panel = Ui("LatteArtPanel", ui.transform);
-        Set(ui, "latteArtPanel", panel);
-        Set(stencil, "StencilPlate", Ui("StencilPlate", panel.transform, typeof(Image)).transform);
-        var cup = Ui("Cup", panel.transform, typeof(Image)).GetComponent<Image>();
-        latteArt.latteArtCupMasking = cup;
-        ui.cupMaskingImage = cup;
-        latteArt.latteArtRawImage = Ui("LatteArtPicture", cup.transform, typeof(RawImage), typeof(RawImageInteractionLatteArt)).GetComponent<RawImage>();
-        latteArt.latteArtRawImage.texture = texture;
-        Set(latteArt, "rawImageInteractionLatte", latteArt.latteArtRawImage.GetComponent<RawImageInteractionLatteArt>());
-        Button ToolButton(string name)
-        {
-            var button = Button(panel.transform, name, null);
-            button.gameObject.AddComponent<Animator>();
-            return button;
-        }
-        ui.pourMilkButton = ToolButton("PourMilkButton");
-        ui.smudgeButton = ToolButton("EtchButton");
-        ui.stencilsButton = ToolButton("StencilButton");
-        ui.resetButton = ToolButton("ResetLatteArtButton");
-        ui.invertFlowButton = ToolButton("InvertFlowButton");
-        ui.serveLatteArtButton = ToolButton("ServeLatteArtButton");
-        ui.actionText = Label(panel.transform, "ActionText", "");
-        ui.toogleLatteArtToolsManager = ui.gameObject.AddComponent<ToogleLatteArtToolsManager>();
-        Set(ui.toogleLatteArtToolsManager, "toolsButton", new[] { ui.pourMilkButton, ui.smudgeButton, ui.stencilsButton });
-        return latteArt;
-    }
-
-    /// <summary>The phone with its four apps, filled deeper than the blank slots reach; the music app's songs and playlist prefab; no date, as endless mode has no day.</summary>
-    static TG_SmartPhoneManager Phone(Transform canvas)
-    {
-        var phone = Ui("SmartPhone", canvas, typeof(TG_SmartPhoneManager)).GetComponent<TG_SmartPhoneManager>();
-        phone.socialMediaScreenPanel = Ui("SocialMediaApp", phone.transform, typeof(TG_SocialMediaNewApp)).GetComponent<TG_SocialMediaNewApp>();
-        var friends = Ui("Friends", phone.socialMediaScreenPanel.transform, typeof(TG_SocialMediaFriendsListUI)).GetComponent<TG_SocialMediaFriendsListUI>();
-        Set(friends, "friendsListPrefab", Engine.Prefab(() => new GameObject("FriendListItem", typeof(RectTransform), typeof(TG_FriendListPrefabUI))));
-        Set(phone.socialMediaScreenPanel, "socialMediaFriendsListUI", friends);
-        phone.musicScreenPanel = Ui("MusicApp", phone.transform, typeof(TG_MusicApp)).GetComponent<TG_MusicApp>();
-        Set(phone.musicScreenPanel, "scriptableMusicSongAppsLibrarySO", DataAssets.Load<TG_MusicLibrarySO>("MusicLibrary"));
-        Empty(phone.musicScreenPanel, "scriptableDlcMusicSongAppsLibrarySO");
-        phone.recipesDrinkScreenpanel = Ui("DrinkRecipesApp", phone.transform, typeof(TG_DrinkRecipesApp)).GetComponent<TG_DrinkRecipesApp>();
-        phone.newsPaperScreenPanel = Ui("NewspaperApp", phone.transform, typeof(TG_NewspaperApp)).GetComponent<TG_NewspaperApp>();
-        Empty(phone, "smartphoneDateText");
-        Set(phone, "smartPhoneBGPanel", Ui("SmartPhoneBG", phone.transform, typeof(Button)));
-        Engine.FillSlots(phone.gameObject);
-        Set(phone.GetComponentInChildren<TG_MusicAppPlaylistUI>(true), "playlistSongPrefab",
-            Engine.Prefab(() => new GameObject("PlaylistSong", typeof(RectTransform), typeof(Button), typeof(TG_PlaylistSongUI))));
-        foreach (var button in phone.GetComponentsInChildren<Button>(true))
-            if (button.image == null) button.image = button.GetComponent<Image>() ?? button.gameObject.AddComponent<Image>();
-        return phone;
     }
 }
