@@ -51,4 +51,24 @@ public class OptionsJobTests
         Assert.Contains("  LanguageValue \"Bahasa Indonesia\"", shown);
         Assert.Contains("  TextSpeedValue \"Lambat\"", shown);
     }
+
+    [Fact]
+    public void TheDayTakesTheOptionsAndItsPauseMenuChangesThem()
+    {
+        using var run = new GameRun();
+        run.Input(DayJobTests.NewGame.Take(13).ToArray());
+        run.Input("click OptionsButton", "wait 3", "click TextSpeedPlus", "click SkipTextPlus", "key Escape", "wait 3", "click PlayButton", "wait 5");
+        run.Input(DayJobTests.ThroughTheOpening.Concat(new[] { "key Return", "wait 7", "click StartDayButton", "wait 1" }).ToArray());
+        var dialogue = TG_GameManager.Instance.dialogueManager;
+        Assert.Equal((DialogueSpeed.FAST, true), (dialogue.dialogueSpeed, dialogue.skipAllText));
+
+        run.Input("click PauseButton", "wait 1", "click OptionsButton", "wait 2", "click TextSpeedPlus", "key Space", "wait 0.1", "click SkipTextMinus");
+        var shown = PlayerInput.Show();
+        Assert.Contains("  TextSpeedValue \"Normal\"", shown);
+        Assert.Contains("  SkipTextValue \"Read\"", shown);
+        Assert.Equal((DialogueSpeed.DEFAULT, false), (dialogue.dialogueSpeed, dialogue.skipAllText));
+        run.Input("key Escape", "wait 2");
+        var saved = JsonUtility.FromJson<TG_SettingData>(File.ReadAllText(Path.Combine(run.DataDir, "SaveData", "SettingsData")));
+        Assert.Equal((DialogueSpeed.DEFAULT, false), (saved.DialogueSpeed, saved.SkipAllText));
+    }
 }

@@ -332,27 +332,30 @@ public static partial class SceneTable
         options.inGamePausePanelNormal = Panel("PausePanel", true);
         options.inGamePausePanelExpo = options.inGamePausePanelDemo = Panel("DemoPausePanel", false);
 
+        // the options the code sets in game: volumes, text speed, auto dialogue and skip text (language and screen only from the main menu)
         var rows = Ui("OptionsPanel", options.transform);
         options.optionsCanvasPanel = rows;
+        options.optionButtonPanel = rows.AddComponent<TG_OptionsButtonPanel>();
+        options.optionButtonPanel.buttonList = new List<TG_OptionButtonContent>();
         TG_OptionButtonContent Row(string name, string term, bool slider = false)
         {
             var row = Button(rows.transform, name, "", term).gameObject.AddComponent<TG_OptionButtonContent>();
             row.buttonComponent = row.GetComponent<Button>();
             row.minusButton = Button(row.transform, name + "Minus", "<");
-            if (slider) row.sliderValue = Ui(name + "Slider", row.transform, typeof(Slider)).GetComponent<Slider>();
-            else row.textValue = Label(row.transform, name + "Value", "", "");
+            row.sliderValue = Ui(name + "Slider", row.transform, typeof(Slider)).GetComponent<Slider>();
+            row.sliderValue.gameObject.SetActive(slider);
+            if (!slider) row.textValue = Label(row.transform, name + "Value", "", "");
             row.plusButton = Button(row.transform, name + "Plus", ">");
+            options.optionButtonPanel.buttonList.Add(row);
             return row;
         }
-        options.languageContent = Row("Language", "generalUI/language");
         options.bgmContent = Row("Music", "generalUI/musicVolume", true);
         options.sfxContent = Row("Sound", "generalUI/soundVolume", true);
         options.ambienceContent = Row("Ambience", "generalUI/ambienceVolume", true);
-        options.fullScreenContent = Row("FullScreen", "generalUI/fullScreen");
-        options.resolutionContent = Row("Resolution", "generalUI/resolution");
         options.textSpeedContent = Row("TextSpeed", "generalUI/textSpeed");
         options.autoDialogueContent = Row("AutoDialogue", "generalUI/autoDialogue");
         options.skipTextDialogueContent = Row("SkipText", "generalUI/skipText");
+        foreach (var field in new[] { "languageContent", "fullScreenContent", "resolutionContent" }) Empty(options, field);
         options.dialogueSpeedList = new List<DialogueSpeed> { DialogueSpeed.SLOW, DialogueSpeed.DEFAULT, DialogueSpeed.FAST };
         options.closeOptionsMenuButton = Button(rows.transform, "OptionsBack", "", "generalUI/back");
         rows.SetActive(false);
