@@ -10,17 +10,7 @@ public static partial class SceneTable
     static void EndlessModeScene()
     {
         SceneBasics();
-        var inGame = new GameObject("InGameCanvas", typeof(Canvas)).transform;
-        var ui = new GameObject("UICanvas", typeof(Canvas)).transform;
-        var pause = new GameObject("PauseCanvas", typeof(Canvas)).transform;
-        var latteArtCanvas = new GameObject("LatteArtCanvas", typeof(Canvas)).transform;
-
-        var canvases = new GameObject("CanvasUIManager").AddComponent<TG_CanvasUIManager>();
-        canvases.singeltonDestroyOnLoad = true;
-        Set(canvases, "canvasIngame", inGame.GetComponent<Canvas>());
-        Set(canvases, "canvasUI", ui.GetComponent<Canvas>());
-        Set(canvases, "canvasUIGamePause", pause.GetComponent<Canvas>());
-        Set(canvases, "latteArtCanvas", latteArtCanvas.GetComponent<Canvas>());
+        var (canvases, inGame, ui, pause, latteArtCanvas) = GameCanvases();
         Set(canvases, "inGameBackground", Ui("Background", inGame, typeof(Image)));
 
         var manager = new GameObject("EndlessModeManager").AddComponent<TG_EndlessModeManager>();
@@ -73,51 +63,11 @@ public static partial class SceneTable
     /// <summary>The brew canvas of endless mode: the customer's chat balloon, the ingredients, reset, hot/cold and the glass with serve, trash and latte art.</summary>
     static TG_EndlessModeDrinkManager EndlessBrewing(Transform inGame, Transform ui)
     {
-        var drink = Ui("BrewCanvas", ui, typeof(TG_EndlessModeDrinkManager)).GetComponent<TG_EndlessModeDrinkManager>();
-        Set(drink, "canvasBrew", drink.gameObject);
-        var brew = Ui("BrewPanel", drink.transform).transform;
-        Set(drink, "brewCanvas", brew);
-        Set(drink, "brewingPanel", brew);
-        var ingredients = Ui("Ingredients", drink.transform).transform;
-        Set(drink, "ingredientsCanvas", ingredients);
+        var drink = Brewing<TG_EndlessModeDrinkManager>(ui);
         var balloon = Ui("ChatBalloon", drink.transform).transform;
         Set(drink, "chatBallonCanvas", balloon);
         Set(drink, "chatBallonBrewingText", Label(balloon, "ChatBalloonText", ""));
         Set(drink, "backgroundBlackLayerBrewImage", Ui("BrewBlackLayer", drink.transform, typeof(Image)).GetComponent<Image>());
-        var buttons = new List<Button>();
-        var slots = new List<Image>();
-        foreach (var ingredient in new[] { TG_Static.Ingredients.coffee, TG_Static.Ingredients.milk, TG_Static.Ingredients.chocolate })
-        {
-            var button = GameButton<TG_IngredientButton>(ingredients, ingredient + "Button", null);
-            button.value = ingredient;
-            Set(button, "drinkManager", drink);
-            buttons.Add(button.button);
-            slots.Add(Ui("Slot" + (slots.Count + 1), brew, typeof(Image)).GetComponent<Image>());
-        }
-        Set(drink, "ingredientsButtons", buttons.ToArray());
-        Set(drink, "ingredientSlotImages", slots.ToArray());
-        drink.resetBrewingButton = Button(brew, "ResetBrewButton", null);
-        drink.hotcoldButton = GameButton<TG_Button>(brew, "HotColdButton", null);
-
-        var result = Ui("BrewResult", drink.transform, typeof(TG_BrewResultPanelUI)).GetComponent<TG_BrewResultPanelUI>();
-        drink.brewResultPanelUI = result;
-        result.rootPanel = (RectTransform)result.transform;
-        result.topButtonPanel = (RectTransform)Ui("TopButtons", result.transform).transform;
-        result.bottomButtonPanel = (RectTransform)Ui("BottomButtons", result.transform).transform;
-        Set(result, "normalButtonPanel", new[] { result.bottomButtonPanel.gameObject });
-        Set(result, "reverseButtonPanel", new[] { Ui("ReverseButtons", result.transform) });
-        result.currentButtonServeItButton = GlassButton<TG_Button>(result.bottomButtonPanel, "ServeButton").button;
-        result.currentButtonTrashIt = GlassButton<TG_TrashItButton>(result.bottomButtonPanel, "TrashButton");
-        Set(result, "serveItButton", new[] { result.currentButtonServeItButton });
-        Set(result, "trashItButton", new[] { result.currentButtonTrashIt });
-        result.latteArtButton = GlassButton<TG_Button>(result.topButtonPanel, "LatteArtButton").button;
-        result.giveItemButton = GlassButton<TG_Button>(result.topButtonPanel, "GiveItemButton").button;
-        var glass = Ui("Glass", result.transform, typeof(TG_DrinkImageUI)).GetComponent<TG_DrinkImageUI>();
-        Set(glass, "drinkBaseImage", Ui("Drink", glass.transform, typeof(Image)).GetComponent<Image>());
-        Set(glass, "latteArtWaterRawImage", Ui("LatteArtOnDrink", glass.transform, typeof(RawImage)).GetComponent<RawImage>());
-        Set(result, "_drinkImageUI", glass);
-        Empty(result, "CurrentSelectedInventory");
-        Set(result, "drinkNameText", Label(result.transform, "DrinkName", ""));
 
         var request = new GameObject("RequestDrinkManager").AddComponent<TG_EndlessModeRequestDrinkManager>();
         drink.requestDrinkManager = request;
@@ -174,13 +124,6 @@ public static partial class SceneTable
         return endless;
     }
 
-    /// <summary>A button of the glass, with the animator its joystick and mouse looks play on.</summary>
-    static T GlassButton<T>(Transform parent, string name) where T : TG_Button
-    {
-        var button = GameButton<T>(parent, name, null);
-        button.gameObject.AddComponent<Animator>();
-        return button;
-    }
 
     static TG_SelectModeEndlessModeButton ModeButton(Transform parent, string name, string term)
     {

@@ -12,16 +12,7 @@ public static partial class SceneTable
     static void InGameScene()
     {
         SceneBasics();
-        var inGame = new GameObject("InGameCanvas", typeof(Canvas)).transform;
-        var ui = new GameObject("UICanvas", typeof(Canvas)).transform;
-        var pause = new GameObject("PauseCanvas", typeof(Canvas)).transform;
-        var latteArtCanvas = new GameObject("LatteArtCanvas", typeof(Canvas)).transform;
-        var canvases = new GameObject("CanvasUIManager").AddComponent<TG_CanvasUIManager>();
-        canvases.singeltonDestroyOnLoad = true;
-        Set(canvases, "canvasIngame", inGame.GetComponent<Canvas>());
-        Set(canvases, "canvasUI", ui.GetComponent<Canvas>());
-        Set(canvases, "canvasUIGamePause", pause.GetComponent<Canvas>());
-        Set(canvases, "latteArtCanvas", latteArtCanvas.GetComponent<Canvas>());
+        var (canvases, inGame, ui, pause, latteArtCanvas) = GameCanvases();
 
         var flowcharts = new List<Flowchart>();
         foreach (var name in new[] { "Day1Flowchart", "Day2Flowchart", "DayAfterCreditsFlowchart", "EndDayFlowchart" })
@@ -54,7 +45,7 @@ public static partial class SceneTable
         game.singeltonDestroyOnLoad = true;
         game.saveLoadInGameManager = saveLoad;
         game.blackScreenImage = Ui("BlackScreen", ui, typeof(Image), typeof(CanvasGroup));
-        game.drinkManager = InGameBrewing(ui);
+        game.drinkManager = Brewing<TG_DrinkManager>(ui);
         game.dialogueManager = Dialogue(ui, game.drinkManager);
         game.newspaperManager = Newspaper(ui);
         game.smartPhoneManager = Phone(ui);
@@ -124,57 +115,6 @@ public static partial class SceneTable
         Set(manager, "_endingNotificationUIManager", notice.GetComponent<TG_EndingNotificationUIManager>());
         Set(manager, "_endingNotificationDataList", new List<EndingNotificationData> { Notice("endingUI/endingNotificationAgain", GameCompletedRule.YES), Notice("endingUI/endingNotification", GameCompletedRule.ANY) });
         game._notificationManager = manager;
-    }
-
-    /// <summary>The brew canvas: an ingredient button each, reset, hot/cold, and the glass with serve, trash, latte art and give item.</summary>
-    static TG_DrinkManager InGameBrewing(Transform ui)
-    {
-        var drink = Ui("BrewCanvas", ui, typeof(TG_DrinkManager)).GetComponent<TG_DrinkManager>();
-        Set(drink, "canvasBrew", drink.gameObject);
-        var brew = Ui("BrewPanel", drink.transform).transform;
-        Set(drink, "brewCanvas", brew);
-        Set(drink, "brewingPanel", brew);
-        var ingredients = Ui("Ingredients", drink.transform).transform;
-        Set(drink, "ingredientsCanvas", ingredients);
-        var buttons = new List<Button>();
-        var slots = new List<Image>();
-        foreach (var ingredient in new[] { TG_Static.Ingredients.coffee, TG_Static.Ingredients.milk, TG_Static.Ingredients.chocolate })
-        {
-            var button = GameButton<TG_IngredientButton>(ingredients, ingredient + "Button", $"drinkDescription/{ingredient}Name");
-            button.value = ingredient;
-            // side by side, as the gamepad's left and right go from one to the next
-            button.transform.localPosition = new Vector3(100 * buttons.Count, 0, 0);
-            Set(button, "drinkManager", drink);
-            buttons.Add(button.button);
-            slots.Add(Ui("Slot" + (slots.Count + 1), brew, typeof(Image)).GetComponent<Image>());
-        }
-        Set(drink, "ingredientsButtons", buttons.ToArray());
-        Set(drink, "ingredientSlotImages", slots.ToArray());
-        drink.resetBrewingButton = Button(brew, "ResetBrewButton", null);
-        drink.hotcoldButton = GameButton<TG_Button>(brew, "HotColdButton", null);
-
-        var result = Ui("BrewResult", drink.transform, typeof(TG_BrewResultPanelUI)).GetComponent<TG_BrewResultPanelUI>();
-        drink.brewResultPanelUI = result;
-        result.rootPanel = (RectTransform)result.transform;
-        result.topButtonPanel = (RectTransform)Ui("TopButtons", result.transform).transform;
-        result.bottomButtonPanel = (RectTransform)Ui("BottomButtons", result.transform).transform;
-        T Glass<T>(Transform parent, string name) where T : TG_Button
-        {
-            var button = GameButton<T>(parent, name, null);
-            button.gameObject.AddComponent<Animator>();
-            return button;
-        }
-        Set(result, "normalButtonPanel", new[] { result.bottomButtonPanel.gameObject });
-        Set(result, "reverseButtonPanel", new[] { Ui("ReverseButtons", result.transform) });
-        result.currentButtonServeItButton = Glass<TG_Button>(result.bottomButtonPanel, "ServeButton").button;
-        result.currentButtonTrashIt = Glass<TG_TrashItButton>(result.bottomButtonPanel, "TrashButton");
-        Set(result, "serveItButton", new[] { result.currentButtonServeItButton });
-        Set(result, "trashItButton", new[] { result.currentButtonTrashIt });
-        Empty(result, "CurrentSelectedInventory");
-        result.latteArtButton = Glass<TG_Button>(result.topButtonPanel, "LatteArtButton").button;
-        result.giveItemButton = Glass<TG_Button>(result.topButtonPanel, "GiveItemButton").button;
-        Set(result, "drinkNameText", Label(result.transform, "DrinkName", ""));
-        return drink;
     }
 
     /// <summary>The dialogue: the say dialog in its balloon, the fast-forward and auto buttons.</summary>
