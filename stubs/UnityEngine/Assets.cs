@@ -9,10 +9,8 @@ namespace UnityEngine
         public virtual int width { get; set; } = 1;
         public virtual int height { get; set; } = 1;
         public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
     public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
     public enum RenderTextureFormat { ARGB32, Depth, ARGBHalf, Default = 7 }
 
@@ -21,18 +19,13 @@ namespace UnityEngine
         Color[] pixels;
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
-        public static Texture2D whiteTexture => Blank(Color.white);
-        public static Texture2D blackTexture => Blank(Color.black);
-        static Texture2D Blank(Color c) { var t = new Texture2D(4, 4); t.SetPixels(new Color[16]); for (int i = 0; i < 16; i++) t.pixels[i] = c; return t; }
         public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
         public Color[] GetPixels() => (Color[])pixels.Clone();
         public void SetPixels(Color[] colors) { if (colors.Length == pixels.Length) pixels = (Color[])colors.Clone(); }
         public void Apply() { }
-        public void Reinitialize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; }
         public void ReadPixels(Rect source, int destX, int destY) { }
         public byte[] EncodeToPNG() => new byte[0];
-        public byte[] EncodeToJPG() => new byte[0];
         public bool LoadImage(byte[] data) => data != null;
     }
 
@@ -51,7 +44,6 @@ namespace UnityEngine
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100;
-        public Bounds bounds => new Bounds(Vector3.zero, rect.size / pixelsPerUnit);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) =>
             new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
     }
@@ -81,7 +73,6 @@ namespace UnityEngine
     {
         public float length { get; set; } = 180f;
         public int samples { get; set; } = 180 * 44100;
-        public int frequency { get; set; } = 44100;
     }
     public class Font : Object { }
     public class AssetBundle : Object
@@ -90,11 +81,6 @@ namespace UnityEngine
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var request = new AssetBundleCreateRequest(); request.Finish(); return request; }
     }
     public class AssetBundleCreateRequest : AsyncOperation { }
-    public class TextAsset : Object
-    {
-        public TextAsset(string text) { this.text = text; }
-        public string text { get; }
-    }
     public class RuntimeAnimatorController : Object { }
     public class AnimatorOverrideController : RuntimeAnimatorController { }
 
@@ -102,7 +88,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         public Material material { get; set; }
-        public Material sharedMaterial { get => material; set => material = value; }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
     }
@@ -110,8 +95,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
     public class MeshRenderer : Renderer { }
 
@@ -123,8 +106,6 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
-        public Color backgroundColor { get; set; }
-        public int cullingMask { get; set; } = -1;
         public float depth { get; set; }
         public RenderTexture targetTexture { get; set; }
         public void Render() { }
@@ -133,17 +114,10 @@ namespace UnityEngine
         public Vector3 WorldToViewportPoint(Vector3 p) { var d = p - transform.position; return new Vector3(d.x / (2 * orthographicSize * Aspect) + 0.5f, d.y / (2 * orthographicSize) + 0.5f, d.z); }
         public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
         public Vector3 WorldToScreenPoint(Vector3 p) { var v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
-        public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(p), Vector3.forward);
     }
 
     public struct RaycastHit { }
-
-    public struct Ray
-    {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
-    }
+    public struct Ray { }
 
     public sealed class AudioSource : Behaviour
     {
@@ -151,25 +125,16 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; }
         public float time { get; set; }
         bool playing, paused;
         public bool isPlaying => playing && !paused;
         public void Play() { playing = clip != null; paused = false; time = 0; }
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
         public void Stop() { playing = paused = false; time = 0; }
         public void Pause() => paused = true;
         public void UnPause() => paused = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
         public int timeSamples => clip != null && clip.length > 0 ? (int)(time / clip.length * clip.samples) : 0;
     }
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-    }
-
     public sealed class Animator : Behaviour
     {
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
@@ -179,8 +144,6 @@ namespace UnityEngine
         T Get<T>(int id) => parameters.TryGetValue(id, out var v) ? (T)v : default;
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => parameters[id] = true;
-        public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
-        public void ResetTrigger(int id) => parameters[id] = false;
         public void SetBool(string name, bool v) => parameters[StringToHash(name)] = v;
         public void SetBool(int id, bool v) => parameters[id] = v;
         public bool GetBool(string name) => Get<bool>(StringToHash(name));
@@ -188,9 +151,6 @@ namespace UnityEngine
         public void SetFloat(string name, float v) => parameters[StringToHash(name)] = v;
         public void SetFloat(int id, float v) => parameters[id] = v;
         public float GetFloat(string name) => Get<float>(StringToHash(name));
-        public void SetInteger(string name, int v) => parameters[StringToHash(name)] = v;
-        public void SetInteger(int id, int v) => parameters[id] = v;
-        public int GetInteger(string name) => Get<int>(StringToHash(name));
         public string currentState { get; private set; }
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) => currentState = stateName;
         public void Play(int stateHash, int layer = -1, float normalizedTime = 0) => currentState = stateHash.ToString();
