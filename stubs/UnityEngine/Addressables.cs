@@ -47,7 +47,6 @@ namespace UnityEngine.AddressableAssets
         public AssetReference() { }
         public AssetReference(string guid) { m_AssetGUID = guid; }
         public virtual object RuntimeKey => m_AssetGUID;
-        public string AssetGUID => m_AssetGUID;
     }
 
     [Serializable]

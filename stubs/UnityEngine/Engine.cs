@@ -203,7 +203,6 @@ namespace UnityEngine
 
         internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat) => invokes.Add((owner, method, Time.time + time, repeat));
         internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.owner == owner && i.method == method);
         static void RunInvoke((MonoBehaviour owner, string method, float at, float repeat) inv)
         {
             invokes.Remove(inv);

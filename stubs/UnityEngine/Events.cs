@@ -12,7 +12,6 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        public int GetPersistentEventCount() => 0;
         public abstract void RemoveAllListeners();
     }
 

@@ -39,27 +39,14 @@ namespace UnityEngine
         internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); toPress.Clear(); toRelease.Clear(); mousePosition = Vector3.zero; }
 
         public static Vector3 mousePosition { get; set; }
-        public static Vector2 mouseScrollDelta => Vector2.zero;
         // the keyboard and mouse only: the gamepad's use is InControl's to tell
         public static bool anyKey => held.Any(k => k < KeyCode.JoystickButton0);
         public static bool anyKeyDown => down.Any(k => k < KeyCode.JoystickButton0);
-        public static string inputString => string.Concat(down.Where(k => k >= KeyCode.A && k <= KeyCode.Z).Select(k => k.ToString().ToLowerInvariant()));
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
-        public static float GetAxisRaw(string axisName)
-        {
-            switch (axisName)
-            {
-                case "Horizontal": return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1 : 0);
-                case "Vertical": return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1 : 0) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1 : 0);
-                default: return 0;
-            }
-        }
+        public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
         public static bool GetButtonDown(string buttonName) => buttonName == "Submit" ? GetKeyDown(KeyCode.Return) || GetKeyDown(KeyCode.JoystickButton0) : buttonName == "Cancel" && GetKeyDown(KeyCode.Escape);
         public static int touchCount => 0;
     }

@@ -15,10 +15,7 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
-        static float levelLoadTime;
 
         internal static void Advance()
         {
@@ -28,11 +25,9 @@ namespace UnityEngine
             unscaledTime += unscaledDeltaTime;
             time += deltaTime;
         }
-        internal static void LevelLoaded() => levelLoadTime = time;
-        internal static void Reset() { timeScale = 1f; deltaTime = unscaledDeltaTime = time = unscaledTime = levelLoadTime = 0; frameCount = 0; }
+        internal static void Reset() { timeScale = 1f; deltaTime = unscaledDeltaTime = time = unscaledTime = 0; frameCount = 0; }
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, OSXPlayer = 1, LinuxPlayer = 13, WindowsEditor = 7, Switch = 32, PS4 = 25, PS5 = 44, XboxOne = 27, GameCoreXboxOne = 38, GameCoreXboxSeries = 37, Android = 11, IPhonePlayer = 8 }
 
     public static class Application
     {
@@ -50,8 +45,6 @@ namespace UnityEngine
         }
         public static string version => "1.0.0";
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
         public static int targetFrameRate { get; set; } = -1;
         public static void Quit() { Engine.Write("[quit]"); Engine.QuitRequested = true; }
         public static void OpenURL(string url) => Engine.Write($"[open url] {url}");
@@ -64,19 +57,15 @@ namespace UnityEngine
         public int refreshRate;
         public override string ToString() => $"{width} x {height} @ {refreshRate}Hz";
     }
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
 
     public static class Screen
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
         public static Rect safeArea => new Rect(0, 0, width, height);
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
         public static Resolution[] resolutions => new[] { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1600, height = 900, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-        public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; fullScreen = mode != FullScreenMode.Windowed; }
     }
 
     public static class QualitySettings
@@ -95,20 +84,15 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild => false;
         public static void Log(object message) => Engine.Write(message?.ToString() ?? "Null");
         public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Engine.Write("[warning] " + message);
         public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Engine.Write("[error] " + message);
         public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception e) => Engine.Write("[exception] " + e);
         public static void LogException(Exception e, Object context) => LogException(e);
         public static void Assert(bool condition, object message = null) { if (!condition) LogError("Assertion failed: " + message); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
     }
 
     /// <summary>Kept in a file under persistentDataPath, written at each change.</summary>

@@ -30,10 +30,6 @@ namespace UnityEngine.SceneManagement
         internal int handle;
         internal Scene(int handle) { this.handle = handle; }
         public string name => SceneManager.names.TryGetValue(handle, out var n) ? n : "";
-        public int buildIndex => handle;
-        public bool isLoaded => SceneManager.loaded.Contains(this);
-        public bool IsValid() => handle != 0;
-        public GameObject[] GetRootGameObjects() { var s = this; return Engine.SceneObjects().Where(g => g.transform.parent == null && g.scene == s).ToArray(); }
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
         public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
         public bool Equals(Scene o) => handle == o.handle;
@@ -50,12 +46,7 @@ namespace UnityEngine.SceneManagement
         static int nextHandle = 1;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static int sceneCount => loaded.Count;
         public static Scene GetActiveScene() => active;
-        public static bool SetActiveScene(Scene scene) { active = scene; return true; }
-        public static Scene GetSceneByName(string name) => loaded.FirstOrDefault(s => s.name == name);
-        public static Scene GetSceneAt(int index) => loaded[index];
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(sceneName, mode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
@@ -72,7 +63,7 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        internal static void Reset() { names.Clear(); loaded.Clear(); active = default; sceneLoaded = null; sceneUnloaded = null; names[-1] = "DontDestroyOnLoad"; }
+        internal static void Reset() { names.Clear(); loaded.Clear(); active = default; sceneLoaded = null; names[-1] = "DontDestroyOnLoad"; }
         internal static Scene Add(string name)
         {
             var s = new Scene(nextHandle++);
@@ -81,7 +72,7 @@ namespace UnityEngine.SceneManagement
             active = s;
             return s;
         }
-        internal static void Loaded(Scene s, LoadSceneMode mode) { Time.LevelLoaded(); sceneLoaded?.Invoke(s, mode); }
-        internal static void Unloaded(Scene s) { loaded.Remove(s); sceneUnloaded?.Invoke(s); }
+        internal static void Loaded(Scene s, LoadSceneMode mode) => sceneLoaded?.Invoke(s, mode);
+        internal static void Unloaded(Scene s) => loaded.Remove(s);
     }
 }
