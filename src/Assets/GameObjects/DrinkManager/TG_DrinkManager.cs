@@ -29,10 +29,6 @@ public class TG_DrinkManager : MonoBehaviour
     public static Dictionary<string, string> ingredientsBrewingLocList = new Dictionary<string, string>();
     public static Dictionary<string, string> predifiendDrinkLocList = new Dictionary<string, string>();
 
-    // Name formulas of a drink with no recipe where the localization lacks them
-    private const string GENERAL_NAME_FORMULA = "[SECONDARY] [PRIMARY] [BASE]";
-    private const string LATTE_NAME_FORMULA = "[PRIMARY] [BASE] Latte";
-    private const string SAME_INGREDIENT_NAME_FORMULA = "Double [PRIMARY] [BASE]";
     private const float BLACK_LAYER_ALPHA = 0.8f;
 
     [Header("Brew Canvas")]
@@ -327,20 +323,16 @@ public class TG_DrinkManager : MonoBehaviour
 
         List<TG_ScriptableIngredient> mixIns = list.FindAll(ingredient => ingredient != list[0]);
         string formulaTerm = TG_Localizer.GENERAL_DRINKNAMEFORMULA;
-        string formula = GENERAL_NAME_FORMULA;
         if (mixIns.RemoveAll(ingredient => ingredient.ingredientType == TG_Static.Ingredients.milk) > 0)
         {
             formulaTerm = TG_Localizer.LATTE_DRINKNAMEFORMULA;
-            formula = LATTE_NAME_FORMULA;
         }
         else if (mixIns.Count == 2 && mixIns[0] == mixIns[1])
         {
             mixIns.RemoveAt(1);
             formulaTerm = TG_Localizer.SAMEINGREDIENT_DRINKNAMEFORMULA;
-            formula = SAME_INGREDIENT_NAME_FORMULA;
         }
-        string localized = TG_Static.localizer?.DirectLocalization(formulaTerm);
-        string result = (string.IsNullOrEmpty(localized) ? formula : localized)
+        string result = TG_Static.localizer.DirectLocalization(formulaTerm)
             .Replace("[BASE]", IngredientName(list[0]))
             .Replace("[PRIMARY]", mixIns.Count > 0 ? IngredientName(mixIns[0]) : "")
             .Replace("[SECONDARY]", mixIns.Count > 1 ? IngredientName(mixIns[1]) : "");
