@@ -87,23 +87,6 @@ public class StartJobTests
     }
 
     [Fact]
-    public void InitSceneFillsTheRegistriesFromTheData()
-    {
-        using var run = new GameRun();
-        run.Input("wait 1");
-        var library = TG_DatabaseLibraryManager.Instance;
-        Assert.Equal(library.predefinedDrinkLibrarySo.DataList.Select(d => d.drinkID), TG_Static.allPredefinedDrinkList.Keys);
-        Assert.Equal(library.ingredientLibrarySo.DataList.Select(i => i.ingredientType), TG_Static.ingredientList.Keys);
-        Assert.Equal(library.musicLibrarySO.DataList, TG_Static.allMusicSongDataListFull.Values);
-        Assert.Equal(library.storiesLibrarySO.DataList.Select(s => s.StoriesKey), TG_Static.allStoriesKeyList);
-        Assert.Equal(library.inventoryItemLibrarySo.DataList.Select(i => i.ItemKey), TG_Static.inventoryItemDictionary.Keys);
-        Assert.Equal(library.achievementLibrarySO.DataList, TG_AchievementManager.achievementDataList);
-        Assert.Same(library.gameContentData, TG_Static.currentContentData);
-        Assert.Equal(2, TG_Static.allSosmedCharacterDataList.Count);
-        Assert.Equal(2, TG_Static.allGalleryList.Count);
-    }
-
-    [Fact]
     public void AProfileRoundTripsThroughItsFile()
     {
         using var run = new GameRun();

@@ -133,11 +133,6 @@ namespace Fungus
             Variables[key] = value;
         }
 
-        public virtual string GetStringVariable(string key)
-        {
-            return Variables.TryGetValue(key, out var v) && v is string s ? s : "";
-        }
-
         /// <summary>Replaces each {$name} with the value of the flowchart's variable of that name.</summary>
         public virtual string SubstituteVariables(string input)
         {

@@ -84,12 +84,6 @@ namespace Steamworks
         {
             richPresence.Clear();
         }
-
-        // Steam's way to read rich presence back: the local user's is the one kept here.
-        public static string GetFriendRichPresence(CSteamID steamIDFriend, string pchKey)
-        {
-            return steamIDFriend.m_SteamID == SteamUser.GetSteamID().m_SteamID && richPresence.TryGetValue(pchKey, out var value) ? value : "";
-        }
     }
 
     public static class SteamUtils

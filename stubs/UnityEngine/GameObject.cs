@@ -29,7 +29,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public Scene scene => sceneValue;
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && !Engine.IsAsset(this) && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -87,7 +86,6 @@ namespace UnityEngine
                     .FirstOrDefault(t => t != null)?.gameObject;
             return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindGameObjectWithTag(string tag) => Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
     }
 
 
@@ -105,12 +103,15 @@ namespace UnityEngine
         public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public void GetComponents<T>(List<T> results) => gameObject.GetComponents(results);
-        public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => transform.GetComponentInChildren(type, includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public Component GetComponentInChildren(Type type, bool includeInactive = false) =>
+            transform.SelfAndDescendants(includeInactive).Select(t => t.gameObject.GetComponent(type)).FirstOrDefault(c => c != null);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
+            transform.SelfAndDescendants(includeInactive).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public T GetComponentInParent<T>(bool includeInactive = false) => transform.GetComponentInParent<T>(includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => transform.GetComponentsInParent<T>(includeInactive);
+        public T GetComponentInParent<T>(bool includeInactive = false) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) =>
+            transform.SelfAndAncestors(includeInactive).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
     }
 
     public class Behaviour : Component

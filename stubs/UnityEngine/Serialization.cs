@@ -111,7 +111,7 @@ namespace UnityEngine
         static void WriteRoot(JsonTextWriter w, object obj, JsonSerializer s)
         {
             w.WriteStartObject();
-            foreach (var f in SerializedFields(obj.GetType())) { w.WritePropertyName(f.Name); s.Serialize(w, f.GetValue(obj)); }
+            foreach (var p in ((JsonObjectContract)Resolver.Instance.ResolveContract(obj.GetType())).Properties) { w.WritePropertyName(p.PropertyName); s.Serialize(w, p.ValueProvider.GetValue(obj)); }
             w.WriteEndObject();
         }
 
@@ -134,7 +134,6 @@ namespace UnityEngine
             UnitySerializer.Populate(json, obj);
             return obj;
         }
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) => UnitySerializer.Populate(json, objectToOverwrite);
     }
 
     /// <summary>The game's data assets, read from Assets/Data/&lt;TypeName&gt;/&lt;AssetName&gt;.json; art and sound are blank named objects.</summary>
@@ -148,10 +147,6 @@ namespace UnityEngine
         internal static void Clear() { loaded.Clear(); Prefabs.Clear(); }
 
         public static T Load<T>(string name) where T : Object => (T)Resolve(typeof(T), name);
-
-        /// <summary>Every asset of the type in the data folder, by file name.</summary>
-        public static T[] LoadAll<T>() where T : ScriptableObject =>
-            Directory.Exists(Path.Combine(Root, typeof(T).Name)) ? Directory.GetFiles(Path.Combine(Root, typeof(T).Name), "*.json").OrderBy(f => f).Select(f => Load<T>(Path.GetFileNameWithoutExtension(f))).ToArray() : new T[0];
 
         internal static Object Resolve(Type type, string name)
         {

@@ -25,8 +25,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentValue; set => SetParent(value, true); }
         public Transform root => parentValue == null ? this : parentValue.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -99,24 +97,15 @@ namespace UnityEngine
             foreach (var c in children.ToList())
                 foreach (var d in c.SelfAndDescendants(includeInactive)) yield return d;
         }
-        IEnumerable<Transform> SelfAndAncestors(bool includeInactive)
+        internal IEnumerable<Transform> SelfAndAncestors(bool includeInactive)
         {
             for (var t = this; t != null; t = t.parentValue)
                 if (includeInactive || t.gameObject.activeInHierarchy) yield return t;
         }
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) =>
-            SelfAndDescendants(includeInactive).Select(t => t.gameObject.GetComponent(type)).FirstOrDefault(c => c != null);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) =>
-            SelfAndDescendants(includeInactive).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
-        public T GetComponentInParent<T>(bool includeInactive = false) => GetComponentsInParent<T>(includeInactive).FirstOrDefault();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) =>
-            SelfAndAncestors(includeInactive).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
     }
 
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
         public enum Edge { Left, Right, Top, Bottom }
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
@@ -124,7 +113,6 @@ namespace UnityEngine
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        public Vector3 anchoredPosition3D { get => localPosition; set => localPosition = value; }
         Vector2 ParentSize => parentValue is RectTransform p ? p.rect.size : new Vector2(Screen.width, Screen.height);
         public Rect rect
         {
@@ -144,12 +132,6 @@ namespace UnityEngine
             get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
             set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
         }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var s = sizeDelta; var i = (int)axis;
-            s[i] = size - ParentSize[i] * (anchorMax[i] - anchorMin[i]);
-            sizeDelta = s;
-        }
         public void GetWorldCorners(Vector3[] corners) => GetLocalCorners(corners, true);
         public void GetLocalCorners(Vector3[] corners) => GetLocalCorners(corners, false);
         void GetLocalCorners(Vector3[] corners, bool world)
@@ -159,6 +141,5 @@ namespace UnityEngine
             corners[2] = new Vector3(r.xMax, r.yMax); corners[3] = new Vector3(r.xMax, r.yMin);
             if (world) for (int i = 0; i < 4; i++) corners[i] = TransformPoint(corners[i]);
         }
-        public void ForceUpdateRectTransforms() { }
     }
 }

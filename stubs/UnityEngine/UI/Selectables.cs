@@ -136,7 +136,6 @@ namespace UnityEngine.UI
         [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
         [SerializeField] UnityEvent<float> m_OnValueChanged = new UnityEvent<float>();
         public UnityEvent<float> onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
 
         /// <summary>Clamped to min and max; a change fires onValueChanged.</summary>
