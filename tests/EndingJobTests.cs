@@ -12,11 +12,10 @@ public class EndingJobTests
         "click coffeeButton", "click chocolateButton", "click milkButton", "wait 3", "click ServeButton", "wait 3",
         "key Return", "wait 1", "key Return", "wait 3", "key Return", "wait 12", "key Return", "wait 15"
     };
-    // the last day, saved on the way as a player does, and Ren's latte
+    // the last day and Ren's latte, never saved: each day saves itself as it starts
     static readonly string[] ThroughTheLastDay =
     {
-        "key Return", "wait 7", "click StartDayButton", "wait 1", "click PauseButton", "wait 1", "click SaveButton", "wait 1", "click Yes", "wait 1",
-        "click ResumeButton", "wait 1", "key Return", "wait 1", "key Return", "wait 3",
+        "key Return", "wait 7", "click StartDayButton", "wait 1", "key Return", "wait 1", "key Return", "wait 3",
         "click coffeeButton", "click milkButton", "click milkButton", "wait 3", "click ServeButton", "wait 3", "key Return", "wait 6"
     };
 

@@ -194,7 +194,6 @@ public sealed class FungusCommandTests : IDisposable
     [Fact]
     public void TheEndingNoticeGoesBackToTheMainMenu()
     {
-        Game.saveLoadInGameManager.SaveGameState(true); // the game is saved as the last day ends
         Assert.False(Run(8, Make<TG_ShowEndingNotifCommand>()));
         Assert.Equal("MainMenuScene", SceneManager.GetActiveScene().name);
         Assert.True(TG_SaveLoadManager.LoadProfileData(0).GetSpecificChapterData("main").GameCleared);

@@ -23,7 +23,7 @@ public class SaveLoadJobTests
         run.Input(ToTheSecondLine);
         Assert.Equal("StoryText \"Room for one more?\"", Said);
         run.Input(Save);
-        Assert.Contains("Text \"Save your progress here?\"", PlayerInput.Show());
+        Assert.Contains("Text \"Overwrite this save?\"", PlayerInput.Show());
         run.Input("click Yes", "wait 1", "click ResumeButton", "wait 1");
         Assert.Equal(new[] { "Aiko@Left" }, OnStage);
 
