@@ -18,6 +18,7 @@ public class DayJobTests
         ingredients.Select(i => $"click {i}Button").Concat(new[] { "wait 3", "click ServeButton", "wait 3" }).ToArray();
 
     static string Said => PlayerInput.Show().First(l => l.StartsWith("StoryText"));
+    static string Stats => string.Join(" ", PlayerInput.Show().Where(l => l.Contains(" [filled ") || l.Contains(" [sprite ")));
 
     [Fact]
     public void ANewGamePlaysItsFirstDayIntoTheNext()
@@ -55,7 +56,13 @@ public class DayJobTests
     public void TheOtherRulesDrinkTakesTheOtherBlock()
     {
         using var run = new GameRun();
-        run.Input(NewGame.Concat(ThroughTheOpening).Concat(ToTheRequest).Concat(Serve("coffee", "milk", "milk")).ToArray());
+        run.Input(NewGame.Concat(ThroughTheOpening).Concat(ToTheRequest).ToArray());
+        // the brew panel's bars fill to the drink's stats; a trashed drink's cup starts again, here made cold
+        run.Input("click coffeeButton", "click chocolateButton", "click chocolateButton", "wait 3");
+        Assert.Equal("Sweetness [filled 3/6] Bitterness [filled 4/6] Warmth [filled 3/6] Coolness [filled 0/6] HotColdIndicator [sprite Hot]", Stats);
+        run.Input("click TrashButton", "wait 3", "click HotColdButton", "click coffeeButton", "click milkButton", "click milkButton", "wait 3");
+        Assert.Equal("Sweetness [filled 2/6] Bitterness [filled 3/6] Warmth [filled 2/6] Coolness [filled 1/6] HotColdIndicator [sprite Cold]", Stats);
+        run.Input("click ServeButton", "wait 3");
         Assert.Equal("StoryText \"Hm, not quite what I asked for.\"", Said);
         run.Input("key Return", "wait 3");
         Assert.Equal("StoryText \"See you tomorrow, Alice.\"", Said);

@@ -9,6 +9,8 @@ namespace UnityEngine.EventSystems
     public static class PlayerInput
     {
         static GameObject hovered;
+        /// <summary>What `show` prints of a game component's state that no text or control shows; the player sets it.</summary>
+        public static System.Func<GameObject, string> GameState = go => null;
 
         /// <summary>Clicks the active object of that name; false when there is none or the pointer cannot reach it.</summary>
         public static bool Click(string name)
@@ -55,7 +57,7 @@ namespace UnityEngine.EventSystems
             return field != null && field.Type(text);
         }
 
-        /// <summary>The active UI: one line per shown object with a text, a button, a toggle, a slider, another click handler or an input field, indented under the shown objects above it.</summary>
+        /// <summary>The active UI: one line per shown object with a text, a button, a toggle, a slider, another click handler, an input field or a game state, indented under the shown objects above it.</summary>
         public static List<string> Show()
         {
             var lines = new List<string>();
@@ -83,6 +85,8 @@ namespace UnityEngine.EventSystems
             var slider = go.GetComponent<Slider>();
             if (slider != null && slider.enabled) parts.Add("[slider " + slider.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "]");
             if (parts.Count == 0 && go.GetComponents<IPointerClickHandler>().Any(h => !(h is Behaviour b) || b.enabled)) parts.Add("[clickable]");
+            var state = GameState(go);
+            if (state != null) parts.Add(state);
             var field = go.GetComponent<InputField>();
             if (field != null && field.enabled) parts.Add($"[input] \"{field.text}\"");
             var text = go.GetComponents<Graphic>().Where(g => g.enabled).Select(g => g is Text x ? x.text : g is TMP_Text y ? y.text : null).FirstOrDefault(s => !string.IsNullOrEmpty(s));

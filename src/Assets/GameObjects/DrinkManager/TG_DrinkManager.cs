@@ -156,10 +156,7 @@ public class TG_DrinkManager : MonoBehaviour
             ingredientSlotImages[i].sprite = i < brewList.Count ? brewList[i].icon : null;
             ingredientSlotImages[i].gameObject.SetActive(i < brewList.Count);
         }
-        if (barStatsUIManager)
-        {
-            barStatsUIManager.SetIndicatorAllStasBars(sweetness, bitterness, warmth, coolness);
-        }
+        barStatsUIManager.SetIndicatorAllStasBars(sweetness, bitterness, warmth, coolness);
         SetInteractableInGameButton(true);
     }
 
@@ -206,10 +203,7 @@ public class TG_DrinkManager : MonoBehaviour
     private void SetHotCold(bool isHot)
     {
         isHotNormal = isHot;
-        if (hotColdIndicatorUI)
-        {
-            hotColdIndicatorUI.SetBrewIndicator(isHot ? TG_BrewTemperature.Hot : TG_BrewTemperature.Cold);
-        }
+        hotColdIndicatorUI.SetBrewIndicator(isHot ? TG_BrewTemperature.Hot : TG_BrewTemperature.Cold);
     }
 
     // The brew panel's buttons: reset, hot/cold and the ingredients that may go in the cup now
