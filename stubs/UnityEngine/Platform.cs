@@ -60,12 +60,13 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
+        // kept between starts in PlayerPrefs under Unity's own keys, as Unity's player keeps them
+        public static int width => PlayerPrefs.GetInt("Screenmanager Resolution Width", 1920);
+        public static int height => PlayerPrefs.GetInt("Screenmanager Resolution Height", 1080);
+        public static bool fullScreen => PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 1) == 1;
         public static Rect safeArea => new Rect(0, 0, width, height);
         public static Resolution[] resolutions => new[] { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1600, height = 900, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        public static void SetResolution(int w, int h, bool full) { PlayerPrefs.SetInt("Screenmanager Resolution Width", w); PlayerPrefs.SetInt("Screenmanager Resolution Height", h); PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", full ? 1 : 0); }
     }
 
     public static class QualitySettings
