@@ -17,7 +17,7 @@ public class DayJobTests
     internal static string[] Serve(params string[] ingredients) =>
         ingredients.Select(i => $"click {i}Button").Concat(new[] { "wait 3", "click ServeButton", "wait 3" }).ToArray();
 
-    static string Said => PlayerInput.Show().First(l => l.StartsWith("StoryText"));
+    internal static string Said => PlayerInput.Show().First(l => l.StartsWith("StoryText"));
 
     [Fact]
     public void ANewGamePlaysItsFirstDayIntoTheNext()

@@ -71,4 +71,26 @@ public class OptionsJobTests
         var saved = JsonUtility.FromJson<TG_SettingData>(File.ReadAllText(Path.Combine(run.DataDir, "SaveData", "SettingsData")));
         Assert.Equal((DialogueSpeed.DEFAULT, false), (saved.DialogueSpeed, saved.SkipAllText));
     }
+
+    [Fact]
+    public void FastForwardSkipsTheLinesReadInAnEarlierPlayAndAutoDialogueGoesOnByItself()
+    {
+        using var run = new GameRun();
+        run.Input(DayJobTests.NewGame.Concat(DayJobTests.ThroughTheOpening).Concat(new[] { "key Return", "wait 7", "click StartDayButton", "wait 1", "key LeftControl", "wait 1" }).ToArray());
+        Assert.Equal("StoryText \"Evening, Alice. It is raining again.\"", DayJobTests.Said);
+        run.Input("key Return", "wait 1", "click PauseButton", "wait 1", "click SaveButton", "wait 1", "click Yes", "wait 1", "click ResumeButton", "wait 1");
+        run.Input(new[] { "key Return", "wait 1", "key Return", "wait 3" }.Concat(DayJobTests.Serve("coffee", "chocolate", "milk")).ToArray());
+
+        run.Restart();
+        run.Input(LoadProfile);
+        run.Input("click ContinueButton", "wait 8");
+        Assert.Equal("StoryText \"Room for one more?\"", DayJobTests.Said);
+        run.Input("key LeftControl", "wait 1", "pad RightBumper", "wait 3");
+        Assert.Contains("chocolateButton [button]", PlayerInput.Show());
+        run.Input(DayJobTests.Serve("coffee", "milk", "milk"));
+        run.Input("key LeftControl", "wait 1");
+        Assert.Equal("StoryText \"Hm, not quite what I asked for.\"", DayJobTests.Said);
+        run.Input("click AutoDialogueButton", "wait 2.5");
+        Assert.Equal("StoryText \"See you tomorrow, Alice.\"", DayJobTests.Said);
+    }
 }

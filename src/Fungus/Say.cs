@@ -1,9 +1,11 @@
+using System.Collections;
 using UnityEngine;
 
 namespace Fungus
 {
     // The game's Fungus Say: it writes its line in the say dialog and, in a day, adds the line to the chat log
-    // (by its string id, which the chat log looks up among the localizable commands to show the text again).
+    // (by its string id, which the chat log looks up among the localizable commands to show the text again)
+    // and follows the dialogue settings: auto dialogue, fast forward and the lines read.
     [CommandInfo("Narrative", "Say", "Writes text in a dialog box.")]
     public class Say : Command, ILocalizable
     {
@@ -16,6 +18,8 @@ namespace Fungus
         [SerializeField] protected SayDialog setSayDialog;
 
         protected int executionCount;
+
+        const float AutoDialoguePause = 2f;
 
         public string _StoryText => storyText;
 
@@ -32,6 +36,35 @@ namespace Fungus
             AddChatLog();
             executionCount++;
             sayDialog.Say(GetFlowchart().SubstituteVariables(storyText), !extendPrevious, waitForClick, fadeWhenDone, true, false, null, Continue);
+            var gameManager = TG_GenericSingelton<TG_GameManager>.Instance;
+            if (gameManager != null)
+            {
+                StartCoroutine(FollowDialogueSettings(gameManager.dialogueManager, sayDialog.GetWriter()));
+            }
+        }
+
+        // The line is the current one (by its flowchart and item id, the same in every play and language); while it waits, auto
+        // dialogue takes it on after a pause, and fast forward held (its button, RB or the Skip key) at once where the line may be
+        // skipped; once it has gone on, it counts as read.
+        IEnumerator FollowDialogueSettings(TG_DialogueManager dialogueManager, Writer writer)
+        {
+            var dialogueId = dialogueManager.currentDialogueID = "SAY." + GetFlowchartLocalizationId() + "." + itemId;
+            dialogueManager.CheckCanSkipDialogue();
+            var input = TG_GenericSingelton<TG_ControllerInputManager>.Instance;
+            for (var shown = 0f; IsExecuting; shown = dialogueManager.autoDialog ? shown + Time.deltaTime : 0f)
+            {
+                if (shown >= AutoDialoguePause || (dialogueManager.GetFastFowardPress() || input.playerActions.RBButton.IsPressed || input.keyboardHotkeyManager.keyboardPlayerActions.Skip.IsPressed) && dialogueManager.CheckCanSkipDialogue())
+                {
+                    writer.OnNextLineEvent();
+                }
+
+                yield return null;
+            }
+
+            if (!TG_Static.profileData.DialoguesList.Contains(dialogueId))
+            {
+                TG_Static.profileData.DialoguesList.Add(dialogueId);
+            }
         }
 
         void AddChatLog()
