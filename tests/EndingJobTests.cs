@@ -12,12 +12,12 @@ public class EndingJobTests
         "click coffeeButton", "click chocolateButton", "click milkButton", "wait 3", "click ServeButton", "wait 3",
         "key Return", "wait 1", "key Return", "wait 3", "key Return", "wait 12", "key Return", "wait 15"
     };
-    // the last day, saved on the way as a player does, and Ren's latte
+    // the last day, saved on the way as a player does, the storm's picture, Ren's latte and Aiko's umbrella back
     static readonly string[] ThroughTheLastDay =
     {
         "key Return", "wait 7", "click StartDayButton", "wait 1", "click PauseButton", "wait 1", "click SaveButton", "wait 1", "click Yes", "wait 1",
-        "click ResumeButton", "wait 1", "key Return", "wait 1", "key Return", "wait 3",
-        "click coffeeButton", "click milkButton", "click milkButton", "wait 3", "click ServeButton", "wait 3", "key Return", "wait 6"
+        "click ResumeButton", "wait 1", "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 3",
+        "click coffeeButton", "click milkButton", "click milkButton", "wait 3", "click ServeButton", "wait 3", "key Return", "wait 1", "key Return", "wait 6"
     };
 
     static string Shown(string name) => EndlessJobTests.Shown(name);
@@ -32,7 +32,7 @@ public class EndingJobTests
         Assert.Equal("EndingTheme", TG_AudioManager.Instance.currentBGMAudioSource.clip.name);
         Assert.Equal("EndingText \"Aiko kept her songs to herself.\"", Shown("EndingText"));
         run.Input("wait 8");
-        Assert.Equal("EndingText \"Ren left the city.\"", Shown("EndingText"));
+        Assert.Equal("EndingText \"Ren opened his own shop.\"", Shown("EndingText"));
         run.Input("wait 12");
         Assert.Equal("CreditText \"Coffee Talk: made by the cafe crew\"", Shown("CreditText"));
 
@@ -43,6 +43,10 @@ public class EndingJobTests
         Assert.Null(Shown("Text"));
         run.Input("key Return", "wait 0.5", "key Return", "wait 7");
         Assert.Equal("InGameScene", Scene);
+        Assert.Equal("StoryText \"One more night at the cafe, Alice.\"", Shown("StoryText"));
+        Assert.Null(TG_AudioManager.Instance.currentBGMAudioSource); // the music reset after the credits
+        Assert.Equal("ResetMusic", TG_GameManager.Instance.saveLoadInGameManager.playingBgmKey);
+        run.Input("key Return", "wait 1");
         Assert.Equal("StoryText \"Thank you for playing.\"", Shown("StoryText"));
 
         run.Input("key Return", "wait 2");
@@ -53,7 +57,7 @@ public class EndingJobTests
         Assert.True(profile.GetSpecificChapterData("main").GameCleared);
         Assert.True(profile.GetAchievementStatusCompleted("storyEnd"));
 
-        // the ending unlocked the second picture
+        // the storm's picture of the second night unlocked the second picture
         run.Input("click ExtrasButton", "wait 2", "click GalleryButton", "wait 2");
         Assert.Equal(2, PlayerInput.Show().Count(l => l == "  Label \"New\""));
         run.Input("click GalleryItem(Clone)", "wait 1", "click BigPictureRight", "wait 1");

@@ -9,7 +9,7 @@ public class InventoryJobTests
         .Concat(DayJobTests.Serve("coffee", "chocolate", "milk")).Concat(new[] { "key Return", "wait 1", "key Return", "wait 3" }).ToArray();
     static readonly string[] ToTheSecondDay = { "key Return", "wait 12", "key Return", "wait 15", "key Return", "wait 7", "click StartDayButton", "wait 1" };
     static readonly string[] RensLatteAndTheTray =
-        { "key Return", "wait 1", "key Return", "wait 3", "click coffeeButton", "click milkButton", "click milkButton", "wait 3", "click GiveItemButton", "wait 2" };
+        { "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 3", "click coffeeButton", "click milkButton", "click milkButton", "wait 3", "click GiveItemButton", "wait 2" };
 
     static string Said => PlayerInput.Show().First(l => l.StartsWith("StoryText"));
     static string[] Items => TG_InventoryManager.Instance.GetInventorySaveData().Select(i => i.ItemStack.ItemKey).ToArray();

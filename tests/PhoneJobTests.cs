@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using Fungus;
+using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
@@ -133,23 +135,21 @@ public class PhoneJobTests
     }
 
     [Fact]
-    public void ALockedPhoneRunsItsReactionBlockAndTheHotkeyWaitsForAComicPanel()
+    public void ThePhoneIsLockedWhileAikoHandsOverHerUmbrellaAndTheHotkeyRunsHerReaction()
     {
         using var run = new GameRun();
-        run.Input(ToTheDay);
-        TG_ComicPanelManager.Instance.SetActiveComicPanel(true);
-        run.Input("key Tab", "wait 2");
+        run.Input(ToTheDay.Concat(ToTheRequest).Concat(ServeAMocha).Concat(new[] { "key Return", "wait 1" }).ToArray());
+        Assert.Equal("StoryText \"Here, keep my umbrella for tonight.\"", Shown("StoryText").Single());
+        Assert.False(Phone.canOpenSmartPhone);
+        Assert.Equal("PhoneReaction", Phone.blockToExecute);
+        var aiko = GameObject.Find("Aiko").GetComponent<CharacterSpine>().SpineState.characterSpineGameObject.skeletonAnimation.AnimationState;
+        // she frowns at the phone, which closes again, then looks as she did
+        run.Input("key Tab", "wait 1.2");
+        Assert.Equal("aiko-look_front_sad", aiko.GetCurrent(0).Animation.Name);
+        run.Input("wait 2");
+        Assert.Equal("aiko-look_front_idle", aiko.GetCurrent(0).Animation.Name);
         Assert.False(Phone.gameObject.activeSelf);
-        TG_ComicPanelManager.Instance.SetActiveComicPanel(false);
-        run.Input("key Tab", "wait 2");
-        Assert.True(Phone.gameObject.activeSelf);
-        run.Input("key Tab", "wait 2");
-
-        run.Input(ToTheRequest);
-        Phone.canOpenSmartPhone = false;
-        Phone.blockToExecute = "WrongOrder";
-        run.Input("key Tab", "wait 3");
-        Assert.Equal("StoryText \"Hm, not quite what I asked for.\"", Shown("StoryText").Single());
-        Assert.False(Phone.gameObject.activeSelf);
+        run.Input("key Return", "wait 1");
+        Assert.True(Phone.canOpenSmartPhone);
     }
 }

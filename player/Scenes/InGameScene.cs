@@ -80,6 +80,13 @@ public static partial class SceneTable
         Set(comic, "comicPanelCanvas", comicCanvas);
         Set(comic, "comicLayoutParent", comicCanvas.transform);
         comicCanvas.SetActive(false);
+        // the comic layout the day's data names, with the animation that opens and closes it
+        DataAssets.Prefabs["ComicLayoutCounter"] = Engine.Prefab(() =>
+        {
+            var layout = Ui("ComicLayoutCounter", null, typeof(TG_ComicPanelCustomAnimationHydeFreyaLua), typeof(TG_ComicPanelLayoutUI));
+            Set(layout.GetComponent<TG_ComicPanelLayoutUI>(), "comicPanelAnimation", layout.GetComponent<ComicPanelAnimationBase>());
+            return layout;
+        });
         new GameObject("LightManager").AddComponent<TG_LightManager>().singeltonDestroyOnLoad = true;
         AfterTheEnding(game, ui);
     }
@@ -141,6 +148,8 @@ public static partial class SceneTable
     {
         var inventory = new GameObject("InventoryManager").AddComponent<TG_InventoryManager>();
         inventory.singeltonDestroyOnLoad = true;
+        // the items, which the day's data names too
+        Set(inventory, "_inventory", new GameObject("Inventory").AddComponent<TG_Inventory>());
         var drawer = Ui("InventoryUI", ui, typeof(Canvas), typeof(GraphicRaycaster), typeof(TG_InventoryUIManager)).GetComponent<TG_InventoryUIManager>();
         Set(inventory, "_inventoryUIManager", drawer);
         Set(drawer, "_inventoryManager", inventory);

@@ -138,7 +138,8 @@ public static class TG_Static
     public static bool activeSaveLoadFeature;
     public static bool drmFreeLoad;
     public static bool loadDialogueLocalizationFromFile;
-    public static bool saveLastAnimation;
+    // a character's animation is kept as its last active one, except while a phone reaction plays
+    public static bool saveLastAnimation = true;
     // -1: a new day; int.MaxValue: continue the quick save; else the day loaded from the calendar
     public static int isLoadGame = -1;
     // 1: the in-game scene opens after the credits
@@ -208,7 +209,7 @@ public static class TG_Static
         showEnding = -1;
         smartPhoneReactionData = null;
         characterSpineSP = null;
-        saveLastAnimation = false;
+        saveLastAnimation = true;
         if (currentContentData && currentContentData.scriptableDailyDatas.Length > 0)
         {
             SetScriptableDailyData(currentContentData.scriptableDailyDatas[0]);
