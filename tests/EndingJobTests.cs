@@ -6,16 +6,17 @@ using Xunit;
 /// <summary>The ending: the last day's end, the story arcs' endings, the credits and their skip, the notice and the main menu.</summary>
 public class EndingJobTests
 {
+    // a latte where Aiko asked for a mocha: her arc does not end well
     static readonly string[] ThroughTheFirstDay =
     {
         "key Return", "wait 7", "click StartDayButton", "wait 1", "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 3",
-        "click coffeeButton", "click chocolateButton", "click milkButton", "wait 3", "click ServeButton", "wait 3",
-        "key Return", "wait 1", "key Return", "wait 3", "key Return", "wait 12", "key Return", "wait 15"
+        "click coffeeButton", "click milkButton", "click milkButton", "wait 3", "click ServeButton", "wait 3",
+        "key Return", "wait 3", "key Return", "wait 12", "key Return", "wait 15"
     };
-    // the last day, never saved (each day saves itself as it starts): the storm's picture, Ren's latte and Aiko's umbrella back
+    // the last day, never saved (each day saves itself as it starts): the storm's picture, the letter, Ren's latte and Aiko's letter back
     static readonly string[] ThroughTheLastDay =
     {
-        "key Return", "wait 7", "click StartDayButton", "wait 1", "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 3",
+        "key Return", "wait 7", "click StartDayButton", "wait 1", "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 3",
         "click coffeeButton", "click milkButton", "click milkButton", "wait 3", "click ServeButton", "wait 3", "key Return", "wait 1", "key Return", "wait 6"
     };
 

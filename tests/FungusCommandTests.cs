@@ -39,7 +39,7 @@ public sealed class FungusCommandTests : IDisposable
     }
 
     [Fact]
-    public void TheSecondNightShowsTheStormInAPictureRensThanksInAComicAndAikoTakesHerUmbrellaBack()
+    public void TheSecondNightShowsTheStormInAPictureRensThanksInAComicAndAikoTakesHerLetterBack()
     {
         run.Input(new[] { "click StartDayButton", "wait 1", "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 3" }
             .Concat(DayJobTests.Serve("coffee", "chocolate", "milk")).Concat(new[] { "key Return", "wait 1", "key Return", "wait 3", "key Return", "wait 12", "key Return", "wait 15", "key Return", "wait 7" }).ToArray());
@@ -58,6 +58,7 @@ public sealed class FungusCommandTests : IDisposable
         Assert.True(TG_Static.profileData.UnlockedGalleryDictionary["gallerySecondDay"].IsUnlocked);
         run.Input("key Return", "wait 1");
         Assert.False(shown.activeSelf);
+        run.Input("key Return", "wait 1");
         Assert.Equal("StoryText \"Make him a latte, he looks cold.\"", Said);
         run.Input("key Return", "wait 3");
         Assert.Empty(TG_SaveLoadManager.LoadProfileData(0).BrewData["BrewRenDay2"].Ingredients);
@@ -75,10 +76,10 @@ public sealed class FungusCommandTests : IDisposable
         Assert.Null(comic.currentComicLayout);
         Assert.Equal(ArcEndingStatus.GOOD, TG_SaveLoadManager.LoadProfileData(0).GetStoryArcData("renArc").EndingStatus);
 
-        // Aiko's hearts read into her line, her umbrella handed back
-        Assert.Equal("StoryText \"My umbrella, thank you. That is 3 hearts from me, Alice.\"", Said);
+        // Aiko's hearts read into her line, her letter handed back
+        Assert.Equal("StoryText \"My letter, thank you. That is 3 hearts from me, Alice.\"", Said);
         run.Input("key Return", "wait 0.1");
-        Assert.Equal(0, TG_InventoryManager.Instance.Inventory.Count(DataAssets.Load<TG_InventoryItem>("ItemUmbrella")));
+        Assert.Equal(0, TG_InventoryManager.Instance.Inventory.Count(DataAssets.Load<TG_InventoryItem>("ItemLetter")));
     }
 
     [Fact]

@@ -2,14 +2,14 @@ using System.Linq;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>The barista's items: Aiko's umbrella in the drawer, saved with the chapter, back after a restart and Continue, and given on the tray while brewing.</summary>
+/// <summary>The barista's items: Aiko's umbrella in the drawer after the good first night, the letter of the second, saved with the chapter, back after a restart and Continue, and given on the tray while brewing.</summary>
 public class InventoryJobTests
 {
     static readonly string[] TheUmbrellaGiven = DayJobTests.NewGame.Concat(DayJobTests.ThroughTheOpening).Concat(DayJobTests.ToTheRequest)
         .Concat(DayJobTests.Serve("coffee", "chocolate", "milk")).Concat(new[] { "key Return", "wait 1", "key Return", "wait 3" }).ToArray();
     static readonly string[] ToTheSecondDay = { "key Return", "wait 12", "key Return", "wait 15", "key Return", "wait 7", "click StartDayButton", "wait 1" };
     static readonly string[] RensLatteAndTheTray =
-        { "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 3", "click coffeeButton", "click milkButton", "click milkButton", "wait 3", "click GiveItemButton", "wait 2" };
+        { "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 3", "click coffeeButton", "click milkButton", "click milkButton", "wait 3", "click GiveItemButton", "wait 2" };
 
     static string Said => PlayerInput.Show().First(l => l.StartsWith("StoryText"));
     static string[] Items => TG_InventoryManager.Instance.GetInventorySaveData().Select(i => i.ItemStack.ItemKey).ToArray();
@@ -39,8 +39,8 @@ public class InventoryJobTests
         Assert.Contains("TrayProceed [button]", PlayerInput.Show());
         run.Input("click TrayProceed", "wait 2", "click ServeButton", "wait 3");
         Assert.Equal("StoryText \"Aiko's umbrella? I will walk it back to her.\"", Said);
-        Assert.Empty(Items);
-        Assert.Empty(Saved);
+        Assert.Equal(new[] { "letter" }, Items);
+        Assert.Equal(new[] { "letter" }, Saved);
         run.Input("key Return", "wait 2");
         Assert.Equal("StoryText \"Thanks for the coffee.\"", Said);
     }
@@ -55,7 +55,23 @@ public class InventoryJobTests
         Assert.DoesNotContain("TrayProceed [button]", tray);
         run.Input("click TrayBack", "wait 2", "click ServeButton", "wait 3");
         Assert.Equal("StoryText \"Thanks for the coffee.\"", Said);
-        Assert.Equal(new[] { "umbrella" }, Items);
-        Assert.Equal(new[] { "umbrella" }, Saved);
+        Assert.Equal(new[] { "umbrella", "letter" }, Items);
+        Assert.Equal(new[] { "umbrella", "letter" }, Saved);
+    }
+
+    [Fact]
+    public void OnlyTheGoodFirstNightCarriesTheUmbrellaOverAndTheLetterGetsTheWrongItemReaction()
+    {
+        using var run = new GameRun();
+        run.Input(DayJobTests.NewGame.Concat(DayJobTests.ThroughTheOpening).Concat(DayJobTests.ToTheRequest).Concat(DayJobTests.Serve("coffee", "milk", "milk"))
+            .Concat(new[] { "key Return", "wait 3" }).Concat(ToTheSecondDay).ToArray());
+        Assert.Empty(Items);
+        run.Input(RensLatteAndTheTray);
+        Assert.Equal(new[] { "letter" }, Items);
+        run.Input("pad RightTrigger", "pad DPadDown", "wait 1", "click TrayProceed", "wait 2", "click ServeButton", "wait 3");
+        Assert.Equal("StoryText \"They look at it, puzzled, and hand it back.\"", Said);
+        run.Input("key Return", "wait 2");
+        Assert.Equal("StoryText \"Thanks for the coffee.\"", Said);
+        Assert.Equal(new[] { "letter" }, Items);
     }
 }
