@@ -17,7 +17,7 @@ public class EndingJobTests
     static readonly string[] ThroughTheLastDay =
     {
         "key Return", "wait 7", "click StartDayButton", "wait 1", "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 1", "key Return", "wait 3",
-        "click coffeeButton", "click milkButton", "click milkButton", "wait 3", "click ServeButton", "wait 3", "key Return", "wait 1", "key Return", "wait 6"
+        "click coffeeButton", "click milkButton", "click milkButton", "wait 3", "click ServeButton", "wait 3", "key Return", "wait 1"
     };
 
     static string Shown(string name) => EndlessJobTests.Shown(name);
@@ -28,6 +28,8 @@ public class EndingJobTests
     {
         using var run = new GameRun();
         run.Input(DayJobTests.NewGame.Concat(DayJobTests.ThroughTheOpening).Concat(ThroughTheFirstDay).Concat(ThroughTheLastDay).ToArray());
+        Assert.Equal("StoryText \"My letter. Thank you, Alice.\"", Shown("StoryText")); // too few hearts for her other line
+        run.Input("key Return", "wait 6");
         Assert.Equal("EndingScene", Scene);
         Assert.Equal("EndingTheme", TG_AudioManager.Instance.currentBGMAudioSource.clip.name);
         Assert.Equal("EndingText \"Aiko kept her songs to herself.\"", Shown("EndingText"));

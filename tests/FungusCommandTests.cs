@@ -76,8 +76,8 @@ public sealed class FungusCommandTests : IDisposable
         Assert.Null(comic.currentComicLayout);
         Assert.Equal(ArcEndingStatus.GOOD, TG_SaveLoadManager.LoadProfileData(0).GetStoryArcData("renArc").EndingStatus);
 
-        // Aiko's hearts read into her line, her letter handed back
-        Assert.Equal("StoryText \"My letter, thank you. That is 3 hearts from me, Alice.\"", Said);
+        // Aiko's hearts, read, pick her line; her letter handed back
+        Assert.Equal("StoryText \"My letter, thank you. It was meant for you, Alice.\"", Said);
         run.Input("key Return", "wait 0.1");
         Assert.Equal(0, TG_InventoryManager.Instance.Inventory.Count(DataAssets.Load<TG_InventoryItem>("ItemLetter")));
     }

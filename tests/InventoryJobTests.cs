@@ -32,9 +32,12 @@ public class InventoryJobTests
         Assert.Equal("StoryText \"Quite a storm tonight.\"", Said);
         Assert.Equal(new[] { "umbrella" }, Items);
 
-        // the glass's give button opens the drawer over the empty tray; RT held and down puts the umbrella on it
+        // the glass's give button opens the drawer over the empty tray; the pad selects its leftmost item, right goes to the next;
+        // RT held and down puts the umbrella on it
         run.Input(RensLatteAndTheTray);
         Assert.Contains("Umbrella [clickable]", PlayerInput.Show());
+        run.Input("pad DPadUp", "wait 1");
+        if (UnityEngine.GameObject.Find("Letter").transform.position.x < UnityEngine.GameObject.Find("Umbrella").transform.position.x) run.Input("pad DPadRight", "wait 1");
         run.Input("pad RightTrigger", "pad DPadDown", "wait 1");
         Assert.Contains("TrayProceed [button]", PlayerInput.Show());
         run.Input("click TrayProceed", "wait 2", "click ServeButton", "wait 3");

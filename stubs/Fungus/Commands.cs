@@ -1,4 +1,4 @@
-// Stand-in for the stock Fungus commands a flowchart file uses: Call, Wait and Invoke Method.
+// Stand-in for the stock Fungus commands a flowchart file uses: Call, Wait, If, Else, End and Invoke Method.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -89,6 +89,68 @@ namespace Fungus
         public override string GetSummary()
         {
             return duration + " seconds";
+        }
+    }
+
+    public enum CompareOperator
+    {
+        Equals,
+        NotEquals,
+        LessThan,
+        GreaterThan,
+        LessThanOrEquals,
+        GreaterThanOrEquals,
+    }
+
+    /// <summary>Runs the commands after it when the flowchart's integer variable compares as asked with the value; else goes on after
+    /// the next Else, or the next End. Ifs do not nest.</summary>
+    [CommandInfo("Flow", "If", "If the test expression is true, execute the following command block.")]
+    public class If : Command
+    {
+        [SerializeField] protected string variable;
+        [SerializeField] protected CompareOperator compareOperator;
+        [SerializeField] protected int integerValue;
+
+        public override void OnEnter()
+        {
+            var value = GetFlowchart().GetIntegerVariable(variable);
+            var holds = compareOperator switch
+            {
+                CompareOperator.Equals => value == integerValue,
+                CompareOperator.NotEquals => value != integerValue,
+                CompareOperator.LessThan => value < integerValue,
+                CompareOperator.GreaterThan => value > integerValue,
+                CompareOperator.LessThanOrEquals => value <= integerValue,
+                _ => value >= integerValue,
+            };
+            Continue(holds ? CommandIndex + 1 : After(this, c => c is Else || c is End));
+        }
+
+        /// <summary>The index after the first command past this one that matches.</summary>
+        internal static int After(Command command, Func<Command, bool> match)
+        {
+            var list = command.ParentBlock.CommandList;
+            var i = list.FindIndex(command.CommandIndex + 1, c => match(c));
+            return i < 0 ? list.Count : i + 1;
+        }
+    }
+
+    /// <summary>Reached at the end of an If's commands: goes on after the next End.</summary>
+    [CommandInfo("Flow", "Else", "Marks the start of a command block to be executed when the preceding If statement is false.")]
+    public class Else : Command
+    {
+        public override void OnEnter()
+        {
+            Continue(If.After(this, c => c is End));
+        }
+    }
+
+    [CommandInfo("Flow", "End", "Marks the end of a conditional block.")]
+    public class End : Command
+    {
+        public override void OnEnter()
+        {
+            Continue();
         }
     }
 
