@@ -80,6 +80,7 @@ public static partial class SceneTable
         Set(comic, "comicPanelCanvas", comicCanvas);
         Set(comic, "comicLayoutParent", comicCanvas.transform);
         comicCanvas.SetActive(false);
+        Empty(comic, "currentComicLayout");
         // the comic layout the day's data names, with the animation that opens and closes it
         DataAssets.Prefabs["ComicLayoutCounter"] = Engine.Prefab(() =>
         {
@@ -124,7 +125,7 @@ public static partial class SceneTable
         game._notificationManager = manager;
     }
 
-    /// <summary>The dialogue: the say dialog in its balloon, the fast-forward and auto buttons.</summary>
+    /// <summary>The dialogue: the say dialog in its balloon, the fast-forward and auto buttons, the story's pictures.</summary>
     static TG_DialogueManager Dialogue(Transform ui, TG_DrinkManager drink)
     {
         var dialogue = new GameObject("DialogueManager").AddComponent<TG_DialogueManager>();
@@ -139,6 +140,12 @@ public static partial class SceneTable
         dialogue.sayDialogues = new List<SayDialog> { say };
         dialogue.fastFowardButton = GameButton<TG_FastFowardButton>(ui, "FastForwardButton", null);
         dialogue.autoDialogueButton = GameButton<TG_AutoDialogueButton>(ui, "AutoDialogueButton", null);
+        // the picture the story shows over the dialogue, hidden until then
+        dialogue.showImageUI = Ui("ShowImage", ui, typeof(TG_ShowImageUI)).GetComponent<TG_ShowImageUI>();
+        var picture = Ui("Picture", dialogue.showImageUI.transform);
+        Set(dialogue.showImageUI, "imageGameObject", picture);
+        Set(dialogue.showImageUI, "image", Ui("Image", picture.transform, typeof(Image)).GetComponent<Image>());
+        picture.SetActive(false);
         return dialogue;
     }
 
