@@ -92,37 +92,17 @@ namespace Fungus
         }
     }
 
-    public enum CompareOperator
-    {
-        Equals,
-        NotEquals,
-        LessThan,
-        GreaterThan,
-        LessThanOrEquals,
-        GreaterThanOrEquals,
-    }
-
-    /// <summary>Runs the commands after it when the flowchart's integer variable compares as asked with the value; else goes on after
-    /// the next Else, or the next End. Ifs do not nest.</summary>
+    /// <summary>Runs the commands after it when the flowchart's integer variable is at least the value; else goes on after the next Else,
+    /// or the next End. Ifs do not nest.</summary>
     [CommandInfo("Flow", "If", "If the test expression is true, execute the following command block.")]
     public class If : Command
     {
         [SerializeField] protected string variable;
-        [SerializeField] protected CompareOperator compareOperator;
         [SerializeField] protected int integerValue;
 
         public override void OnEnter()
         {
-            var value = GetFlowchart().GetIntegerVariable(variable);
-            var holds = compareOperator switch
-            {
-                CompareOperator.Equals => value == integerValue,
-                CompareOperator.NotEquals => value != integerValue,
-                CompareOperator.LessThan => value < integerValue,
-                CompareOperator.GreaterThan => value > integerValue,
-                CompareOperator.LessThanOrEquals => value <= integerValue,
-                _ => value >= integerValue,
-            };
+            var holds = GetFlowchart().GetIntegerVariable(variable) >= integerValue;
             Continue(holds ? CommandIndex + 1 : After(this, c => c is Else || c is End));
         }
 

@@ -224,7 +224,7 @@ public class TG_DrinkManager : MonoBehaviour
     public void SetPreviewStatsDrinkUI(int[] sweetnessValues, int[] bitternessValues, int[] warmthValues, int[] coolnessValues)
     {
         int slot = arrIngredient.Count;
-        if (barStatsUIManager && slot < MAX_INGREDIENTS)
+        if (slot < MAX_INGREDIENTS)
         {
             barStatsUIManager.PreviewIndicatorSweetnessStatsBar(sweetness, sweetness + StatAt(sweetnessValues, slot));
             barStatsUIManager.PreviewIndicatorBitternessStatsBar(bitterness, bitterness + StatAt(bitternessValues, slot));
@@ -236,7 +236,7 @@ public class TG_DrinkManager : MonoBehaviour
     public void KillAnimationPreviewStatsDrinkUI(int[] sweetnessValues, int[] bitternessValues, int[] warmthValues, int[] coolnessValues)
     {
         int slot = arrIngredient.Count;
-        if (barStatsUIManager && slot < MAX_INGREDIENTS)
+        if (slot < MAX_INGREDIENTS)
         {
             barStatsUIManager.KillAnimationIndicatorSweetnessStatsBar(sweetness, sweetness + StatAt(sweetnessValues, slot));
             barStatsUIManager.KillAnimationIndicatorBitternessStatsBar(bitterness, bitterness + StatAt(bitternessValues, slot));
