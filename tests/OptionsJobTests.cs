@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>Options from the main menu: each change shows its value, the audio and texts follow, the settings file keeps them, the next start applies them.</summary>
+/// <summary>Options from the main menu, in a day and in endless mode: each change shows its value, the audio and texts follow, the settings file keeps them, the next start applies them.</summary>
 public class OptionsJobTests
 {
     static readonly string[] NewProfile = { "wait 1", "click SelectLanguage", "wait 9", "key Space", "wait 2", "click ProfileSlot(Clone)", "wait 2",
@@ -83,7 +83,7 @@ public class OptionsJobTests
 
         run.Restart();
         run.Input(LoadProfile);
-        run.Input("click ContinueButton", "wait 8");
+        run.Input("click ContinueButton", "wait 8", "key Escape", "wait 1", "key LeftControl", "wait 1", "key Escape", "wait 1");
         Assert.Equal("StoryText \"Room for one more?\"", DayJobTests.Said);
         run.Input("key LeftControl", "wait 1", "pad RightBumper", "wait 3");
         Assert.Contains("chocolateButton [button]", PlayerInput.Show());
@@ -92,5 +92,21 @@ public class OptionsJobTests
         Assert.Equal("StoryText \"Hm, not quite what I asked for.\"", DayJobTests.Said);
         run.Input("click AutoDialogueButton", "wait 2.5");
         Assert.Equal("StoryText \"See you tomorrow, Alice.\"", DayJobTests.Said);
+    }
+
+    [Fact]
+    public void EndlessModesPauseMenuChangesTheVolumesByClickAndByPad()
+    {
+        using var run = new GameRun();
+        run.Input(EndlessJobTests.ToEndless);
+        run.Input("click ChallengeButton", "wait 3", "click PauseButton", "wait 1", "click OptionsButton", "wait 3", "click MusicPlus");
+        Assert.Contains("  MusicSlider [slider 0.9]", PlayerInput.Show());
+        Assert.DoesNotContain(PlayerInput.Show(), l => l.StartsWith("TextSpeed"));
+        run.Input("pad DPadDown", "wait 0.1", "pad DPadDown", "wait 0.1", "pad DPadLeft", "wait 0.3");
+        Assert.Contains("  SoundSlider [slider 0.7]", PlayerInput.Show());
+        run.Input("pad Action2", "wait 3", "pad DPadDown", "wait 0.1", "pad DPadDown", "wait 0.1", "pad Action1", "wait 1");
+        Assert.Contains("Text \"Return to the main menu? Unsaved progress will be lost.\"", PlayerInput.Show());
+        var saved = JsonUtility.FromJson<TG_SettingData>(File.ReadAllText(Path.Combine(run.DataDir, "SaveData", "SettingsData")));
+        Assert.Equal((0.9, 0.7), (System.Math.Round(saved.BGMVolume, 2), System.Math.Round(saved.SFXVolume, 2)));
     }
 }

@@ -42,21 +42,8 @@ public static partial class SceneTable
         Empty(options, "inGamePausePanelExpo");
         options.pauseGameButton = Button(ui, "PauseButton", null);
         options.pauseOverlayPanel = Ui("PauseOverlay", options.transform, typeof(Image));
-        var panel = Ui("PausePanel", options.transform, typeof(TG_InGamePausePanel)).GetComponent<TG_InGamePausePanel>();
-        panel.gamePausedPanel = panel.gameObject;
-        panel.resumeGameButton = Button(panel.transform, "ResumeButton", null, "generalUI/resume");
-        panel.optionsMenuButton = Button(panel.transform, "OptionsButton", null, "generalUI/options");
-        panel.quitGameButton = Button(panel.transform, "QuitToMainMenuButton", null, "generalUI/mainMenu");
-        Empty(panel, "saveGameButton");
-        Empty(panel, "loadGameButton");
-        panel.gameObject.SetActive(false);
-        options.inGamePausePanelDemo = panel;
-        options.optionsCanvasPanel = Ui("OptionsPanel", options.transform);
-        options.optionButtonPanel = options.optionsCanvasPanel.AddComponent<TG_OptionsButtonPanel>();
-        options.closeOptionsMenuButton = Button(options.optionsCanvasPanel.transform, "CloseOptionsButton", null, "generalUI/back");
-        foreach (var row in new[] { "resolutionContent", "languageContent", "sfxContent", "bgmContent", "ambienceContent", "fullScreenContent", "textSpeedContent", "autoDialogueContent", "skipTextDialogueContent" })
-            Set(options, row, Ui(row, options.optionsCanvasPanel.transform, typeof(TG_OptionButtonContent)).GetComponent<TG_OptionButtonContent>());
-        options.optionsCanvasPanel.SetActive(false);
+        options.inGamePausePanelDemo = PausePanel(options, "PausePanel", false, "QuitToMainMenuButton", "generalUI/mainMenu");
+        OptionsRows(options, false);
         return options;
     }
 

@@ -265,30 +265,49 @@ public static partial class SceneTable
         var options = Ui("PauseMenu", pause, typeof(TG_OptionsUIManager)).GetComponent<TG_OptionsUIManager>();
         options.pauseGameButton = Button(pause, "PauseButton", "||");
         // the full build's pause panel, and the demo's without save and load
-        TG_InGamePausePanel Panel(string name, bool save)
-        {
-            var panel = Ui(name, options.transform, typeof(TG_InGamePausePanel)).GetComponent<TG_InGamePausePanel>();
-            panel.resumeGameButton = Button(panel.transform, "ResumeButton", "", "generalUI/resume");
-            if (save)
-            {
-                panel.saveGameButton = Button(panel.transform, "SaveButton", "", "generalUI/save");
-                panel.loadGameButton = Button(panel.transform, "LoadButton", "", "generalUI/load");
-            }
-            else
-            {
-                Empty(panel, "saveGameButton");
-                Empty(panel, "loadGameButton");
-            }
-            panel.optionsMenuButton = Button(panel.transform, "OptionsButton", "", "generalUI/options");
-            panel.quitGameButton = Button(panel.transform, "QuitButton", "", "generalUI/quit");
-            panel.gamePausedPanel = panel.gameObject;
-            panel.gameObject.SetActive(false);
-            return panel;
-        }
-        options.inGamePausePanelNormal = Panel("PausePanel", true);
-        options.inGamePausePanelExpo = options.inGamePausePanelDemo = Panel("DemoPausePanel", false);
+        options.inGamePausePanelNormal = PausePanel(options, "PausePanel", true, "QuitButton", "generalUI/quit");
+        options.inGamePausePanelExpo = options.inGamePausePanelDemo = PausePanel(options, "DemoPausePanel", false, "QuitButton", "generalUI/quit");
+        OptionsRows(options, true);
+        return options;
+    }
 
-        // the options the code sets in game: volumes, text speed, auto dialogue and skip text (language and screen only from the main menu)
+    /// <summary>A pause panel, hidden until paused: resume, save and load when given, options and quit, listed in that order for the gamepad's cursor.</summary>
+    static TG_InGamePausePanel PausePanel(TG_OptionsUIManager options, string name, bool save, string quit, string quitTerm)
+    {
+        var panel = Ui(name, options.transform, typeof(TG_InGamePausePanel)).GetComponent<TG_InGamePausePanel>();
+        // the buttons stand in their own panel, which the options hide while the canvas panel stays
+        panel.gamePausedPanel = Ui("PauseButtons", panel.transform);
+        panel.buttonList = new List<TG_OptionButtonContent>();
+        Button Listed(string button, string term)
+        {
+            var listed = Button(panel.gamePausedPanel.transform, button, "", term);
+            var content = listed.gameObject.AddComponent<TG_OptionButtonContent>();
+            content.buttonComponent = listed;
+            foreach (var slot in new[] { "plusButton", "minusButton", "sliderValue" }) Empty(content, slot);
+            panel.buttonList.Add(content);
+            return listed;
+        }
+        panel.resumeGameButton = Listed("ResumeButton", "generalUI/resume");
+        if (save)
+        {
+            panel.saveGameButton = Listed("SaveButton", "generalUI/save");
+            panel.loadGameButton = Listed("LoadButton", "generalUI/load");
+        }
+        else
+        {
+            Empty(panel, "saveGameButton");
+            Empty(panel, "loadGameButton");
+        }
+        panel.optionsMenuButton = Listed("OptionsButton", "generalUI/options");
+        panel.quitGameButton = Listed(quit, quitTerm);
+        panel.gameObject.SetActive(false);
+        return panel;
+    }
+
+    /// <summary>The options rows the code drives in game: the volumes, and in a day text speed, auto dialogue and skip text, whose changes need
+    /// the day's dialogue (language and screen only from the main menu); then back.</summary>
+    static void OptionsRows(TG_OptionsUIManager options, bool day)
+    {
         var rows = Ui("OptionsPanel", options.transform);
         options.optionsCanvasPanel = rows;
         options.optionButtonPanel = rows.AddComponent<TG_OptionsButtonPanel>();
@@ -308,13 +327,16 @@ public static partial class SceneTable
         options.bgmContent = Row("Music", "generalUI/musicVolume", true);
         options.sfxContent = Row("Sound", "generalUI/soundVolume", true);
         options.ambienceContent = Row("Ambience", "generalUI/ambienceVolume", true);
-        options.textSpeedContent = Row("TextSpeed", "generalUI/textSpeed");
-        options.autoDialogueContent = Row("AutoDialogue", "generalUI/autoDialogue");
-        options.skipTextDialogueContent = Row("SkipText", "generalUI/skipText");
+        if (day)
+        {
+            options.textSpeedContent = Row("TextSpeed", "generalUI/textSpeed");
+            options.autoDialogueContent = Row("AutoDialogue", "generalUI/autoDialogue");
+            options.skipTextDialogueContent = Row("SkipText", "generalUI/skipText");
+            options.dialogueSpeedList = new List<DialogueSpeed> { DialogueSpeed.SLOW, DialogueSpeed.DEFAULT, DialogueSpeed.FAST };
+        }
+        else foreach (var field in new[] { "textSpeedContent", "autoDialogueContent", "skipTextDialogueContent" }) Empty(options, field);
         foreach (var field in new[] { "languageContent", "fullScreenContent", "resolutionContent" }) Empty(options, field);
-        options.dialogueSpeedList = new List<DialogueSpeed> { DialogueSpeed.SLOW, DialogueSpeed.DEFAULT, DialogueSpeed.FAST };
         options.closeOptionsMenuButton = Button(rows.transform, "OptionsBack", "", "generalUI/back");
         rows.SetActive(false);
-        return options;
     }
 }

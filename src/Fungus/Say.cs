@@ -44,7 +44,7 @@ namespace Fungus
         }
 
         // The line is the current one (by its flowchart and item id, the same in every play and language); while it waits, auto
-        // dialogue takes it on after a pause, and fast forward held (its button, RB or the Skip key) at once where the line may be
+        // dialogue takes it on after a pause, and fast forward held (its button, RB or the Skip key) in the dialogue at once where the line may be
         // skipped; once it has gone on, it counts as read.
         IEnumerator FollowDialogueSettings(TG_DialogueManager dialogueManager, Writer writer)
         {
@@ -53,7 +53,7 @@ namespace Fungus
             var input = TG_GenericSingelton<TG_ControllerInputManager>.Instance;
             for (var shown = 0f; IsExecuting; shown = dialogueManager.autoDialog ? shown + Time.deltaTime : 0f)
             {
-                if (shown >= AutoDialoguePause || (dialogueManager.GetFastFowardPress() || input.playerActions.RBButton.IsPressed || input.keyboardHotkeyManager.keyboardPlayerActions.Skip.IsPressed) && dialogueManager.CheckCanSkipDialogue())
+                if (shown >= AutoDialoguePause || TG_GameStateManager.Instance.currentState == TG_GameStateManager.State.IN_DIALOGUE && (dialogueManager.GetFastFowardPress() || input.playerActions.RBButton.IsPressed || input.keyboardHotkeyManager.keyboardPlayerActions.Skip.IsPressed) && dialogueManager.CheckCanSkipDialogue())
                 {
                     writer.OnNextLineEvent();
                 }

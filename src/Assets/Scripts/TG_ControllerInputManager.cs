@@ -328,7 +328,7 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
                 TG_GenericSingelton<TG_EndlessModeManager>.Instance.drinkManager.SelectAnyInteractableIngredient();
             }
         }
-        else if(gameStateManager.currentState == TG_GameStateManager.State.TWEENING)
+        else if(gameStateManager.currentState == TG_GameStateManager.State.MAIN_MENU)
         {
             if(TG_GenericSingelton<TG_MainMenuManager>.Instance != null)
             {
@@ -453,7 +453,7 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
                 TG_GenericSingelton<TG_EndlessModeManager>.Instance.smartPhoneManager.CloseAllCursorSwitch();
             }
         }
-        else if (gameStateManager.currentState == TG_GameStateManager.State.TWEENING)
+        else if (gameStateManager.currentState == TG_GameStateManager.State.MAIN_MENU)
         {
             if (TG_GenericSingelton<TG_MainMenuManager>.Instance)
             {
@@ -640,7 +640,7 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
 
     private void UpHoldButtonPressed()
     {
-        if (gameStateManager.currentState == TG_GameStateManager.State.TWEENING)
+        if (gameStateManager.currentState == TG_GameStateManager.State.MAIN_MENU)
         {
             TG_GenericSingelton<TG_MainMenuManager>.Instance.ButtonUp();
         }
@@ -728,7 +728,7 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
 
     private void UpButtonPressed()
     {
-        if (gameStateManager.currentState == TG_GameStateManager.State.TWEENING)
+        if (gameStateManager.currentState == TG_GameStateManager.State.MAIN_MENU)
         {
             TG_GenericSingelton<TG_MainMenuManager>.Instance.ButtonUp();
         }
@@ -815,7 +815,7 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
 
     private void DownHoldButtonPressed()
     {
-        if (gameStateManager.currentState == TG_GameStateManager.State.TWEENING)
+        if (gameStateManager.currentState == TG_GameStateManager.State.MAIN_MENU)
         {
             TG_GenericSingelton<TG_MainMenuManager>.Instance.ButtonDown();
         }
@@ -902,7 +902,7 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
 
     private void DownButtonPressed()
     {
-        if (gameStateManager.currentState == TG_GameStateManager.State.TWEENING)
+        if (gameStateManager.currentState == TG_GameStateManager.State.MAIN_MENU)
         {
             TG_GenericSingelton<TG_MainMenuManager>.Instance.ButtonDown();
         }
@@ -1462,7 +1462,7 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
 
     public void XButtonPressed()
     {
-        if (gameStateManager.currentState == TG_GameStateManager.State.TWEENING)
+        if (gameStateManager.currentState == TG_GameStateManager.State.MAIN_MENU)
         {
             TG_GenericSingelton<TG_MainMenuManager>.Instance.openModMenuButton.InvokeButton();
         }
@@ -1533,7 +1533,7 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
                 }
             }
             
-        }else if(gameStateManager.currentState == TG_GameStateManager.State.TWEENING)
+        }else if(gameStateManager.currentState == TG_GameStateManager.State.MAIN_MENU)
         {
             if (TG_GenericSingelton<TG_ExpoBuildManager>.Instance == null)
             {
@@ -1604,7 +1604,7 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
     public void PauseButtonPressed()
     {
 
-        if (gameStateManager.currentState == TG_GameStateManager.State.TWEENING)
+        if (gameStateManager.currentState == TG_GameStateManager.State.MAIN_MENU)
         {
             TG_GenericSingelton<TG_MainMenuManager>.Instance.InitQuitGamePopUp();
         }
