@@ -30,7 +30,10 @@ public class ControllerTests
         run.Input("key Escape", "wait 1");
         Assert.Equal(State.MAIN_MENU, GameState);
 
-        run.Input("click QuitButton", "wait 1", "pad Action2", "wait 1");
+        // after a click, the first pad press switches the device and the next one acts
+        run.Input("click QuitButton", "wait 1", "pad Action2", "wait 0.1");
+        Assert.Equal(State.POP_UP_CONFIRMATION, GameState);
+        run.Input("pad Action2", "wait 1");
         Assert.Equal(ControllerType.JOYSTICK, Mode);
         Assert.Equal(State.MAIN_MENU, GameState);
         Assert.False(UnityEngine.Engine.QuitRequested);

@@ -102,8 +102,12 @@ public static partial class SceneTable
         endless.resultPanel = Ui("ResultPanel", endless.transform);
         Set(endless, "correctOrderResultText", Label(endless.resultPanel.transform, "CorrectResult", ""));
         Set(endless, "wrongOrderResultText", Label(endless.resultPanel.transform, "WrongResult", ""));
-        Set(endless, "backToSelectModeButton", Button(endless.resultPanel.transform, "BackToSelectModeButton", null, "generalUI/back"));
-        Set(endless, "continueNextLevelButton", Button(endless.resultPanel.transform, "ContinueButton", null, "generalUI/continue"));
+        // back and continue side by side under the results
+        var back = Button(endless.resultPanel.transform, "BackToSelectModeButton", null, "generalUI/back");
+        var next = Button(endless.resultPanel.transform, "ContinueButton", null, "generalUI/continue");
+        (back.transform.localPosition, next.transform.localPosition) = (new Vector3(0, -100, 0), new Vector3(100, -100, 0));
+        Set(endless, "backToSelectModeButton", back);
+        Set(endless, "continueNextLevelButton", next);
         var endRun = Ui("EndRunPanel", endless.transform);
         Set(endless, "endRunButton", Button(endRun.transform, "EndRunButton", null, "endlessModeUI/endRun"));
         endRun.SetActive(false);

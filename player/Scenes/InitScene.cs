@@ -106,6 +106,8 @@ public static partial class SceneTable
         popUp.popUpText = Ui("Text", popUp.transform, typeof(Text)).GetComponent<Text>();
         popUp.yesButton = Button(popUp.transform, "Yes", "", "generalUI/yes");
         popUp.noButton = Button(popUp.transform, "No", "", "generalUI/no");
+        // Yes beside No, under the text
+        (popUp.yesButton.transform.localPosition, popUp.noButton.transform.localPosition) = (new Vector3(-50, -150, 0), new Vector3(50, -150, 0));
         popUp.gameObject.SetActive(false);
         return popUp;
     }

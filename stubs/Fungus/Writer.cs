@@ -12,6 +12,7 @@ namespace Fungus
         protected bool isWaitingForInput;
         protected bool inputFlag;
         protected bool exitFlag;
+        int writtenFrame = -1;
 
         public virtual bool IsWaitingForInput => isWaitingForInput;
 
@@ -34,9 +35,10 @@ namespace Fungus
             isWaitingForInput = false;
         }
 
+        /// <summary>The next-line input; in the frame the text is written it only completes the writing, as in Fungus.</summary>
         public virtual void OnNextLineEvent()
         {
-            inputFlag = true;
+            inputFlag = Time.frameCount != writtenFrame;
         }
 
         /// <summary>Completes at once, or, when it waits for input, on the next-line input after it started.</summary>
@@ -45,6 +47,7 @@ namespace Fungus
             inputFlag = false;
             exitFlag = false;
             isWaitingForInput = waitForInput;
+            writtenFrame = Time.frameCount;
             while (isWaitingForInput && !inputFlag && !exitFlag)
             {
                 yield return null;

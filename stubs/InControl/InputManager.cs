@@ -67,7 +67,6 @@ namespace InControl
         static readonly HashSet<InputControlType> gamepadPresses = new HashSet<InputControlType>();
         static readonly List<PlayerActionSet> playerActionSets = new List<PlayerActionSet>();
         static bool gamepadAttached;
-        static InControlManager manager;
 
         public static event Action<InputDevice> OnDeviceAttached;
         public static event Action<InputDevice> OnDeviceDetached;
@@ -82,14 +81,9 @@ namespace InControl
             gamepadPresses.Add(control);
             // Unity's own input sees the gamepad's A as joystick button 0
             if (control == InputControlType.Action1) Input.Press(KeyCode.JoystickButton0);
-            EnsureManager();
         }
 
-        internal static void Attach(PlayerActionSet playerActionSet)
-        {
-            playerActionSets.Add(playerActionSet);
-            EnsureManager();
-        }
+        internal static void Attach(PlayerActionSet playerActionSet) => playerActionSets.Add(playerActionSet);
 
         internal static void Detach(PlayerActionSet playerActionSet) => playerActionSets.Remove(playerActionSet);
 
@@ -100,19 +94,11 @@ namespace InControl
             gamepadPresses.Clear();
             playerActionSets.Clear();
             gamepadAttached = false;
-            manager = null;
             ActiveDevice = keyboard;
             OnDeviceAttached = OnDeviceDetached = OnActiveDeviceChanged = null;
         }
 
-        static void EnsureManager()
-        {
-            if (manager != null) return;
-            var go = new GameObject("InControl");
-            manager = go.AddComponent<InControlManager>();
-            UnityEngine.Object.DontDestroyOnLoad(go);
-        }
-
+        // Each frame, with Unity's input, before any script's Update.
         internal static void Update()
         {
             gamepad.Update(gamepadPresses);
@@ -141,15 +127,6 @@ namespace InControl
             if (ActiveDevice == device) return;
             ActiveDevice = device;
             OnActiveDeviceChanged?.Invoke(device);
-        }
-    }
-
-    // The hidden object that updates InControl once a frame, kept across scenes.
-    internal class InControlManager : MonoBehaviour
-    {
-        void Update()
-        {
-            InputManager.Update();
         }
     }
 }

@@ -145,6 +145,7 @@ namespace UnityEngine
         {
             Time.Advance();
             Input.BeginFrame();
+            InControl.InputManager.Update();
             foreach (var mb in behaviours.ToList())
                 if (mb.enabledCalled && !mb.started && !mb.destroyed)
                 {
