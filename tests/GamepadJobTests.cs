@@ -55,7 +55,8 @@ public class GamepadJobTests
     public void TheProfilesPauseMenusMainMenuAndPopUpsGoByGamepad()
     {
         using var run = new GameRun();
-        // a second profile, then the first loaded again and the second deleted, from profile select; after a click, the first pad press switches the device
+        // a second profile, then the first loaded again and the second deleted, from profile select; once the gamepad has been used,
+        // the first pad press after a click only switches back to it
         run.Input(DayJobTests.NewGame.Take(13).ToArray());
         run.Input("click ChangeProfileButton", "wait 2");
         run.Input(Pad("DPadRight", "Action1"));
