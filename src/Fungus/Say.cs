@@ -44,8 +44,8 @@ namespace Fungus
         }
 
         // The line is the current one (by its flowchart and item id, the same in every play and language); while it waits, auto
-        // dialogue takes it on after a pause, and fast forward held (its button, RB or the Skip key) in the dialogue at once where the line may be
-        // skipped; once it has gone on, it counts as read.
+        // dialogue takes it on after a pause, and fast forward held in the dialogue (its button, RB or the Skip key) at once where
+        // the line may be skipped; once it has gone on, it counts as read.
         IEnumerator FollowDialogueSettings(TG_DialogueManager dialogueManager, Writer writer)
         {
             var dialogueId = dialogueManager.currentDialogueID = "SAY." + GetFlowchartLocalizationId() + "." + itemId;
