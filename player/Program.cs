@@ -29,7 +29,10 @@ public static class Program
         Console.WriteLine("> " + line);
         switch (command)
         {
-            case "wait": Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture)); break;
+            case "wait":
+                if (float.TryParse(argument, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out float seconds)) Engine.Run(seconds);
+                else Console.WriteLine($"bad wait time: {argument}");
+                break;
             case "click":
                 if (PlayerInput.Click(argument)) Input.Press(KeyCode.Mouse0);
                 else Console.WriteLine($"nothing to click named {argument}");
