@@ -246,7 +246,7 @@ public class LatteArtManager : MonoBehaviour {
         }
         else {
             for (int i = 0; i < pourMilkLatteArt.Length; i++) {
-                pourMilkLatteArt[i].gameObject.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                pourMilkLatteArt[i].gameObject.transform.localRotation = Quaternion.identity;
             }
         }
         this.reverseFlow = reverseFlow;
