@@ -45,7 +45,7 @@ public class TG_TutorialDialogueUI : MonoBehaviour {
         string description = NormalizeText(flowchart, showTextDialogueDescription);
         sayDialog.SetActive(true);
         sayDialog.SetCharacterName(characterName, _colorTextTitle);
-        sayDialog.Say(description, true, waitForInput, true, true, false, null, () => onComplete?.Invoke());
+        sayDialog.Say(description, true, waitForOnscreen, true, true, false, null, () => onComplete?.Invoke());
     }
     private string NormalizeText(Flowchart flowchart, string displayText) {
         return FungusCustomTagDialogueNormalize.NormalizeText(flowchart, displayText);
