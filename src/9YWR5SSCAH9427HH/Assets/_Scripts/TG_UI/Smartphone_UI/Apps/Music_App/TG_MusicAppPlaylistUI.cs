@@ -119,6 +119,8 @@ public class TG_MusicAppPlaylistData
             sortedSongUIDictionary.Add(songName, song);
             sortedSongList = sortedSongUIDictionary.Values.ToList();
             songCount++;
+            if (!shuffledSong)
+                shuffleSongList.Add(song);
         }
 
         if (shuffledSong)
@@ -139,7 +141,7 @@ public class TG_MusicAppPlaylistData
             if (currentSortedIndex >= songCount) currentSortedIndex = songCount - 1;
         }
 
-        ShufflePlaylist(song);
+        ShufflePlaylist();
     }
 
     #endregion
