@@ -163,7 +163,7 @@ public class TG_ProfileUIManager : TG_GenericSingelton<TG_ProfileUIManager>
         if(string.IsNullOrEmpty(welcomeString))
             welcomeString = "Welcome";
         
-        welcomeProfileText.text = welcomeString + ", " + TG_Static.profileData.ProfileName;
+        welcomeProfileText.text = welcomeString + ", " + TG_Static.profileData?.ProfileName;
     }
 
     public void OpenProfilePanel()
