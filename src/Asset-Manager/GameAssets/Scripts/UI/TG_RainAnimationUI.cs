@@ -30,7 +30,8 @@ public class TG_RainAnimationUI : MonoBehaviour
         _canRunAnimation = _raindropSpriteLength > 0;
         
         // set initial sprite
-        _rainImage.sprite = GetRandomSprite();
+        if (_canRunAnimation)
+            _rainImage.sprite = GetRandomSprite();
     }
 
     public void SetRainImage(Sprite sprite)
