@@ -74,7 +74,7 @@ public class TG_RainParticleManager : MonoBehaviour
         bool isRaining = rainIntensity > 0;
         
         var main = bigRainPS.main;
-        main.maxParticles = isRaining ? 0 : maxParticlesBigRainPS;
+        main.maxParticles = isRaining ? maxParticlesBigRainPS : 0;
         
         bigRainPS.Play(true);
 
