@@ -580,6 +580,10 @@ public class TG_EndlessModeDrinkManager : TG_DrinkManager
                     return result;
                 }
             }
+            else
+            {
+                return result;
+            }
             result = true;
         }
         else if (generateMode == GenerateMode.Stats1 || generateMode == GenerateMode.Stats2 || generateMode == GenerateMode.Stats3 || generateMode == GenerateMode.Stats4 || generateMode == GenerateMode.Stats5 || generateMode == GenerateMode.AllStats) // All Stats
