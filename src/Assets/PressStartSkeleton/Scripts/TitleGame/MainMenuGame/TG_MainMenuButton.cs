@@ -125,6 +125,7 @@ public class TG_MainMenuButton : MonoBehaviour, IPointerEnterHandler, IPointerEx
         else if (button)
         {
             CanvasGroup tempCanvasGroup = button.gameObject.AddComponent<CanvasGroup>();
+            canvasGroupButton = tempCanvasGroup;
             tempCanvasGroup.alpha = alpha;
         }
     }
