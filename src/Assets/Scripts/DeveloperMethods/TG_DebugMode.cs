@@ -385,6 +385,8 @@ public class TG_DebugMode : TG_GenericSingelton<TG_DebugMode>
 
     public void SetStoryArcButton()
     {
+        if (string.IsNullOrEmpty(storyArcChoice) && storyArcDropdown.options.Count > 0)
+            storyArcChoice = storyArcDropdown.options[storyArcDropdown.value].text;
         TG_StoryArcData storyArcData = TG_Static.profileData.StoryArcList[storyArcChoice];
         if(storyArcData != null)
         {
