@@ -50,7 +50,7 @@ namespace InControl
         // The keyboard or mouse is in use: a key or mouse button went down this frame.
         public static bool IsMouseControl()
         {
-            return Input.anyKeyDown;
+            return Input.anyKeyDown && !IsNotMouseControl();
         }
 
         // The gamepad is in use: it is the active device and one of its controls went down this frame.
