@@ -88,7 +88,7 @@ public class TG_ModContentListPanelUI : MonoBehaviour
             return parentContentPanel.GetComponentsInChildren<TG_ModListItemUI>(false);
         }else
         {
-            return ModListItemUIs.Values.ToArray();
+            return ModListItemUIs.Values.OrderBy(ui => ui.transform.GetSiblingIndex()).ToArray();
         }
     }
     private TG_ModListItemUI GetLastUI()
@@ -368,7 +368,7 @@ public class TG_ModContentListPanelUI : MonoBehaviour
             Navigation newSelectOnUpNavigation = default;
             newSelectOnUpNavigation.mode = Navigation.Mode.Explicit;
             newSelectOnUpNavigation.selectOnDown = selectOnDown.navigation.selectOnDown;
-            newSelectOnUpNavigation.selectOnUp = lastModListItemUI.Button;
+            newSelectOnUpNavigation.selectOnUp = addedModListItemUI.Button;
             selectOnDown.navigation = newSelectOnUpNavigation;
         }else
         {
