@@ -22,10 +22,10 @@ public class TG_Localizer
     public readonly string openingcutsceneDemo2 = "openingCutsceneDemocutscene2_";
     public readonly string openingcutsceneDemo3 = "openingCutsceneDemocutscene3_";
 
-    public readonly string endingCutscene1 = "endingCutscene//cutscene1_";
-    public readonly string endingCutscene2 = "endingCutscene//cutscene2_";
-    public readonly string endingCutscene3 = "endingCutscene//cutscene3_";
-    public readonly string endingCutscene4 = "endingCutscene//cutscene4_";
+    public readonly string endingCutscene1 = "endingCutscene/cutscene1_";
+    public readonly string endingCutscene2 = "endingCutscene/cutscene2_";
+    public readonly string endingCutscene3 = "endingCutscene/cutscene3_";
+    public readonly string endingCutscene4 = "endingCutscene/cutscene4_";
 
     public readonly string dailycutscene = "dailyCutscene/dailyCutscene";
 
