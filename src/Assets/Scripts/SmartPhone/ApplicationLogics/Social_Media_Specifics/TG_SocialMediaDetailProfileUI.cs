@@ -139,9 +139,9 @@ public class TG_SocialMediaDetailProfileUI : MonoBehaviour
         {
             var description = TG_Static.localizer.GetSocialMediaProfileLocalization(scriptableCharacterData.description[descriptionList[i]]);
 
-            informationText[i].text = description;
-            informationText[i].fontStyle = FontStyles.Normal;
-            informationText[i].gameObject.SetActive(true);
+            informationText[descriptionList[i]].text = description;
+            informationText[descriptionList[i]].fontStyle = FontStyles.Normal;
+            informationText[descriptionList[i]].gameObject.SetActive(true);
         }
 
         lastScriptableCharacterData = scriptableCharacterData;
