@@ -45,6 +45,10 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
 
     Vector2 cursorHotspotPos = Vector2.zero;
     Coroutine vibrateCorutine = null;
+    System.Action<InputDevice> detachedVibrationHandler = null;
+    System.Action<InputDevice> activeDeviceChangedHandler = null;
+    System.Action<InputDevice> deviceAttachedHandler = null;
+    System.Action<InputDevice> deviceDetachedHandler = null;
     public void SetCurrentCursorImage(Texture2D normalCursor, Texture2D clickCursor)
     {
         currentNormalCursor = normalCursor ?? cursorDefault;
@@ -81,7 +85,7 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
 
     private void OnEnable()
     {
-        InputManager.OnDeviceDetached += delegate (InputDevice inputDevice)
+        detachedVibrationHandler = delegate (InputDevice inputDevice)
         {
             if (inputDevice.DeviceClass == InputDeviceClass.Controller)
             {
@@ -89,12 +93,12 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
             }
         };
 
-        InputManager.OnActiveDeviceChanged += delegate (InputDevice inputDevice)
+        activeDeviceChangedHandler = delegate (InputDevice inputDevice)
         {
             OnControllerChanged(currentTypeController, inputDevice);
         };
 
-        InputManager.OnDeviceAttached += delegate (InputDevice inputDevevice) {
+        deviceAttachedHandler = delegate (InputDevice inputDevevice) {
 
             if (inputDevevice.DeviceClass == InputDeviceClass.Controller)
             {
@@ -109,7 +113,7 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
 
         }; //detect any device that gets resistered into InControl
 
-        InputManager.OnDeviceDetached += delegate (InputDevice inputDevice)
+        deviceDetachedHandler = delegate (InputDevice inputDevice)
         {
             if (InputManager.ActiveDevice.DeviceClass == InputDeviceClass.Controller)
             {
@@ -122,6 +126,11 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
 
             OnControllerChanged(currentTypeController, InputManager.ActiveDevice);
         };
+
+        InputManager.OnDeviceDetached += detachedVibrationHandler;
+        InputManager.OnActiveDeviceChanged += activeDeviceChangedHandler;
+        InputManager.OnDeviceAttached += deviceAttachedHandler;
+        InputManager.OnDeviceDetached += deviceDetachedHandler;
 
         if (InputManager.ActiveDevice.DeviceClass == InputDeviceClass.Controller)
         {
@@ -158,6 +167,11 @@ public class TG_ControllerInputManager : TG_GenericSingelton<TG_ControllerInputM
 
     private void OnDisable()
     {
+        InputManager.OnDeviceDetached -= detachedVibrationHandler;
+        InputManager.OnActiveDeviceChanged -= activeDeviceChangedHandler;
+        InputManager.OnDeviceAttached -= deviceAttachedHandler;
+        InputManager.OnDeviceDetached -= deviceDetachedHandler;
+
         if (playerActions != null)
         {
             playerActions.Destroy();
