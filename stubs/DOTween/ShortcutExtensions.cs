@@ -115,9 +115,10 @@ namespace DG.Tweening
             return DOTweenComponent.ForTarget(target, t => t.Kill(complete));
         }
 
-        public static int DOComplete(this Component target)
+        /// <summary>Ends the running tweens of <paramref name="target"/>; OnComplete fires only <paramref name="withCallbacks"/>.</summary>
+        public static int DOComplete(this Component target, bool withCallbacks = false)
         {
-            return DOTweenComponent.ForTarget(target, t => t.Complete());
+            return DOTweenComponent.ForTarget(target, t => t.Complete(withCallbacks));
         }
     }
 }

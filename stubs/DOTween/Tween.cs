@@ -46,7 +46,7 @@ namespace DG.Tweening
             Goto(elapsed);
         }
 
-        internal void Goto(float time, bool toEnd = false)
+        internal void Goto(float time, bool toEnd = false, bool callbacks = true)
         {
             if (!active)
                 return;
@@ -76,7 +76,8 @@ namespace DG.Tweening
             if (!finished)
                 return;
             completed = true;
-            onComplete?.Invoke();
+            if (callbacks)
+                onComplete?.Invoke();
             if (autoKill && !nested)
                 Kill();
         }
@@ -89,7 +90,7 @@ namespace DG.Tweening
             DOTweenComponent.Remove(this);
         }
 
-        public void Complete() => Goto(0, true);
+        public void Complete(bool withCallbacks = true) => Goto(0, true, withCallbacks);
 
         public bool IsActive() => active;
 

@@ -70,8 +70,10 @@ public class TG_Cutscene4Animation : MonoBehaviour
             StopCoroutine(AnimationCorutine);
             AnimationCorutine = null;
         }
-        lamp1.DOKill(true);
-        lamp2.DOKill(true);
+        lamp1.DOComplete(false);
+        lamp1.DOKill();
+        lamp2.DOComplete(false);
+        lamp2.DOKill();
     }
 
     private void Lamp1Animation() //brighter light source light corutin
