@@ -61,7 +61,7 @@ public class TG_GiveItemResponseManager : MonoBehaviour
                 TG_GameStatisticData.ConvertToKey(TG_GameStatisticType.GIVE_ITEM, ""), 1f);
             TG_Static.profileData.AddGameStatisticProgress(
                 TG_GameStatisticData.ConvertToKey(TG_GameStatisticType.GIVE_ITEM,
-                    "" + character.ToUpper() + "_" + lastGiveItem.ItemKey), 1f);
+                    "" + character.ToUpper() + "_" + item.ItemKey), 1f);
         }
         else
         {
@@ -99,6 +99,11 @@ public class TG_GiveItemResponseManager : MonoBehaviour
             if (flowchart.ExecuteIfHasBlock(blockName) == false)
             {
                 flowchart = GetGenericWrongItemFlowchart;
+                if (flowchart == null)
+                {
+                    ExecuteFlowchartAfterResponse();
+                    return;
+                }
                 InitFlowchartVariable(flowchart);
                 if (flowchart.ExecuteIfHasBlock(CHARACTER_WRONG_ITEM_BLOCKNAME.Replace(CHARACTER_TAG, targetCharacter)) == false)
                 {
