@@ -178,7 +178,7 @@ public class TG_CharacterSpineData : MonoBehaviour
 				}
 				else
 				{
-                    if(!this.didStart && Regex.IsMatch(animationName, "_\\d{2}$") && this.targetSlot == null){
+                    if(!this.didStart && !this.isInitTargetSlot && Regex.IsMatch(animationName, "_\\d{2}$") && this.targetSlot == null){
                         InitTargetSlot();
                         RunAnimation(animationList, showPhone, showDrink);
                         return;
