@@ -109,6 +109,7 @@ public class TG_ProfileSlotUI : TG_Button {
         }
 
         deleteProfileButton.gameObject.SetActive(true);
+        deleteProfileButton.button.onClick.RemoveAllListeners();
         deleteProfileButton.button.onClick.AddListener(() =>{
             deleteAction.Invoke();
         });
