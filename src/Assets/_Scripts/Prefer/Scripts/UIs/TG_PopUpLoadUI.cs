@@ -49,7 +49,8 @@ public class TG_PopUpLoadUI : TG_PopUpUI
                 else
                 {
                     Image instantiateImage = Instantiate(characterAppearingImage[0], characterAppearingContainer);
-                    instantiateImage.gameObject.SetActive(false);
+                    instantiateImage.sprite = spriteCharacterArray[i];
+                    instantiateImage.gameObject.SetActive(true);
                     characterAppearingImage.Add(instantiateImage);
                 }
             }
