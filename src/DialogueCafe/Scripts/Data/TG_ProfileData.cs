@@ -255,6 +255,7 @@ public class TG_ProfileData
         else
         {
             TG_DayUnlockedSaveData newDayUnlockSaveData = new TG_DayUnlockedSaveData();
+            newDayUnlockSaveData.DayFinished = isFinish;
             unlockedDayList.Add(day, newDayUnlockSaveData);
         }
         if (isFinish)
@@ -394,7 +395,7 @@ public class TG_ProfileData
         {
             if (TG_Static.allSosmedCharacterDataList.ContainsKey(unlockedCharacterDataList[i].Key))
             {
-                if (!unlockedCharacterDataList[i].IntroducedSelf || !unlockedCharacterDataList[i].GetIsMaxAffection())
+                if (unlockedCharacterDataList[i].IntroducedSelf && unlockedCharacterDataList[i].GetIsMaxAffection())
                 {
                     result += 1;
                 }
@@ -427,7 +428,7 @@ public class TG_ProfileData
         int result = 0;
         for (int i = 0; i < unlockedCharacterDataList.Count; i++)
         {
-            if (!unlockedCharacterDataList[i].IntroducedSelf || !unlockedCharacterDataList[i].GetAllDescription())
+            if (TG_Static.allSosmedCharacterDataList.ContainsKey(unlockedCharacterDataList[i].Key) && unlockedCharacterDataList[i].IntroducedSelf && unlockedCharacterDataList[i].GetAllDescription())
             {
                 result += 1;
             }
