@@ -51,7 +51,7 @@ namespace Fungus
             var dialogueId = dialogueManager.currentDialogueID = "SAY." + GetFlowchartLocalizationId() + "." + itemId;
             dialogueManager.CheckCanSkipDialogue();
             var input = TG_GenericSingelton<TG_ControllerInputManager>.Instance;
-            for (var shown = 0f; IsExecuting; shown = dialogueManager.autoDialog ? shown + Time.deltaTime : 0f)
+            for (var shown = 0f; IsExecuting; shown = dialogueManager.autoDialog && !writer.IsWriting ? shown + Time.deltaTime : 0f)
             {
                 if (shown >= AutoDialoguePause || TG_GameStateManager.Instance.currentState == TG_GameStateManager.State.IN_DIALOGUE && (dialogueManager.GetFastFowardPress() || input.playerActions.RBButton.IsPressed || input.keyboardHotkeyManager.keyboardPlayerActions.Skip.IsPressed) && dialogueManager.CheckCanSkipDialogue())
                 {

@@ -16,6 +16,9 @@ namespace Fungus
 
         public virtual bool IsWaitingForInput => isWaitingForInput;
 
+        /// <summary>The text is shown at once, so it is never being written.</summary>
+        public virtual bool IsWriting => false;
+
         public virtual void SetWritterSpeed(float speed)
         {
             writingSpeed = speed;
