@@ -37,7 +37,7 @@ public class TG_ShowImageCommand : Command
         }
         else
         {
-            Continue();
+            base.Continue();
         }
     }
 
