@@ -58,6 +58,8 @@ public class TG_SaveMenuManager : MonoBehaviour
     public void InitCalendar()
     {
         lastContentDataSO = TG_Static.currentContentData;
+        quickSaveButtonPositionIndex = 0;
+        currentIndexSelected = 0;
         List<TG_ScriptableDailyData> temp = TG_Static.currentContentData.scriptableDailyDatas.ToList();
         InitDailyDataForCalender(temp);
         int contentDataCounter = 0;
@@ -125,7 +127,7 @@ public class TG_SaveMenuManager : MonoBehaviour
                         );
                     });
 
-                    tempButton.interactable = TG_Static.profileData.CheckUnlockedDay(data.ingameDayKey + 1);
+                    tempButton.interactable = TG_Static.profileData != null && TG_Static.profileData.CheckUnlockedDay(data.ingameDayKey + 1);
 
                     if (TG_Static.profileData != null)
                     {
@@ -173,7 +175,7 @@ public class TG_SaveMenuManager : MonoBehaviour
             Button tempButton = calendarLoadContent[i].button;
             TG_CalendarLoadUI calendarSlot = calendarLoadContent[i];
             int indexScriptableDailyData = calendarSlot.scriptableDailyData.ingameDayKey;
-            tempButton.interactable = TG_Static.profileData.CheckUnlockedDay(indexScriptableDailyData + 1);
+            tempButton.interactable = TG_Static.profileData != null && TG_Static.profileData.CheckUnlockedDay(indexScriptableDailyData + 1);
 
             if (TG_Static.profileData != null && !havePlayedBefore)
             {
