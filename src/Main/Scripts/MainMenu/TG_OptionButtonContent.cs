@@ -42,7 +42,7 @@ public class TG_OptionButtonContent : TG_UIMenuContent
                 .DOKill();
             
             textRextTransform
-                .DOSizeDelta(new Vector2(initialWidth - hoverOffset, textRextTransform.rect.width), 0.3f)
+                .DOSizeDelta(new Vector2(initialWidth - hoverOffset, textRextTransform.sizeDelta.y), 0.3f)
                 .SetUpdate(UpdateType.Normal, true);
                 
         }
@@ -59,7 +59,7 @@ public class TG_OptionButtonContent : TG_UIMenuContent
                 .DOKill();
             
             textRextTransform
-                .DOSizeDelta(new Vector2(initialWidth, textRextTransform.rect.width), 0.3f)
+                .DOSizeDelta(new Vector2(initialWidth, textRextTransform.sizeDelta.y), 0.3f)
                 .SetUpdate(UpdateType.Normal, true);
                 
         }
