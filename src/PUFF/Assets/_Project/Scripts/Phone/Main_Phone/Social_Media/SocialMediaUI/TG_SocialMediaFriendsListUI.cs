@@ -73,6 +73,7 @@ public class TG_SocialMediaFriendsListUI : TG_SocialMediaTabUI
             var i = index;
             while (!ui.gameObject.activeSelf)
             {
+                if (i + 1 >= friendListCharacterUIs.Count) return;
                 ui = friendListCharacterUIs[++i];
             }
 
@@ -105,6 +106,7 @@ public class TG_SocialMediaFriendsListUI : TG_SocialMediaTabUI
                 if (friendListCharacterUIs.Count > 0)
                 {
                     FindSelectableObject();
+                    if (selectedButton == null) return;
                 }
                 else
                 {
@@ -191,7 +193,7 @@ public class TG_SocialMediaFriendsListUI : TG_SocialMediaTabUI
             {
                 if (canGoUp)
                 {
-                    j--;
+                    j = j > 0 ? j - 1 : friendListCharacterUIs.Count - 1;
                     if (j == i)
                     {
                         canGoUp = false;
@@ -215,7 +217,7 @@ public class TG_SocialMediaFriendsListUI : TG_SocialMediaTabUI
 
                 if (canGoDown)
                 {
-                    k++;
+                    k = k < friendListCharacterUIs.Count - 1 ? k + 1 : 0;
                     if (k == i)
                     {
                         canGoDown = false;
