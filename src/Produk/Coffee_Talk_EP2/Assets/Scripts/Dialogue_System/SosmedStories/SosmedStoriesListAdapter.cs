@@ -114,7 +114,7 @@ namespace _TorroVia.CoffeeTalk2
             _selectedIndex = itemIndex;
             DOVirtual.DelayedCall(duration + Time.deltaTime * 2, () =>
             {
-                GetItemViewsHolderIfVisible(_selectedIndex).MainButton.Select();   
+                GetItemViewsHolderIfVisible(_selectedIndex)?.MainButton.Select();   
             }, true);
             return base.SmoothScrollTo(itemIndex, duration, normalizedOffsetFromViewportStart, normalizedPositionOfItemPivotToUse, onProgress, onDone, overrideCurrentScrollingAnimation);
         }
