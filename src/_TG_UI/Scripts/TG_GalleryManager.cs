@@ -241,7 +241,14 @@ public class TG_GalleryManager : MonoBehaviour
                     SetBiggestImage(galleryContentList[indexGalleryContent]);
                     ShowBiggestImage();
                 }, false);
-                activeButtons++;
+                if (i < maxGalleryData)
+                {
+                    activeButtons++;
+                }
+                else
+                {
+                    galleryItemDisplayScript.gameObject.SetActive(false);
+                }
             }
 
             // If the index is less than the max data for gallery

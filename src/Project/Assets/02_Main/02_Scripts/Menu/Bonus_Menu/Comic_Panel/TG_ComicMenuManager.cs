@@ -275,7 +275,14 @@ public class TG_ComicMenuManager : MonoBehaviour
                     SetBiggestImage(comicContentList[indexComicContent]);
                     ShowBiggestImage();
                 });
-                activeButtons++;
+                if (j < comicDataLength)
+                {
+                    activeButtons++;
+                }
+                else
+                {
+                    go.SetActive(false);
+                }
             }
 
             if (j < comicDataLength)
