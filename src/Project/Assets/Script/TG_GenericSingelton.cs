@@ -13,7 +13,7 @@ public class TG_GenericSingelton<T> : MonoBehaviour where T : Component {
     }
 
     public virtual void Awake() {
-        if (instance == null) {
+        if (instance == null || instance == (this as T)) {
             instance = this as T;
             if(!singeltonDestroyOnLoad && transform.parent == null) {
                 DontDestroyOnLoad(gameObject);
