@@ -106,7 +106,7 @@ public class TG_StoriesSaveData
 
         int day = _day + 101;
         string charater = characterIndexs[_charaterIndex];
-        string start = IntToUniquID(compressed & 0xFFFF);
+        string start = IntToUniquID(compressed & 0x7FFFF);
 
         TG_StoriesSaveData stories = new TG_StoriesSaveData();
         stories.storiesKey = "day" + day.ToString() + "Stories" + charater + start;
