@@ -66,7 +66,7 @@ public class TG_ComicPanelCustomAnimationHydeFreyaLua : ComicPanelAnimationBase
                 else
                 {
                     comicPanelUIs[i].transform.DOScale(freyaActiveScale, zoomAnimationTime).SetEase(zoomEasing);
-                    if (lastActiveIndex < 0)
+                    if (lastActiveIndex == i)
                     {
                         comicPanelUIs[i].GetComicPanelCamera().transform.DOLocalMoveX(freyaCameraPosition.x, cameraMoveAnimationTime);
                     }
@@ -126,7 +126,7 @@ public class TG_ComicPanelCustomAnimationHydeFreyaLua : ComicPanelAnimationBase
                 else
                 {
                     comicPanelUIs[i].transform.DOScale(freyaActiveScale, zoomAnimationTime).SetEase(zoomEasing);
-                    if (lastActiveIndex < 0)
+                    if (lastActiveIndex == i)
                     {
                         comicPanelUIs[i].GetComicPanelCamera().transform.DOLocalMoveX(freyaCameraPosition.x, cameraMoveAnimationTime);
                     }
