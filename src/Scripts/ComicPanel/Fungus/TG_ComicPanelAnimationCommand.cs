@@ -12,8 +12,11 @@ public class TG_ComicPanelAnimationCommand : Command
     public override void OnEnter()
     {
 		TG_ComicPanelManager comicPanelManager = TG_ComicPanelManager.Instance;
-		comicPanelManager.currentComicLayout.zoomEasing = zoomEasing;
-		comicPanelManager.currentComicLayout.zoomAnimationTime = zoomAnimationTime;
+		if (comicPanelManager != null && comicPanelManager.currentComicLayout != null)
+		{
+			comicPanelManager.currentComicLayout.zoomEasing = zoomEasing;
+			comicPanelManager.currentComicLayout.zoomAnimationTime = zoomAnimationTime;
+		}
         Continue();
     }
 
