@@ -24,7 +24,11 @@ public class TG_FastFowardButton : TG_Button, IPointerDownHandler, IPointerUpHan
         base.Init();
         if (_canvasGroup == null)
         {
-            _canvasGroup = GetComponent<CanvasGroup>() ?? gameObject.AddComponent<CanvasGroup>();
+            _canvasGroup = GetComponent<CanvasGroup>();
+            if (_canvasGroup == null)
+            {
+                _canvasGroup = gameObject.AddComponent<CanvasGroup>();
+            }
         }
         initPos = gameObject.transform.localPosition;
     }

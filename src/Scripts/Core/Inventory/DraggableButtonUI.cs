@@ -30,7 +30,11 @@ public class DraggableButtonUI : Selectable, IPointerClickHandler, ISubmitHandle
         }
         if (!_canvasGroup)
         {
-            _canvasGroup = GetComponent<CanvasGroup>() ?? gameObject.AddComponent<CanvasGroup>();
+            _canvasGroup = GetComponent<CanvasGroup>();
+            if (!_canvasGroup)
+            {
+                _canvasGroup = gameObject.AddComponent<CanvasGroup>();
+            }
         }
         if (!_canvas)
         {

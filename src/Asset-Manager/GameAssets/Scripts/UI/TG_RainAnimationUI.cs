@@ -22,7 +22,11 @@ public class TG_RainAnimationUI : MonoBehaviour
     {
         if (_rainImage == null)
         {
-            _rainImage = GetComponent<SpriteRenderer>() ?? gameObject.AddComponent<SpriteRenderer>();
+            _rainImage = GetComponent<SpriteRenderer>();
+            if (_rainImage == null)
+            {
+                _rainImage = gameObject.AddComponent<SpriteRenderer>();
+            }
         }
 
         _raindropSpriteLength = _rainSpirtes.Length;

@@ -26,7 +26,11 @@ public class TG_AutoDialogueButton : TG_Button
 
         if (_canvasGroup == null)
         {
-            _canvasGroup = GetComponent<CanvasGroup>() ?? gameObject.AddComponent<CanvasGroup>();
+            _canvasGroup = GetComponent<CanvasGroup>();
+            if (_canvasGroup == null)
+            {
+                _canvasGroup = gameObject.AddComponent<CanvasGroup>();
+            }
         }
 
         initPos = gameObject.transform.localPosition;
