@@ -192,6 +192,7 @@ public class TG_InventoryItemUI : DraggableButtonUI
 
         OnDropEvent?.Invoke(dropable, this);
         OnEndDragEvent?.Invoke(this);
+        dropable = false;
         ResetButton();
     }
 
