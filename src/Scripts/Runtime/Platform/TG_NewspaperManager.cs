@@ -50,7 +50,7 @@ public class TG_NewspaperManager : MonoBehaviour
             newspaperObj.dateText.text = TG_Static.GetLongDateWithDay(currentDay.InGameDateTime, ", ");
         }
 
-        if (!activeNewspaperDisplay)
+        if (!activeNewspaperDisplay || newspaperContentData == null)
         {
             TG_GenericSingelton<TG_GameManager>.Instance.saveLoadInGameManager.HideNewspaper();
         }
