@@ -202,7 +202,7 @@ public class TG_AudioManager : TG_GenericSingelton<TG_AudioManager>
         AudioClip curClip = null;
         for (int i = 0; i < audioClipList.Count; i++)
         {
-            if (name == audioClipList[i].ToString())
+            if (name == audioClipList[i].name)
             {
                 curClip = audioClipList[i];
                 return curClip;
@@ -295,10 +295,7 @@ public class TG_AudioManager : TG_GenericSingelton<TG_AudioManager>
         {
             if (TG_Static.userSettingsData.BGMVolume > 0f)
             {
-                while (source.volume < TG_Static.userSettingsData.BGMVolume)
-                {
-                    source.volume = Mathf.Clamp(source.volume + (10f / 3f) * Time.unscaledDeltaTime, 0f, TG_Static.userSettingsData.BGMVolume);
-                }
+                source.DOFade(TG_Static.userSettingsData.BGMVolume, TG_Static.userSettingsData.BGMVolume * 0.3f).SetUpdate(true);
             }
         }
 
