@@ -248,7 +248,7 @@ public class TG_CameraManager : MonoBehaviour
             float pMultiplier = rawPost <= 1 ? 1 : rawPost <= 3 ? 2 : 1;
             
             float pSign = position.x < 0 ? 1f : -1f;
-            setOffsetValue.x = pSign * setOffsetValue.x  * pMultiplier ;
+            setOffsetValue.x = pSign * (setOffsetValue.x - position.x)  * pMultiplier + position.x;
         }
         
         if (tweenTime == 0f)
@@ -282,6 +282,7 @@ public class TG_CameraManager : MonoBehaviour
             {
                 gameCamera.fieldOfView = zoomSize;
             }
+            if (onComplate != null) onComplate();
         }
         else
         {
@@ -350,7 +351,7 @@ public class TG_CameraManager : MonoBehaviour
     IEnumerator WaitMoveCamera(Vector3 newPos, Camera gameCamera, Action onComplete)
     {
         gameCamera.transform.DOLocalMove(newPos,cameraDefaultTweenTime);
-        yield return gameCamera.DOOrthoSize(startZoomBeforeBrewing, cameraDefaultTweenTime).WaitForCompletion();
+        yield return (gameCamera.orthographic ? (Tween)gameCamera.DOOrthoSize(startZoomBeforeBrewing, cameraDefaultTweenTime) : gameCamera.DOFieldOfView(startZoomBeforeBrewing, cameraDefaultTweenTime)).WaitForCompletion();
         if (onComplete != null) 
         {
             onComplete();
