@@ -722,7 +722,8 @@ public class TG_DrinkRecipesApp : TG_SmartPhoneApps
         }
         else
         {
-            EventSystem.current.SetSelectedGameObject(combinedDrinkItemList[idxSelected].openDescButton.gameObject);
+            if (idxSelected >= 0 && idxSelected < combinedDrinkItemList.Count)
+                EventSystem.current.SetSelectedGameObject(combinedDrinkItemList[idxSelected].openDescButton.gameObject);
         }
     }
 }
