@@ -197,7 +197,7 @@ namespace _TorroVia.CoffeeTalk2.Smartphone.DrinkApp
             base.ScrollTo(itemIndex, normalizedOffsetFromViewportStart, normalizedPositionOfItemPivotToUse);
             DOVirtual.DelayedCall(Time.deltaTime * 2f, () =>
             {
-                GetItemViewsHolderIfVisible(_selectedIndex).openDescButton.Select();
+                GetItemViewsHolderIfVisible(_selectedIndex)?.openDescButton.Select();
             });
 
         }
@@ -221,7 +221,7 @@ namespace _TorroVia.CoffeeTalk2.Smartphone.DrinkApp
                     return;
 
                 viewsHolder = GetItemViewsHolderIfVisible(_selectedIndex);
-                viewsHolder.openDescButton.Select();
+                viewsHolder?.openDescButton.Select();
                 
 
             });
