@@ -205,6 +205,7 @@ public class TG_SmartPhoneManager : MonoBehaviour
             if (canOpenSmartPhone)
             {
                 inventoryManager?.InventoryUIManager.SetActiveInventoryButton(false);
+                if (screenBlockPanel != null) screenBlockPanel.SetActive(false);
                 lastActiveState = TG_GameStateManager.Instance.currentState;
                 TG_GameStateManager.Instance.ChangeGameState(TG_GameStateManager.State.TWEENING);
                 RefreshAppsNotification();
@@ -288,6 +289,7 @@ public class TG_SmartPhoneManager : MonoBehaviour
                 gameObject.SetActive(false);
                 openSmartPhoneButton?.gameObject.SetActive(true);
                 CheckCharacterSelect(true);
+                inventoryManager?.InventoryUIManager.SetActiveInventoryButton(true);
             });
             CloseAllCursorSwitch();
         }
