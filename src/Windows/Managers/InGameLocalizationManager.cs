@@ -208,12 +208,14 @@ public class TG_InGameLocalizationManager : MonoBehaviour
                         var res_key = newKeyValues[newKeyListIndex];
                         if (mergedLocalizationDictionary.ContainsKey(firstOo))
                         {
-                            if(res_key <= mergingBaselLocalizationKeyCount)
+                            if(res_key < mergedLocalizationDictionary[firstOo].Count)
                             {
                                 mergedLocalizationDictionary[firstOo][res_key] = value;
                             }
                             else
                             {
+                                while (mergedLocalizationDictionary[firstOo].Count < res_key)
+                                    mergedLocalizationDictionary[firstOo].Add("");
                                 mergedLocalizationDictionary[firstOo].Add(value);
                             }
                         }
