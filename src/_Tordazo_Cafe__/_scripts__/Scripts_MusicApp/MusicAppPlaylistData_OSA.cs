@@ -129,6 +129,10 @@ namespace _TorroVia.CoffeeTalk2
             {
                 ShufflePlaylist(song);
             }
+            else
+            {
+                shuffleSongList.Add(song);
+            }
         }
 
         /// <summary>
@@ -157,7 +161,7 @@ namespace _TorroVia.CoffeeTalk2
                 currentSortedIndex = songCount - 1;
             }
 
-            ShufflePlaylist(song);
+            ShufflePlaylist();
         }
 
         /// <summary>
