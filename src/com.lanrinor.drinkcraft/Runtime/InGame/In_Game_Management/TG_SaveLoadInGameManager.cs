@@ -126,11 +126,18 @@ public class TG_SaveLoadInGameManager : MonoBehaviour
         { 
             runningBlock = runningBlock ? 
                 runningBlock : 
-                runningFlowchart.GetExecutingBlocks()[0];
+                (runningFlowchart.HasExecutingBlocks() ? runningFlowchart.GetExecutingBlocks()[0] : null);
+            
+            if (!runningBlock)
+                return;
             
             runningBlockName = runningBlock.BlockName;
             if (!autosave)
+            {
+                if (runningBlock.ActiveCommand == null)
+                    return;
                 runningCommandIdx = runningBlock.ActiveCommand.CommandIndex;
+            }
 
             tempData.RunningCommandIdx = runningCommandIdx;
             tempData.RunningBlockName = runningBlockName;
@@ -197,7 +204,8 @@ public class TG_SaveLoadInGameManager : MonoBehaviour
             
             if (runningFlowchart.HasExecutingBlocks())
             {
-                runningBlock = runningFlowchart.GetExecutingBlocks()[0];
+                if (!autosave)
+                    runningBlock = runningFlowchart.GetExecutingBlocks()[0];
                 SaveFlowchart(chapterProfileData, currentContentKey, tempData, inventorySaveDatas);
             }
             else
