@@ -20,6 +20,7 @@ public class ExtrasJobTests
         run.Input(NewProfile);
         run.Input(OpenGallery);
         Assert.Single(PlayerInput.Show(), NewMark);
+        Assert.Equal(2, PlayerInput.Show().Count(l => l.StartsWith("GalleryItem")));
 
         run.Input("click GalleryItem(Clone)", "wait 1");
         var shown = PlayerInput.Show();
@@ -44,7 +45,9 @@ public class ExtrasJobTests
     {
         using var run = new GameRun();
         run.Input(NewProfile);
-        run.Input("click ExtrasButton", "wait 2", "click ComicButton", "wait 2", "click ComicItem(Clone)", "wait 1");
+        run.Input("click ExtrasButton", "wait 2", "click ComicButton", "wait 2");
+        Assert.Equal(2, PlayerInput.Show().Count(l => l.StartsWith("ComicItem")));
+        run.Input("click ComicItem(Clone)", "wait 1");
         Assert.Contains("ComicTitle \"The First Cup\"", PlayerInput.Show());
         Assert.Equal(new[] { "ComicFirstCupPage1En", "ComicFirstCupPage2En" }, Pages());
 

@@ -46,6 +46,7 @@ public sealed class FungusCommandTests : IDisposable
         TG_Static.profileData.BrewData["BrewRenDay2"] = new TG_BrewSaveData { Ingredients = { TG_Static.Ingredients.coffee } }; // an earlier serving of Ren's order
         run.Input("click StartDayButton", "wait 1");
         Assert.True(Game.rainParticleManager.GetWeatherData().rainIntensity == 0.8f && Game.rainParticleManager.bigRainMistPS.isPlaying);
+        Assert.True(Game.rainParticleManager.bigRainPS.main.maxParticles > 0);
         Assert.True(Playing(Audio.ambientBgmSources, "RainAmbience"));
 
         // the thunder, and the storm's picture until the next input, which unlocks its gallery picture

@@ -13,10 +13,14 @@ public sealed class GameRun : IDisposable
 {
     public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
+    /// <summary>The lines the engine wrote: Debug.Log lines, exceptions and scene changes.</summary>
+    public readonly List<string> Log = new List<string>();
+
     public GameRun()
     {
         Directory.CreateDirectory(DataDir);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+        Engine.LogWritten += Log.Add;
         Restart();
     }
 
@@ -47,6 +51,7 @@ public sealed class GameRun : IDisposable
 
     public void Dispose()
     {
+        Engine.LogWritten -= Log.Add;
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
         Directory.Delete(DataDir, true);
     }

@@ -53,6 +53,12 @@ public class InventoryJobTests
     {
         using var run = new GameRun();
         run.Input(TheUmbrellaGiven.Concat(ToTheSecondDay).Concat(RensLatteAndTheTray).ToArray());
+
+        // an item put on the tray and taken back off is clicked for its description, not put on the tray again
+        run.Input("pad DPadUp", "wait 1");
+        var taken = EventSystem.current.currentSelectedGameObject.name;
+        run.Input("pad RightTrigger", "pad DPadDown", "wait 1", "click TrayDiscard", "wait 1", "click " + taken, "wait 1");
+        Assert.Contains($"nameText \"{taken}\"", PlayerInput.Show());
         var tray = PlayerInput.Show();
         Assert.Contains("TrayBack [button]", tray);
         Assert.DoesNotContain("TrayProceed [button]", tray);

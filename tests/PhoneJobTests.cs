@@ -29,6 +29,12 @@ public class PhoneJobTests
         run.Input("click Friend(Clone)", "wait 2");
         Assert.Equal(new[] { "Information \"Friends\"", "Information \"Friends\"", "Information \"Close friends\"" }, Shown("Information"));
 
+        // a description unlocked before the ones above it shows in its own slot
+        run.Input("click buttonBackDetailProfile", "wait 1");
+        TG_Static.UnlockCharacter("aiko", new List<int> { 2 }, true);
+        run.Input("click Friend(Clone)", "wait 2");
+        Assert.Equal(new[] { "Information \"Friends\"", "Information \"Friends\"", "Information \"Never forgets her umbrella.\"" }, Shown("Information"));
+
         run.Input("click buttonBackDetailProfile", "wait 1", "click StoriesTab", "wait 1");
         Assert.Equal(new[] { "ProfileName \"Aiko\"", "ProfileName \"Ren\"" }, Shown("ProfileName"));
         Assert.Equal(2, Shown("New").Count);

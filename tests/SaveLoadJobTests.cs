@@ -45,6 +45,20 @@ public class SaveLoadJobTests
     }
 
     [Fact]
+    public void ASaveWhileBrewingKeepsTheLastSaveAndTheOrderGoesOn()
+    {
+        using var run = new GameRun();
+        run.Input(DayJobTests.NewGame.Concat(DayJobTests.ThroughTheOpening).Concat(DayJobTests.ToTheRequest).ToArray());
+        var saved = QuickSave.RunningCommandIdx;
+        run.Input(Save);
+        run.Input("click Yes", "wait 1", "click ResumeButton", "wait 1");
+        Assert.DoesNotContain(run.Log, l => l.StartsWith("[exception]"));
+        Assert.Equal(saved, QuickSave.RunningCommandIdx);
+        run.Input(DayJobTests.Serve("coffee", "chocolate", "milk"));
+        Assert.Equal("StoryText \"A mocha! Just what I wanted.\"", Said);
+    }
+
+    [Fact]
     public void TheCalendarLoadsAPastDayFromItsBeginning()
     {
         using var run = new GameRun();

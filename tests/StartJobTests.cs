@@ -35,7 +35,7 @@ public class StartJobTests
         Assert.Equal("Alice", TG_Static.profileData.ProfileName);
         Assert.Equal(State.MAIN_MENU, GameState);
 
-        run.Input("click QuitButton", "wait 1");
+        run.Input("wait a second", "click QuitButton", "wait 1");
         Assert.Contains("Text \"Quit the game?\"", PlayerInput.Show());
         run.Input("click Yes");
         Assert.True(Engine.QuitRequested);
