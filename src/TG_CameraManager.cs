@@ -351,7 +351,7 @@ public class TG_CameraManager : MonoBehaviour
     IEnumerator WaitMoveCamera(Vector3 newPos, Camera gameCamera, Action onComplete)
     {
         gameCamera.transform.DOLocalMove(newPos,cameraDefaultTweenTime);
-        yield return (gameCamera.orthographic ? (Tween)gameCamera.DOOrthoSize(startZoomBeforeBrewing, cameraDefaultTweenTime) : gameCamera.DOFieldOfView(startZoomBeforeBrewing, cameraDefaultTweenTime)).WaitForCompletion();
+        yield return (gameCamera.orthographic ? gameCamera.DOOrthoSize(startZoomBeforeBrewing, cameraDefaultTweenTime) : gameCamera.DOFieldOfView(startZoomBeforeBrewing, cameraDefaultTweenTime)).WaitForCompletion();
         if (onComplete != null) 
         {
             onComplete();

@@ -124,9 +124,8 @@ public class TG_MainMenuButton : MonoBehaviour, IPointerEnterHandler, IPointerEx
         }
         else if (button)
         {
-            CanvasGroup tempCanvasGroup = button.gameObject.AddComponent<CanvasGroup>();
-            canvasGroupButton = tempCanvasGroup;
-            tempCanvasGroup.alpha = alpha;
+            canvasGroupButton = button.gameObject.AddComponent<CanvasGroup>();
+            canvasGroupButton.alpha = alpha;
         }
     }
 
