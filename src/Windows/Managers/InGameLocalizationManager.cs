@@ -171,7 +171,6 @@ public class TG_InGameLocalizationManager : MonoBehaviour
         {
             var additionalLocalization = additionalLocalizations[i];
             var newKeyValues = new List<int>();
-            var mergingBaselLocalizationKeyCount = mergedLocalizationDictionary["Key"].Count - 1;
 
             for (int j = 0; j < additionalLocalization.Length; j++)
             {
@@ -202,21 +201,21 @@ public class TG_InGameLocalizationManager : MonoBehaviour
                     var newKeyListIndex = 0;
                     while(mergingIndex < row.Length)
                     {
-                        var firstOo = row[0];
+                        var rowKey = row[0];
                         var value = row[mergingIndex];
 
-                        var res_key = newKeyValues[newKeyListIndex];
-                        if (mergedLocalizationDictionary.ContainsKey(firstOo))
+                        var languageColumn = newKeyValues[newKeyListIndex];
+                        if (mergedLocalizationDictionary.ContainsKey(rowKey))
                         {
-                            if(res_key < mergedLocalizationDictionary[firstOo].Count)
+                            if(languageColumn < mergedLocalizationDictionary[rowKey].Count)
                             {
-                                mergedLocalizationDictionary[firstOo][res_key] = value;
+                                mergedLocalizationDictionary[rowKey][languageColumn] = value;
                             }
                             else
                             {
-                                while (mergedLocalizationDictionary[firstOo].Count < res_key)
-                                    mergedLocalizationDictionary[firstOo].Add("");
-                                mergedLocalizationDictionary[firstOo].Add(value);
+                                while (mergedLocalizationDictionary[rowKey].Count < languageColumn)
+                                    mergedLocalizationDictionary[rowKey].Add("");
+                                mergedLocalizationDictionary[rowKey].Add(value);
                             }
                         }
 
