@@ -19,11 +19,3 @@ namespace Com.TheFallenGames.OSA.Util
     {
     }
 }
-
-namespace OSA.CustomParams
-{
-    // TG_CharacterSpineData names this namespace in a using line and takes nothing from it.
-    internal static class Placeholder
-    {
-    }
-}

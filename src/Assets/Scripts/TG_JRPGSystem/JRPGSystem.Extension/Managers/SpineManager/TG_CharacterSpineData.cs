@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using DG.Tweening;
-using OSA.CustomParams;
+using Com.TheFallenGames.OSA.CustomParams;
 using Sirenix.OdinInspector;
 using Spine;
 using Spine.Unity;
