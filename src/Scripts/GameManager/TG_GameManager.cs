@@ -799,7 +799,7 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
 
     public void ResetFadingCamera()
     {
-        CameraManager cameraManager = FungusManager.Instance.CameraManager as CameraManager;
+        CameraManager cameraManager = FungusManager.Instance.CameraManager;
         cameraManager.ScreenFadeTexture = Fungus.CameraManager.CreateColorTexture(new Color(0f, 0f, 0f, 1f), 32, 32);
         cameraManager.Fade(0f, 0.9f);
     }

@@ -165,7 +165,7 @@ public class TG_CutSceneAnimationManager : MonoBehaviour
     private bool canLoadScene = false;
     private void Update()
     {
-        if ((bool)InControl.InputUtils.anyKeyDown || InControl.InputManager.ActiveDevice.AnyButtonWasPressed)
+        if (InControl.InputUtils.anyKeyDown || InControl.InputManager.ActiveDevice.AnyButtonWasPressed)
         {
             //Function detect any keyboard input
             if (canLoadScene)
