@@ -497,7 +497,7 @@ public class TG_OptionsUIManager : TG_OptionMainMenuManager
             gamePausedCanvasPanel.SetActive(false);
             optionsUICanvasGroup.DOFade(1, FADE_DURATION).SetUpdate(true).SetEase(Ease.Linear);
 
-            optionButtonPanel.optionArrowLine.DOFade(1, 0.3f).SetUpdate(true).SetEase(Ease.Linear);
+            optionButtonPanel.optionArrowLine.DOFade(1, FADE_DURATION).SetUpdate(true).SetEase(Ease.Linear);
 
             gamePausedPanel.SetActive(true);
             overlayPanel.SetActive(false);
@@ -515,7 +515,7 @@ public class TG_OptionsUIManager : TG_OptionMainMenuManager
         TG_GenericSingelton<TG_GameStateManager>.Instance.currentState = TG_GameStateManager.State.TWEENING;
         overlayPanel.SetActive(true);
 
-        optionButtonPanel.optionArrowLine.DOFade(0, 0.3f).SetUpdate(true).SetEase(Ease.Linear);
+        optionButtonPanel.optionArrowLine.DOFade(0, FADE_DURATION).SetUpdate(true).SetEase(Ease.Linear);
 
         optionsUICanvasGroup.DOFade(0, FADE_DURATION).SetUpdate(true).SetEase(Ease.Linear).OnComplete(() =>
         {
