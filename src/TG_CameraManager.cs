@@ -68,8 +68,8 @@ public class TG_CameraManager : MonoBehaviour
     }
     public void CalculateBrewOffsetCamera()
     {
-        Rect g = Screen.safeArea;
-        Vector2 position = g.position;
+        Rect safeArea = Screen.safeArea;
+        Vector2 position = safeArea.position;
         position /= (float)Screen.width;
         Vector2 point = gameCamera.ViewportToWorldPoint(new Vector3(.5f, .5f, 0f));
         Vector2 currentSafeAreaReference = gameCamera.ViewportToWorldPoint(new Vector3(.225f+position.x, .5f, 0f ));

@@ -140,9 +140,9 @@ public class TG_InventoryUIManager : MonoBehaviour
         {
             var item = inventorySaveDatas[i];
 
-            Component itemTwo = GetInventoryItemUI(item.ItemStack.ItemKey);
-            itemTwo.transform.localPosition = item.Position;
-            itemTwo.transform.SetSiblingIndex(item.SortingOrder);
+            Component itemUI = GetInventoryItemUI(item.ItemStack.ItemKey);
+            itemUI.transform.localPosition = item.Position;
+            itemUI.transform.SetSiblingIndex(item.SortingOrder);
         }
     }
     

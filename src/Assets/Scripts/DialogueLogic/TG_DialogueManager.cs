@@ -236,10 +236,10 @@ public class TG_DialogueManager : MonoBehaviour
                     }
                     else if (specificRule.rule == TG_Static.BranchRulesets.storyarc)
                     {
-                        TG_StoryArcData sad = TG_Static.profileData.GetStoryArcData(specificRule.storyArcRuleList.storyArcData.arcKey);
-                        if (sad != null)
+                        TG_StoryArcData storyArcData = TG_Static.profileData.GetStoryArcData(specificRule.storyArcRuleList.storyArcData.arcKey);
+                        if (storyArcData != null)
                         {
-                            if (specificRule.storyArcRuleList.storyArcStatus == sad.EndingStatus)
+                            if (specificRule.storyArcRuleList.storyArcStatus == storyArcData.EndingStatus)
                             {
                                 result = true;
                                 continue;

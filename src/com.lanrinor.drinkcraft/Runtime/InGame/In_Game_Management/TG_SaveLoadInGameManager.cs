@@ -440,9 +440,9 @@ public class TG_SaveLoadInGameManager : MonoBehaviour
     {
         foreach (var currentStage in Stage.ActiveStages)
         {
-            for (int fromData = 0; fromData < saveStateData.CharacterSaveDataList.Count; fromData++)
+            for (int characterIndex = 0; characterIndex < saveStateData.CharacterSaveDataList.Count; characterIndex++)
             {
-                var dataChar = saveStateData.CharacterSaveDataList[fromData];
+                var dataChar = saveStateData.CharacterSaveDataList[characterIndex];
                     
                 var options = new PortraitSpineOptions(true);
                 options.animationList = new List<PortraitSpineAnimation>();

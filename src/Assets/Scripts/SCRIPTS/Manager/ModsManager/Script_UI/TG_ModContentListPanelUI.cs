@@ -264,10 +264,10 @@ public class TG_ModContentListPanelUI : MonoBehaviour
     }
     public void ButtonInput(bool isUp = false)
     {
-        GameObject currentTest = EventSystem.current.currentSelectedGameObject;
-        if(currentTest)
+        GameObject selectedObject = EventSystem.current.currentSelectedGameObject;
+        if(selectedObject)
         {
-            selectedButton = currentTest.GetComponent<TG_ModListItemUI>();
+            selectedButton = selectedObject.GetComponent<TG_ModListItemUI>();
         }
         if(selectedButton == null)
         {

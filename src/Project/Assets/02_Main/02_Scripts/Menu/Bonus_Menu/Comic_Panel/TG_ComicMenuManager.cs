@@ -307,29 +307,29 @@ public class TG_ComicMenuManager : MonoBehaviour
     {
         for (int j = 0; j < activeButtons; j++)
         {
-            int num = j - 1;
-            int num_2 = j + 1;
+            int previousIndex = j - 1;
+            int nextIndex = j + 1;
 
             Navigation autoSetNav = new Navigation();
             autoSetNav.mode = Navigation.Mode.Explicit;
 
             //For Left Button Navigation
-            if (num < 0)
+            if (previousIndex < 0)
             {
                 autoSetNav.selectOnLeft = comicContentList[activeButtons - 1].button;
             }
             else
             {
-                autoSetNav.selectOnLeft = comicContentList[num].button;
+                autoSetNav.selectOnLeft = comicContentList[previousIndex].button;
             }
             //For Right Button Navigation
-            if (num_2 >= activeButtons)
+            if (nextIndex >= activeButtons)
             {
                 autoSetNav.selectOnRight = comicContentList[0].button;
             }
             else
             {
-                autoSetNav.selectOnRight = comicContentList[num_2].button;
+                autoSetNav.selectOnRight = comicContentList[nextIndex].button;
             }
 
             // Set the navigation object to comicItemList[j].button.navigation

@@ -218,9 +218,9 @@ public class TG_SocialMediaNewApp : TG_SmartPhoneApps
 
         for (int i = 0; i < TG_Static.allStoriesKeyList.Count; i++)
         {
-            var key01 = TG_Static.allStoriesKeyList[i];
+            var storiesKey = TG_Static.allStoriesKeyList[i];
 
-            var socialMediaStoriesDataSo = TG_Static.allStoriesDatas[key01];
+            var socialMediaStoriesDataSo = TG_Static.allStoriesDatas[storiesKey];
             if (socialMediaStoriesDataSo.Hashtags != null && TG_Static.CurrentDay.ingameDayKey == socialMediaStoriesDataSo.Post_IngameDayKey)
             {
                 for (int j = 0; j < socialMediaStoriesDataSo.Hashtags.Count; j++)
