@@ -118,7 +118,7 @@ namespace DG.Tweening
         /// <summary>Ends the running tweens of <paramref name="target"/>; OnComplete fires only <paramref name="withCallbacks"/>.</summary>
         public static int DOComplete(this Component target, bool withCallbacks = false)
         {
-            return DOTweenComponent.ForTarget(target, t => t.Complete(withCallbacks));
+            return DOTweenComponent.ForTarget(target, t => t.Goto(0, true, withCallbacks));
         }
     }
 }

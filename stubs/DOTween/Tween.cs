@@ -90,7 +90,7 @@ namespace DG.Tweening
             DOTweenComponent.Remove(this);
         }
 
-        public void Complete(bool withCallbacks = true) => Goto(0, true, withCallbacks);
+        public void Complete() => Goto(0, true);
 
         public bool IsActive() => active;
 
