@@ -249,7 +249,7 @@ public class TG_SocialMediaStoriesHashtagsUI : TG_SocialMediaTabUI
             {
                 if (findBefore)
                 {
-                    beforeIndex = beforeIndex - 1;
+                    beforeIndex = beforeIndex > 0 ? beforeIndex - 1 : storiesUIs.Count - 1;
                     if (beforeIndex == i)
                     {
                         findBefore = false;
@@ -271,7 +271,7 @@ public class TG_SocialMediaStoriesHashtagsUI : TG_SocialMediaTabUI
                 
                 if (findNext)
                 {
-                    nextIndex = nextIndex + 1;
+                    nextIndex = nextIndex < storiesUIs.Count - 1 ? nextIndex + 1 : 0;
                     if (nextIndex == i)
                     {
                         findNext = false;
