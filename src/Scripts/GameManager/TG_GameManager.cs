@@ -88,13 +88,6 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
 
     IEnumerator DoGameInit()
     {
-        TG_ScriptableDailyData currentDay = TG_Static.CurrentDay;
-        saveLoadInGameManager.EnableDayFlowcharts(currentDay.flowchartName, currentDay.requiredFlowchartNames);
-        yield return null;
-
-        inGameLocalizationManager.InitLocalization(currentDay);
-        yield return null;
-
         if (TG_Static.stateData == null)
         {
             saveLoadInGameManager.StaticDataInit();
@@ -116,6 +109,13 @@ public class TG_GameManager : TG_BaseUpdateManager<TG_GameManager>
                 TG_Static.SetScriptableDailyData(TG_Static.currentContentData.scriptableDailyDatas[0]);
             }
         }
+
+        TG_ScriptableDailyData currentDay = TG_Static.CurrentDay;
+        saveLoadInGameManager.EnableDayFlowcharts(currentDay.flowchartName, currentDay.requiredFlowchartNames);
+        yield return null;
+
+        inGameLocalizationManager.InitLocalization(currentDay);
+        yield return null;
 
         if (voAudioLoader)
         {
