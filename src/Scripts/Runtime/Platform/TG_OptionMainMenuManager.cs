@@ -99,9 +99,8 @@ public class TG_OptionMainMenuManager : MonoBehaviour
         if(autoDialogueContent) {
             autoDialogueContent.InitMinusButton(() => ChangeAutoDialogue());
 		    autoDialogueContent.InitPlusButton(() => ChangeAutoDialogue());
+            SetAutoDialogueValueTerm(TG_Static.userSettingsData.AutoDialogue);
         }
-
-        SetAutoDialogueValueTerm(TG_Static.userSettingsData.AutoDialogue);
     }
 
     public void InitSkipTextDialogue()
@@ -109,8 +108,8 @@ public class TG_OptionMainMenuManager : MonoBehaviour
         if(skipTextDialogueContent) {
             skipTextDialogueContent.InitPlusButton(() => ChangeSkipTextDialogue());
 		    skipTextDialogueContent.InitMinusButton(() => ChangeSkipTextDialogue());
+            SetSkipDialogueValueTerm(TG_Static.userSettingsData.SkipAllText);
         }
-        SetSkipDialogueValueTerm(TG_Static.userSettingsData.SkipAllText);
     }
 
     public void InitTextSpeed()
@@ -119,8 +118,8 @@ public class TG_OptionMainMenuManager : MonoBehaviour
         if(textSpeedContent) {
             textSpeedContent.InitPlusButton(() => ChangeTextSpeed(true));
             textSpeedContent.InitMinusButton(() => ChangeTextSpeed());
+            SetTextSpeedValueTerm(TG_Static.userSettingsData.DialogueSpeed);
         }
-        SetTextSpeedValueTerm(TG_Static.userSettingsData.DialogueSpeed);
     }
 
     public void InitResolution()
