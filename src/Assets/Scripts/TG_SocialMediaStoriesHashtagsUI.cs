@@ -249,17 +249,17 @@ public class TG_SocialMediaStoriesHashtagsUI : TG_SocialMediaTabUI
             {
                 if (findBefore)
                 {
-                    beforeIndex = beforeIndex > 0 ? beforeIndex - 1 : storiesUIs.Count - 1;
+                    beforeIndex = beforeIndex - 1;
+                    if (beforeIndex < 0)
+                    {
+                        beforeIndex = storiesUIs.Count - 1;
+                    }
                     if (beforeIndex == i)
                     {
                         findBefore = false;
                     }
                     else
                     {
-                        if (beforeIndex < 0)
-                        {
-                            beforeIndex = storiesUIs.Count - 1;
-                        }
                         var uiComp = storiesUIs[beforeIndex];
                         if (uiComp.gameObject.activeSelf)
                         {
@@ -271,17 +271,17 @@ public class TG_SocialMediaStoriesHashtagsUI : TG_SocialMediaTabUI
                 
                 if (findNext)
                 {
-                    nextIndex = nextIndex < storiesUIs.Count - 1 ? nextIndex + 1 : 0;
+                    nextIndex = nextIndex + 1;
+                    if (nextIndex >= storiesUIs.Count)
+                    {
+                        nextIndex = 0;
+                    }
                     if (nextIndex == i)
                     {
                         findNext = false;
                     }
                     else
                     {
-                        if (nextIndex >= storiesUIs.Count)
-                        {
-                            nextIndex = 0;
-                        }
                         var uiComp = storiesUIs[nextIndex];
                         if (uiComp.gameObject.activeSelf)
                         {
